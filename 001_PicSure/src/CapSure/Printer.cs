@@ -1,0 +1,383 @@
+using System;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Windows.Forms;
+
+namespace CapSure
+{
+    /// <summary>
+    /// Holds process-wide printer state; Print and SelectPrinter are not written for concurrent
+    /// use.
+    /// </summary>
+    static class Printer
+    {
+        public enum FormId      { OrderForm, OrderFormFlip, InfoSheet }
+        public enum LayoutId    { Square, LordedorDemo }
+
+        public static string        Name;   
+        public static Resolution    Resolution;
+        public static MarginsF      Margins;
+        public static bool          FlipMode;
+
+        public static FormId        Form;
+        public static bool          LocatorsEnabled;
+        
+        public static bool IsBusy;
+
+        public static Font PrintFontSmall;
+        public static Font PrintFontMiddle;
+        public static Font PrintFontLarge;
+        public static Font PrintFontHuge;
+
+        public static Pen PrintPen;
+        public static Brush PrintBrush;
+        public static Brush PrintWatermarkBrush;
+        public static Brush LocatorBrush;
+
+        static PrintDocument printDocument;
+
+
+        static Printer() {
+            printDocument = new PrintDocument();
+            printDocument.PrintPage += new PrintPageEventHandler(OnPrintPage);
+
+            PrintFontSmall = new Font("Microsoft Sans Serif", 10, FontStyle.Bold, GraphicsUnit.Point, 0);
+            PrintFontMiddle = new Font("Microsoft Sans Serif", 11.5F, FontStyle.Bold, GraphicsUnit.Point, 0);
+            PrintFontLarge = new Font("Microsoft Sans Serif", 13, FontStyle.Bold, GraphicsUnit.Point, 0);
+            PrintFontHuge = new Font("Microsoft Sans Serif", 44, FontStyle.Bold, GraphicsUnit.Point, 0);
+
+            PrintPen = new Pen(Color.Black, .5F);
+            PrintBrush = new SolidBrush(Color.Black);
+            PrintWatermarkBrush = new SolidBrush(Color.FromArgb(144, Color.Pink));
+            LocatorBrush = new SolidBrush(Color.Purple);
+        }
+        
+        /// <summary>
+        /// Must run before Print for order forms, since Print only prepares the info sheet itself.
+        /// </summary>
+        public static void PreSetup(FormId printForm, params object[] printParams)
+        {
+            switch (printForm)
+            {
+                case FormId.OrderForm:
+                    FlipMode = false;
+                    OrderForm.SetupTopFirst(printParams);
+                    break;
+
+                case FormId.OrderFormFlip:
+                    FlipMode = true;
+                    OrderForm.SetupBottomFirst(printParams);
+                    break;
+
+                case FormId.InfoSheet:
+                    break;
+
+                default:
+                    throw new ApplicationException("Invalid print form setting!");
+            }
+        }
+
+        public static void Print(FormId printForm, Int16 numCopies, params object[] printParams)
+        {
+            // IsBusy is reset at the end only; an exception from SelectPrinter leaves it true.
+            IsBusy = true;
+
+            // select printer
+            SelectPrinter();
+
+            // setup printer with parameters
+            Form = printForm;
+            // Copies is set before the validity check, on the settings chosen by SelectPrinter.
+            printDocument.PrinterSettings.Copies = numCopies;
+            if (printDocument.PrinterSettings.IsValid == false)
+            {
+                MessageBox.Show("No printer found");
+            }
+            else
+            {
+                try
+                {
+                    switch (printForm)
+                    {
+                        case FormId.OrderForm:
+                        case FormId.OrderFormFlip:
+                            // Print raises OnPrintPage once per page until RenderPage returns
+                            // false.
+                            printDocument.Print();
+                            // Gives focus back to the main form after the print dialog or spooler
+                            // takes it.
+                            CapSureForm.Ref.Activate();
+                            break;
+
+                        case FormId.InfoSheet:
+                            InfoSheet.Setup(printParams);
+                            printDocument.Print();
+                            CapSureForm.Ref.Activate();
+                            break;
+
+                        default:
+                            throw new ApplicationException("Invalid print form setting!");
+                    }
+                }
+                catch (Exception e)
+                {
+                    MessageBox.Show(e.Message);
+                }
+            }
+
+            IsBusy = false;
+        }
+        
+        private static void OnPrintPage(object sender, PrintPageEventArgs eventArgs)
+        {
+            // Form is read here, so it has to be set before printDocument.Print is called.
+            switch (Form)
+            {
+                case FormId.OrderForm:
+                case  FormId.OrderFormFlip:
+                     eventArgs.HasMorePages = OrderForm.RenderPage(eventArgs.Graphics);
+                    break;
+
+                case FormId.InfoSheet:
+                    eventArgs.HasMorePages = InfoSheet.RenderPage(eventArgs.Graphics);
+                    break;
+            }
+        }
+
+        
+        
+        // print to Canon iP4200 driver sets the printer resolution to some unknown value o 600x1200 - just kickin' it old-skool 
+        
+        public static void SelectPrinter()
+        {
+            // Remembering the previous name lets resolution and margins be recomputed only when
+            // the printer changes.
+            string  prevPrinterName = Name;
+            string  defaultPrinterName = "";
+            string  hpPrinterName = "";
+            string  installedPrinters = "";
+
+            // save default printer name
+            var     printerSettings = new PrinterSettings {PrinterName = null};
+
+            // Reading PrinterName after assigning null gives the system default printer.
+            defaultPrinterName = printerSettings.PrinterName;
+
+            // find printer that looks like HP K5400
+            foreach (string printer in PrinterSettings.InstalledPrinters)
+            {
+                installedPrinters += "\n" + printer;
+                
+                // HP printer looks like "HP 8000" or "officejet 8000"
+                if (printer.StartsWith("HP ") || printer.IndexOf(" HP ") >= 0)
+                {
+                    // we'll take the first HP printer if the target printer not found
+                    if (hpPrinterName == "")
+                        hpPrinterName = printer;
+
+                    // The K5400 match needs a trailing space, so a name ending in "K5400" does not
+                    // match.
+                    if (printer.StartsWith("K5400 ") || printer.IndexOf(" K5400 ") >= 0)
+                    {
+                        Name = printer;
+                    }
+                }
+            }
+            // Throws only when no printers are installed at all.
+            if (installedPrinters == "")
+            {
+                throw new ApplicationException("No printer found.");
+            }
+            // Name starts as null, so this check is false on the first call.
+            if (Name == "")
+            {
+                Name = hpPrinterName;
+            }
+
+            // HACK switch printer to default
+            Name = defaultPrinterName;
+            
+            // check to see if we're switching printers - display status if we are
+            if (Name != prevPrinterName)        
+            {
+                CapSureForm.Ref.ShowPicSureMessage(Name + "\nselected from following installed printers:\n" + installedPrinters);
+
+                // Changes the shared PrintDocument's settings in place, which is what Print later
+                // uses.
+                printerSettings = printDocument.PrinterSettings;
+                printerSettings.PrinterName = Name;
+                if (printerSettings.IsValid == false)
+                {
+                    MessageBox.Show("Invalid printer name");
+                }
+
+                // Resolution is taken from the driver's default page settings.
+                Resolution = new Resolution(printerSettings.DefaultPageSettings.PrinterResolution.X, printerSettings.DefaultPageSettings.PrinterResolution.Y);
+
+                // force resolution for Canon unknowns
+                if (Name.StartsWith("Canon"))
+                {
+                    Resolution = new Resolution(600, 600);  // these printers are setup at 600x600 printing
+                    MessageBox.Show("printer resolution forced to: " + Resolution.DPInchX.ToString() + " X " + Resolution.DPInchY.ToString() + " for Canon printer");
+                }
+
+                // Margins depend on Name, so this must follow the name assignment.
+                Margins = SetPageMargins();
+
+            }            
+        }
+
+        private static void SelectPrinter_OLD()
+        {
+            string allInstalledPrinters = "";
+            string irrelevantPrinters = "";
+            String workingPrinter = ""; 
+            String workingPrinter2 = ""; 
+            PrinterSettings  printSettings = new PrinterSettings();
+            printSettings.PrinterName = null;
+            int printerResolutionCount;
+            if (printSettings.IsValid == false)
+            {
+                MessageBox.Show("printer name <null> is invalid!");
+            }
+            else
+            {
+                if (printSettings.IsDefaultPrinter == true)
+                {
+                    if (printSettings.PrinterName == null)
+                        MessageBox.Show("printer <null> is the default printer.");
+                    else
+                        MessageBox.Show("printer \"" + printSettings.PrinterName + "\" is the default printer.");
+                }
+                printerResolutionCount = 0;
+                foreach(PrinterResolution resolution in printSettings.PrinterResolutions) 
+                {
+                    MessageBox.Show("printer resolution: " + resolution);
+                    printerResolutionCount++;
+                }
+                MessageBox.Show("Printer <null> has " + printerResolutionCount + " resolutions.");
+            }
+            
+            printSettings.PrinterName = "Canon iP4200";
+            if (printSettings.IsValid == false)
+            {
+                MessageBox.Show("printer name \"" + printSettings.PrinterName + "\" is invalid!");
+            }
+            else
+            {
+                printerResolutionCount = 0;
+                foreach (PrinterResolution resolution in printSettings.PrinterResolutions)
+                {
+                    MessageBox.Show("printer resolution: " + resolution);
+                    printerResolutionCount++;
+                }
+                MessageBox.Show("Printer \"" + printSettings.PrinterName + "\" has " + printerResolutionCount + " resolutions.");
+            }
+
+            printSettings.PrinterName = "HP Officejet Pro K5400 Series";
+            if (printSettings.IsValid == false)
+            {
+                MessageBox.Show("printer name \"" + printSettings.PrinterName + "\" is invalid!");
+            }
+            else
+            {
+                printerResolutionCount = 0;
+                foreach (PrinterResolution resolution in printSettings.PrinterResolutions)
+                {
+                    MessageBox.Show("printer resolution: " + resolution);
+                    printerResolutionCount++;
+                }
+                MessageBox.Show("Printer \"" + printSettings.PrinterName + "\" has " + printerResolutionCount + " resolutions.");
+            }
+            printSettings.PrinterName = "Bogus Printer 1000BS";
+            if (printSettings.IsValid == false)
+            {
+                MessageBox.Show("printer name \"" + printSettings.PrinterName + "\" is invalid!");
+            }
+ 
+ 
+            foreach (string printer in PrinterSettings.InstalledPrinters)
+            {
+                printSettings.PrinterName = printer;
+                if (printSettings.IsValid == false)
+                {
+                    MessageBox.Show("printer name \"" + printer + "\" is invalid!");
+                }
+                else
+                {
+                    MessageBox.Show("printer \"" + printer + "\": default=" + printSettings.IsDefaultPrinter);
+                }
+
+                // Add all installed printers to lists for logging
+                if (allInstalledPrinters != "")
+                {
+                    allInstalledPrinters += "\n";
+                }
+                allInstalledPrinters += printer;
+
+
+                // we'll take the first working printer if the target printer not found
+                if (workingPrinter == "")
+                    workingPrinter = printer;
+
+                // HP printer looks like "HP K5400" or "officejet K5400"
+                if (printer.StartsWith("HP ") || printer.IndexOf(" HP ") >= 0)
+                {
+                    // we'll take the first HP printer if the target printer not found
+                    if (workingPrinter2 == "")
+                        workingPrinter2 = printer;
+
+                    if (printer.StartsWith("K5400 ") || printer.IndexOf(" K5400 ") >= 0)
+                    {
+                        Name = printer;
+                    }
+                }
+            }
+           
+            if (Name == "")
+            {
+                Name = workingPrinter2;
+            }
+            if (Name == "")  // no HP printer, taking the first installed printer
+            {
+                Name = workingPrinter;
+            }
+            
+            if (Name == "")
+            {
+                throw new ApplicationException("No printer found.");
+            }
+                irrelevantPrinters = Name + "\nselected from following installed printers:\n\n" + allInstalledPrinters;
+            CapSureForm.Ref.ShowPicSureMessage(irrelevantPrinters);
+        }
+
+        /// <summary>
+        /// Matching is by substring and case-sensitive, checked in this order; the first match
+        /// wins. Name must not be null.
+        /// </summary>
+        public static MarginsF SetPageMargins()
+        {
+            // Restricts material useage to acceptable photo paper size
+            if (Name.Contains("HP") && Name.Contains("K5400"))
+            {
+              // Values are passed to MarginsF as left, right, top, bottom.
+              return new MarginsF(2.5f, 2.5f, 3.0f, 6.5f);
+            }
+            
+            // Restricts material useage to acceptable photo paper size            
+            if (Name.Contains("HP") && Name.Contains("8000"))
+            {
+              return new MarginsF(2.5f, 2.5f, 3.0f, 3.0f);
+            }
+            
+            // Restricts material useage to acceptable photo paper size
+            if (Name.Contains("Canon") && Name.Contains("iP4200"))
+            {
+                return new MarginsF(3.5f, 9.0f, 3.0f, 5.5f);
+            }
+            
+            // Unknown printers get an even 3.3 on every side.
+            return new MarginsF(3.3f, 3.3f, 3.3f, 3.3f);
+        }
+    }
+}

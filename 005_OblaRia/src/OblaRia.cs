@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.AccessControl;
+using System.Security.Principal;
+using System.ServiceProcess;
+using System.Diagnostics;
+using System.IO.Pipes;
+using System.IO;
+using System.Net;
+using NuGet;
+using NuGet.Frameworks;
+using NuGet.Packaging;
+using NuGet.Common;
+using NuGet.Versioning;
+using System.IO.Compression;
+using Microsoft.Win32;
+using static OblaRia.OblaRia;
+
+namespace OblaRia
+{
+    public partial class OblaRia : ServiceBase
+    {
+        private const string NamedPipeName = "OblaRiaPipe";
+        private const string ApplicationName = "VelsaVia Office";
+        private const string PackageName = "VelsaViaOffice";
+        private const string PackageSourceUrl = "http://service.updates.example/";
+
+        private const string InstallationPath = "C:\\Program Files (x86)\\VelsaVia Office";
+        private const string ExePath = "C:\\Program Files (x86)\\VelsaVia Office\\VelsaViaOffice.exe";
+        private NamedPipeServerStream _pipeServer;
+
+        public OblaRia()
+        {
+            PipeSecurity pipeSecurity = new PipeSecurity();
+            var securityIdentifier = new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null);
+            pipeSecurity.AddAccessRule(new PipeAccessRule(securityIdentifier, PipeAccessRights.ReadWrite, AccessControlType.Allow));
+
+            _pipeServer = new NamedPipeServerStream(NamedPipeName, PipeDirection.InOut, -1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 4096, 4096, pipeSecurity);
+
+            InitializeComponent();
+        }
+
+        protected override void OnStart(string[] args)
+        {
+            _pipeServer.BeginWaitForConnection(HandleConnection, null);
+        }
+
+        protected override void OnStop()
+        {
+            _pipeServer.Close();
+        }
+
+        private void HandleConnection(IAsyncResult result)
+        {
+            _pipeServer.EndWaitForConnection(result);
+
+            try
+            {
+                var streamReader = new StreamReader(_pipeServer);
+                var receivedMessage = streamReader.ReadLine();
+
+                if (receivedMessage == "Update")
+                {
+                    UpdateApplication();
+                }
+
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                _pipeServer.Disconnect();
+                _pipeServer.BeginWaitForConnection(HandleConnection, null);
+            }
+        }
+        private void RestartApplication(string officeFolderPath, string tempOfficeContentsPath)
+        {
+            string updatedcontentspath = Path.Combine(tempOfficeContentsPath, ApplicationName);
+            DirectoryInfo officeFolder = new DirectoryInfo(officeFolderPath);
+            DirectoryInfo tempOfficeFolder = new DirectoryInfo(updatedcontentspath);
+
+            // Kill all processes matching the PackageName
+            Process[] matchingProcesses = Process.GetProcessesByName(PackageName);
+            foreach (Process process in matchingProcesses)
+            {
+                process.Kill();
+                process.WaitForExit();
+            }
+
+            // Delete files from the officeFolder directory
+            foreach (FileInfo file in officeFolder.GetFiles())
+            {
+                file.Delete();
+            }
+
+            // Delete subdirectories from the officeFolder
+            foreach (DirectoryInfo directory in officeFolder.GetDirectories())
+            {
+                directory.Delete(true);
+            }
+
+            // Replace files from the tempOfficeFolder to the officeFolder
+            foreach (FileInfo file in tempOfficeFolder.GetFiles())
+            {
+                string destinationFilePath = Path.Combine(officeFolderPath, file.Name);
+                if (File.Exists(destinationFilePath))
+                {
+                    File.Delete(destinationFilePath);
+                }
+                file.CopyTo(destinationFilePath);
+            }
+
+            // Replace subdirectories from the tempOfficeFolder to the officeFolder
+            foreach (DirectoryInfo directory in tempOfficeFolder.GetDirectories())
+            {
+                string destinationDirPath = Path.Combine(officeFolderPath, directory.Name);
+                if (Directory.Exists(destinationDirPath))
+                {
+                    Directory.Delete(destinationDirPath, true);
+                }
+                directory.MoveTo(destinationDirPath);
+            }
+
+            try
+            {
+                string executablePath = ExePath;
+                string workingDirectory = @"C:\Program Files (x86)\VelsaVia Office\";
+                string args = "--afterupdate";
+                ProcessExtensions.StartProcessAsCurrentUser(executablePath, args, workingDirectory, true);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine($"Error starting VelsaViaOffice: {ex.Message}");
+            }
+        }
+        private void SendResponseMessage(NamedPipeServerStream pipeServer, string message)
+        {
+            var StreamWriter = new StreamWriter(pipeServer);
+            StreamWriter.WriteLine(message);
+            StreamWriter.Flush();
+        }
+        private Version GetRemotePackageVersion(string packageUrl)
+        {
+            using (WebClient client = new WebClient())
+            using (Stream stream = client.OpenRead(packageUrl))
+            {
+                // Load the package using PackageArchiveReader
+                using (var packageReader = new PackageArchiveReader(stream))
+                {
+                    // Get the version from the nuspec metadata
+                    var nuspecReader = packageReader.NuspecReader;
+                    var version = nuspecReader.GetVersion().Version;
+
+                    return version;
+                }
+            }
+        }
+        private void UpdateApplication()
+        {
+            string remotePackageUrl = "http://service.updates.example/updates/VelsaViaOffice.nupkg";
+
+            Version remoteVersion = GetRemotePackageVersion(remotePackageUrl);
+
+            string tempFolderPath = Path.GetTempPath();
+            Version exeVersion = new Version(FileVersionInfo.GetVersionInfo(ExePath).FileVersion);
+            // Check if the remote version is greater than the local version
+            if (exeVersion < remoteVersion)
+            {
+                // Define local package path 
+                string localPackagePath = Path.Combine(tempFolderPath, $"VelsaViaOffice_{DateTime.Now:yyyyMMddHHmmssfff}");
+
+                // Download the new package to the temporary folder
+                using (var client = new WebClient())
+                {
+                    client.DownloadFile(remotePackageUrl, localPackagePath);
+                }
+
+                string tempOfficeContentsPath = Path.Combine(tempFolderPath, $"VelsaViaOffice_{DateTime.Now:yyyyMMddHHmmssfff}");
+
+                // Define the installation folder path
+                string officeFolderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), ApplicationName);
+
+                using (PackageArchiveReader reader = new PackageArchiveReader(localPackagePath, frameworkProvider: null, compatibilityProvider: null))
+                {
+                    foreach (string file in reader.GetFiles())
+                    {
+                        string destinationFilePath = Path.Combine(tempOfficeContentsPath, file);
+                        Directory.CreateDirectory(Path.GetDirectoryName(destinationFilePath));
+                        reader.ExtractFile(file, destinationFilePath, logger: null);
+                    }
+                }
+
+                // Kill app
+                RestartApplication(officeFolderPath, tempOfficeContentsPath);
+                // Remove local package from temporary folder
+                File.Delete(localPackagePath);
+            }
+            else
+            {
+                var StreamWriter = new StreamWriter(_pipeServer);
+                StreamWriter.WriteLine("Update Complete");
+                StreamWriter.Flush();
+            }
+        }
+
+        private void RollbackPackage(IPackage packageMetadata, IPackagePathResolver pathResolver)
+        {
+            string packagePath = pathResolver.GetInstallPath(packageMetadata);
+            string tempOfficeContentsPath = Path.Combine(Path.GetTempPath(), packageMetadata.Id, packageMetadata.Version.ToString());
+
+            // Copy files from temp folder to the installation folder
+            foreach (string file in Directory.GetFiles(tempOfficeContentsPath, "*", SearchOption.AllDirectories))
+            {
+                string relativePath = file.Substring(tempOfficeContentsPath.Length + 1);
+                string destinationFilePath = Path.Combine(InstallationPath, relativePath);
+                Directory.CreateDirectory(Path.GetDirectoryName(destinationFilePath));
+                if (Path.GetFileName(destinationFilePath) == "Office.exe")
+                {
+                    Process[] matchingProcesses = Process.GetProcessesByName("Office");
+                    foreach (Process process in matchingProcesses)
+                    {
+                        process.Kill();
+                    }
+                }
+                File.Copy(file, destinationFilePath, true);
+            }
+        }
+    }
+}
