@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Security.AccessControl;
 using System.Security.Principal;
@@ -24,10 +25,10 @@ namespace OblaRia
         private const string NamedPipeName = "OblaRiaPipe";
         private const string ApplicationName = "VelsaVia Office";
         private const string PackageName = "VelsaViaOffice";
-        private const string PackageSourceUrl = "http://service.updates.example/";
+        private static readonly string PackageSourceUrl = ConfigurationManager.AppSettings["PackageSourceUrl"] ?? "http://service.updates.example/";
 
-        private const string InstallationPath = "C:\\Program Files (x86)\\VelsaVia Office";
-        private const string ExePath = "C:\\Program Files (x86)\\VelsaVia Office\\VelsaViaOffice.exe";
+        private static readonly string InstallationPath = ConfigurationManager.AppSettings["InstallationPath"] ?? "C:\\Program Files (x86)\\VelsaVia Office";
+        private static readonly string ExePath = Path.Combine(InstallationPath, "VelsaViaOffice.exe");
         private NamedPipeServerStream _pipeServer;
 
         public OblaRia()
@@ -36,7 +37,14 @@ namespace OblaRia
             var securityIdentifier = new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null);
             pipeSecurity.AddAccessRule(new PipeAccessRule(securityIdentifier, PipeAccessRights.ReadWrite, AccessControlType.Allow));
 
-            _pipeServer = new NamedPipeServerStream(NamedPipeName, PipeDirection.InOut, -1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 4096, 4096, pipeSecurity);
+            try
+            {
+                _pipeServer = new NamedPipeServerStream(NamedPipeName, PipeDirection.InOut, -1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 4096, 4096, pipeSecurity);
+            }
+            catch (PlatformNotSupportedException)
+            {
+                _pipeServer = new NamedPipeServerStream(NamedPipeName, PipeDirection.InOut, -1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 4096, 4096);
+            }
 
             InitializeComponent();
         }
@@ -126,7 +134,7 @@ namespace OblaRia
             try
             {
                 string executablePath = ExePath;
-                string workingDirectory = @"C:\Program Files (x86)\VelsaVia Office\";
+                string workingDirectory = InstallationPath;
                 string args = "--afterupdate";
                 ProcessExtensions.StartProcessAsCurrentUser(executablePath, args, workingDirectory, true);
             }
@@ -159,7 +167,7 @@ namespace OblaRia
         }
         private void UpdateApplication()
         {
-            string remotePackageUrl = "http://service.updates.example/updates/VelsaViaOffice.nupkg";
+            string remotePackageUrl = PackageSourceUrl + "updates/" + PackageName + ".nupkg";
 
             Version remoteVersion = GetRemotePackageVersion(remotePackageUrl);
 
@@ -180,7 +188,7 @@ namespace OblaRia
                 string tempOfficeContentsPath = Path.Combine(tempFolderPath, $"VelsaViaOffice_{DateTime.Now:yyyyMMddHHmmssfff}");
 
                 // Define the installation folder path
-                string officeFolderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), ApplicationName);
+                string officeFolderPath = InstallationPath;
 
                 using (PackageArchiveReader reader = new PackageArchiveReader(localPackagePath, frameworkProvider: null, compatibilityProvider: null))
                 {

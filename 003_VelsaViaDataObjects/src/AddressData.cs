@@ -1,0 +1,9 @@
+namespace VelsaVia.DataObjects
+{
+    /// <summary>
+    /// The postal address of an account.
+    /// </summary>
+    public class AddressData
+    {
+    }
+}

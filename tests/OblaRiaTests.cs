@@ -1,0 +1,134 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.IO.Pipes;
+using System.Threading;
+using Microsoft.CSharp;
+using Xunit;
+
+namespace VelsaVia.Tests
+{
+    // Starts OblaRia.exe under mono-service with its settings pointed at a temp folder, and talks to it through its pipe.
+    public class OblaRiaTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "OblaRiaTests_" + Guid.NewGuid().ToString("N"));
+        private readonly string install;
+        private readonly Process service;
+
+        public OblaRiaTests()
+        {
+            install = Directory.CreateDirectory(Path.Combine(root, "install")).FullName;
+            string svc = Directory.CreateDirectory(Path.Combine(root, "svc")).FullName;
+            Directory.CreateDirectory(Path.Combine(root, "srv", "updates"));
+            foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+                if (file.EndsWith(".dll") || file.EndsWith("OblaRia.exe"))
+                    File.Copy(file, Path.Combine(svc, Path.GetFileName(file)));
+            File.WriteAllText(Path.Combine(svc, "OblaRia.exe.config"),
+                "<configuration><appSettings><add key=\"PackageSourceUrl\" value=\"" + new Uri(Path.Combine(root, "srv")).AbsoluteUri + "/\" />" +
+                "<add key=\"InstallationPath\" value=\"" + install + "\" /></appSettings></configuration>");
+            CompileOffice("1.0.0.0", Path.Combine(install, "VelsaViaOffice.exe"));
+            File.WriteAllText(Path.Combine(install, "old.txt"), "old");
+            service = Process.Start(new ProcessStartInfo("mono-service", "--no-daemon -l:" + Path.Combine(root, "lock") + " -d:" + svc + " OblaRia.exe") { UseShellExecute = false });
+        }
+
+        public void Dispose()
+        {
+            if (!service.HasExited)
+            {
+                Process.Start("kill", "-TERM " + service.Id).WaitForExit();
+                service.WaitForExit(10000);
+            }
+            Directory.Delete(root, true);
+        }
+
+        private static void CompileOffice(string version, string output)
+        {
+            string source = "using System.IO; [assembly: System.Reflection.AssemblyFileVersion(\"" + version + "\")]" +
+                " class Office { static void Main(string[] args) { File.WriteAllText(\"started.txt\", string.Join(\" \", args)); } }";
+            var results = new CSharpCodeProvider().CompileAssemblyFromSource(new CompilerParameters { GenerateExecutable = true, OutputAssembly = output }, source);
+            Assert.False(results.Errors.HasErrors);
+        }
+
+        private void MakePackage(string version)
+        {
+            string exe = Path.Combine(root, "new.exe");
+            CompileOffice(version + ".0", exe);
+            using (var zip = ZipFile.Open(Path.Combine(root, "srv", "updates", "VelsaViaOffice.nupkg"), ZipArchiveMode.Create))
+            {
+                using (var writer = new StreamWriter(zip.CreateEntry("VelsaViaOffice.nuspec").Open()))
+                    writer.Write("<?xml version=\"1.0\"?><package xmlns=\"http://schemas.microsoft.com/packaging/2013/05/nuspec.xsd\"><metadata>" +
+                        "<id>VelsaViaOffice</id><version>" + version + "</version><authors>VelsaVia</authors><description>Office</description></metadata></package>");
+                zip.CreateEntryFromFile(exe, "VelsaVia Office/VelsaViaOffice.exe");
+                using (var writer = new StreamWriter(zip.CreateEntry("VelsaVia Office/Forms/layout.txt").Open()))
+                    writer.Write("new");
+            }
+        }
+
+        private string Send(string line)
+        {
+            using (var pipe = new NamedPipeClientStream(".", "OblaRiaPipe", PipeDirection.InOut))
+            {
+                pipe.Connect(20000);
+                var writer = new StreamWriter(pipe);
+                writer.WriteLine(line);
+                writer.Flush();
+                return new StreamReader(pipe).ReadLine();
+            }
+        }
+
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+                Thread.Sleep(100);
+            return condition();
+        }
+
+        [Fact]
+        public void UpdateWithNewerPackageReplacesInstallFolderAndStartsProgram()
+        {
+            MakePackage("2.0.0");
+
+            Assert.Null(Send("Update"));
+
+            Assert.True(WaitFor(() => File.Exists(Path.Combine(install, "started.txt"))));
+            Assert.Equal("--afterupdate", File.ReadAllText(Path.Combine(install, "started.txt")));
+            Assert.False(File.Exists(Path.Combine(install, "old.txt")));
+            Assert.Equal("new", File.ReadAllText(Path.Combine(install, "Forms", "layout.txt")));
+            Assert.Equal("2.0.0.0", FileVersionInfo.GetVersionInfo(Path.Combine(install, "VelsaViaOffice.exe")).FileVersion);
+        }
+
+        [Fact]
+        public void UpdateWhenInstalledIsNotOlderAnswersUpdateComplete()
+        {
+            MakePackage("1.0.0");
+
+            Assert.Equal("Update Complete", Send("Update"));
+            Assert.True(File.Exists(Path.Combine(install, "old.txt")));
+        }
+
+        [Fact]
+        public void OtherLineDoesNothingAndServiceWaitsForNextConnection()
+        {
+            MakePackage("2.0.0");
+
+            Assert.Null(Send("Hello"));
+            Assert.True(File.Exists(Path.Combine(install, "old.txt")));
+
+            File.Delete(Path.Combine(root, "srv", "updates", "VelsaViaOffice.nupkg"));
+            MakePackage("1.0.0");
+            Assert.Equal("Update Complete", Send("Update"));
+        }
+
+        [Fact]
+        public void ServiceStopsCleanly()
+        {
+            Send("Hello");
+            Process.Start("kill", "-TERM " + service.Id).WaitForExit();
+
+            Assert.True(service.WaitForExit(10000));
+            Assert.Equal(0, service.ExitCode);
+        }
+    }
+}
