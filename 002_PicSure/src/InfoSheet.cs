@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 
-namespace PicSure
+namespace CapSure
 {
     // Responsible for printing the info sheet: one large photo above a framed block.
     static class InfoSheet

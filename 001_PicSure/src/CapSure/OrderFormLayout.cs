@@ -24,6 +24,8 @@ namespace CapSure
             PhotoBox2Pos = new SuperPoint(8f, 97.5f);
             Barcode3BoxPos = new SuperPoint(10f, 302f);
             ArrowBoxPos = new SuperPoint(33.5f, 122f);
+            QRCodeBoxPos = new SuperPoint(22f, 171f);
+            QRCodeBoxSize = new SuperSize(25.4f, 25.4f);
 
             // constants defined by CodeOne barcode font
             BarcodeTopMargin = 0;
@@ -52,6 +54,8 @@ namespace CapSure
         public SuperPoint PhotoBox2Pos { get; protected set; }
         public SuperPoint ArrowBoxPos { get; protected set; }
         public SuperPoint Barcode3BoxPos { get; protected set; }
+        public SuperPoint QRCodeBoxPos { get; protected set; }
+        public SuperSize QRCodeBoxSize { get; protected set; }
 
         public int BarcodeNumDigits { get; protected set; }
     }

@@ -4,9 +4,6 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 
-using PicSureData;
-using PicSureDBInterface;
-using PicSureODBCInterface;
 
 namespace CapSure
 {

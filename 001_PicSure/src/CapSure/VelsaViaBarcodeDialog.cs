@@ -33,9 +33,9 @@ namespace CapSure
             InitializeComponent();
             this.escapeOkay = escapeOkay;
             this.goBackOkay = goBackOkay;
-            Controls.Add(VelsaViaCommon.VelsaViaSmallLogo);
-            VelsaViaCommon.VelsaViaSmallLogo.Location = new Point((Width - VelsaViaCommon.VelsaViaSmallLogo.Width) / 2, 20);
-            VelsaViaCommon.VelsaViaSmallLogo.Visible = true;
+            Controls.Add(PicSureCommon.PicSureSmallLogo);
+            PicSureCommon.PicSureSmallLogo.Location = new Point((Width - PicSureCommon.PicSureSmallLogo.Width) / 2, 20);
+            PicSureCommon.PicSureSmallLogo.Visible = true;
         }
 
         protected override void Dispose(bool disposing)

@@ -1,7 +1,8 @@
 using System;
 using System.IO;
+using VelsaVia;
 
-namespace PicSure
+namespace CapSure
 {
     class CapSureConfig
     {

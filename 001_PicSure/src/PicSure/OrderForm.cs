@@ -11,13 +11,11 @@ using System.Drawing.Printing;
 using System.Text;
 using System.Threading;
 
-using ZForge;
-using MSWIA;
 using IDAutomation.Windows.Forms.LinearBarCode;
 
-using PicSure.Properties;
+using CapSure.Properties;
 
-namespace PicSure
+namespace CapSure
 {
     /// <summary>
     /// Builds one proof page. A Setup call fills the static fields on a background thread, and

@@ -1,6 +1,6 @@
-namespace PicSure
+namespace CapSure
 {
-	partial class PicSureActivation
+	partial class VelsaViaActivation
 	{
 		/// <summary>
 		/// Required designer variable.

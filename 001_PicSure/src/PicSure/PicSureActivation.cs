@@ -1,11 +1,11 @@
 using System;
 using System.Windows.Forms;
 
-namespace PicSure
+namespace CapSure
 {
-	public partial class PicSureActivation : Form
+	public partial class VelsaViaActivation : Form
 	{
-		public PicSureActivation()
+		public VelsaViaActivation()
 		{
 			InitializeComponent();
 		}
@@ -41,10 +41,9 @@ namespace PicSure
 				textBox_DecodingPhotoId.Text = (photoId == 0) ? "" : photoId.ToString();
 				Properties.Settings.Default.CapSureKeyVerify = true;
 				Properties.Settings.Default.CapSureId = id;
-				PicSureConfigFile.setCapSureId(id);
-				PicSureConfigFile.setCapSureTag(tag);
-				PicSureConfigFile.setInstallVerification(1);
-				PicSureConfigFile.LoadSysIDData();
+				CapSureConfig.CapSureOrdinal = id;
+				CapSureConfig.CapSureId = tag;
+				CapSureConfig.IsInstallVerified = true;
 				Properties.Settings.Default.Save();
 				// Close raises FormClosing, which exits the application unless the installation
 				// reports verified, so verification must be recorded before this call.
@@ -67,7 +66,7 @@ namespace PicSure
 		private void PicSureActivation_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			// Closing the dialog without a verified installation ends the whole application.
-			if( PicSureConfigFile.isInstallVerified() == false )
+			if( CapSureConfig.IsInstallVerified == false )
 				Application.Exit();
 		}
 	}

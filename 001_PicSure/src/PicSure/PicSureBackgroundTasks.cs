@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 
-namespace PicSure
+namespace CapSure
 {
 	/// <summary>
 	/// Background task includes a task name, a reference to a worker and a progress and completion reference.

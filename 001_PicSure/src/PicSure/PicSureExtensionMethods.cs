@@ -1,6 +1,6 @@
 using System;
 
-namespace PicSure {
+namespace CapSure {
     /// <summary>
     /// This class provides extension methods for helping grasp CapSure ID information embedded in an encoded GUID
     /// </summary>

@@ -1,4 +1,4 @@
-namespace PicSure
+namespace CapSure
 {
     using System;
     using System.Drawing;
@@ -272,7 +272,7 @@ namespace PicSure
             this.CapsureIDlabel.Name = "Capsure ID";
             this.CapsureIDlabel.Size = new System.Drawing.Size(291, 37);
             this.CapsureIDlabel.TabIndex = 16;
-            this.CapsureIDlabel.Text = string.Format("CapSure System: {0}",PicSureConfigFile.CapSureID.TrimStart(new Char[]{'0'}));
+            this.CapsureIDlabel.Text = string.Format("CapSure System: {0}",CapSureConfig.CapSureId.TrimStart(new Char[]{'0'}));
             this.CapsureIDlabel.Click += new System.EventHandler(this.CapsureIDlabel_Click);
             // 
             // PicSureNewSessionDialog
@@ -386,10 +386,10 @@ namespace PicSure
             {
                 // Settings are written only after validation passes, so a failed Start leaves the
                 // previous saved session intact for resuming.
-                PicSureConfigFile.SessionJobNumber      = sessionJobNumber;
-                PicSureConfigFile.SessionSiteName       = sessionSiteName;
-                PicSureConfigFile.SessionContactName    = sessionContactName;
-                PicSureConfigFile.SessionDateTime       = sessionDateTime;
+                CapSureConfig.SessionJobNumber      = sessionJobNumber;
+                CapSureConfig.SessionSiteName       = sessionSiteName;
+                CapSureConfig.SessionContactName    = sessionContactName;
+                CapSureConfig.SessionDateTime       = sessionDateTime;
                 // Setting DialogResult closes the modal dialog; callers treat Yes as both a new
                 // and a resumed session and read the four properties.
                 DialogResult = DialogResult.Yes;
@@ -452,8 +452,8 @@ namespace PicSure
             {
                 // The fields are overwritten before the date check, so after a failed resume
                 // SessionJobNumber may hold the saved value or null.
-                sessionJobNumber                        = PicSureConfigFile.SessionJobNumber;
-                sessionDateTime                         = PicSureConfigFile.SessionDateTime;
+                sessionJobNumber                        = CapSureConfig.SessionJobNumber;
+                sessionDateTime                         = CapSureConfig.SessionDateTime;
                 // A null saved job number means no session was ever saved, so the date parse is
                 // skipped.
                 if (sessionJobNumber != null)
@@ -470,8 +470,8 @@ namespace PicSure
                 if (sessionJobNumber == null)           SetErrorMessage("No previous job to continue");
                 else
                 {
-                    sessionSiteName                     = PicSureConfigFile.SessionSiteName;
-                    sessionContactName                  = PicSureConfigFile.SessionContactName;
+                    sessionSiteName                     = CapSureConfig.SessionSiteName;
+                    sessionContactName                  = CapSureConfig.SessionContactName;
                     DialogResult                        = DialogResult.Yes;
                 }
             }

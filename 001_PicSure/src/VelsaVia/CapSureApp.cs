@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Security;
+using CapSure;
 
 namespace VelsaVia
 {
@@ -238,6 +239,9 @@ want to take note of the following information first.".Replace("\r\n", "\n") + "
 
             while (cancelArgs.Cancel)
             {
+                // Mono's Application.Exit sets Cancel only from the forms it closes, so it is cleared
+                // first: with no open form the exit then goes ahead, as it does on Windows.
+                cancelArgs.Cancel = false;
                 Application.Exit(cancelArgs);
                 if (cancelArgs.Cancel)
                 {

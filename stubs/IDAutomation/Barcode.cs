@@ -1,0 +1,70 @@
+// Stand-in for the IDAutomation linear barcode component (IDAutomation.Windows.Forms.LinearBarCode.Barcode),
+// which no registry serves. It keeps the members its callers use and hands the Code 128 encoding on to
+// ZXing.Net; the bars and the text are painted here on the caller's Graphics.
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Globalization;
+using ZXing.OneD;
+
+namespace IDAutomation.Windows.Forms.LinearBarCode
+{
+    public class Barcode
+    {
+        public enum Symbologies { Code128 }
+        public enum Code128CharacterSets { SetC }
+        public enum Resolutions { Screen, Custom }
+        public enum RotationAngles { NoRotation, Clockwise90Degrees, Clockwise180Degrees, Clockwise270Degrees }
+
+        public Symbologies SymbologyID { get; set; }
+        public Code128CharacterSets Code128Set { get; set; }
+        public Resolutions Resolution { get; set; }
+        public string ResolutionCustomDPI { get; set; } = "300";
+        public bool CheckCharacter { get; set; } = true;
+        public bool CheckCharacterInText { get; set; }
+        public bool ShowText { get; set; } = true;
+        public string DataToEncode { get; set; } = "";
+        public string XDimensionCM { get; set; } = "0.03";
+        public string BarHeightCM { get; set; } = "1";
+        public string LeftMarginCM { get; set; } = "0.2";
+        public string TopMarginCM { get; set; } = "0.2";
+        public string TextMarginCM { get; set; } = "0.10";
+        public RotationAngles RotationAngle { get; set; }
+
+        /// <summary>
+        /// Paints the barcode with its top-left corner at the device pixel (x, y), turned clockwise about that corner.
+        /// </summary>
+        public void PaintOnGraphics(Graphics graphics, int x, int y)
+        {
+            bool[] modules = new Code128Writer().encode(DataToEncode);
+            float dpi = Resolution == Resolutions.Custom ? float.Parse(ResolutionCustomDPI, CultureInfo.InvariantCulture) : graphics.DpiX;
+            float pixelsPerCM = dpi / 2.54f;
+            float barWidth = Math.Max(1, (float)Math.Round(cm(XDimensionCM) * pixelsPerCM));
+            float barHeight = cm(BarHeightCM) * pixelsPerCM;
+            float left = cm(LeftMarginCM) * pixelsPerCM;
+            float top = cm(TopMarginCM) * pixelsPerCM;
+
+            GraphicsState state = graphics.Save();
+            graphics.PageUnit = GraphicsUnit.Pixel;
+            graphics.ResetTransform();
+            graphics.TranslateTransform(x, y);
+            graphics.RotateTransform(90 * (int)RotationAngle);
+            for (int i = 0; i < modules.Length; i++)
+                if (modules[i])
+                    graphics.FillRectangle(Brushes.Black, left + i * barWidth, top, barWidth, barHeight);
+            if (ShowText)
+            {
+                using (Font font = new Font(FontFamily.GenericSansSerif, 8f * dpi / 72f, GraphicsUnit.Pixel))
+                using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center })
+                    graphics.DrawString(DataToEncode, font, Brushes.Black,
+                        left + modules.Length * barWidth / 2, top + barHeight + cm(TextMarginCM) * pixelsPerCM, format);
+            }
+            graphics.Restore(state);
+        }
+
+        private static float cm(string value)
+        {
+            return float.Parse(value, CultureInfo.CurrentCulture);
+        }
+    }
+}
