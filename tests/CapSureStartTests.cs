@@ -12,8 +12,16 @@ namespace VelsaVia.Tests
 {
     // Start-up and activation of the capture program. The program runs as its own process on a station folder
     // made by the test; the activation dialog is driven in this process.
+    [Collection("CapSure")]
     public class CapSureStartTests : IDisposable
     {
+        private readonly CapSureStation station;
+
+        public CapSureStartTests(CapSureStation station)
+        {
+            this.station = station;
+        }
+
         private readonly string home = Path.Combine(Path.GetTempPath(), "CapSureStart_" + Guid.NewGuid().ToString("N"));
         private string Station { get { return Path.Combine(home, "VelsaVia Photo Systems"); } }
 
@@ -89,28 +97,25 @@ namespace VelsaVia.Tests
         [Fact]
         public void ActivationRefusesEmptyAndWrongKeysAndTheCaptureFormStaysClosed()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-            CapSureForm.Ref = new CapSureForm();
             var activation = new VelsaViaActivation();
             activation.Show();
-            Func<string, TextBox> box = name => (TextBox)typeof(VelsaViaActivation).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(activation);
-            Button activate = (Button)typeof(VelsaViaActivation).GetField("button_DecodeKey", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(activation);
+            Button activate = CapSureStation.Field<Button>(activation, "button_DecodeKey");
 
             foreach (var entry in new[] { new[] { "", "" }, new[] { "", "Lakeside School" }, new[] { "PABCD-EFGHJ-KLMNP-QRSTU", "" }, new[] { "PABCD-EFGHJ-KLMNP-QRSTU", "Lakeside School" } })
             {
-                box("textBox_DecodingKey").Text = entry[0];
-                box("textBox_DecodingName").Text = entry[1];
+                CapSureStation.Field<TextBox>(activation, "textBox_DecodingKey").Text = entry[0];
+                CapSureStation.Field<TextBox>(activation, "textBox_DecodingName").Text = entry[1];
                 activate.PerformClick();
-                Assert.Equal("N/A", box("textBox_DecodingId").Text);
+                Assert.Equal("N/A", CapSureStation.Field<TextBox>(activation, "textBox_DecodingId").Text);
             }
             Assert.False(CapSureConfig.IsInstallVerified);
-            Assert.Equal("0", File.ReadAllLines(Path.Combine(Station, "CapSureSysID.dat"))[3]);
-
-            CapSureForm.Ref.Show();
-            Application.DoEvents();
-            Assert.False(CapSureForm.Ref.Visible);
+            Assert.Equal("0", File.ReadAllLines(Path.Combine(station.Folder, "CapSureSysID.dat"))[3]);
             activation.Hide();
-            activation.Dispose();
+
+            var captureForm = new CapSureForm();
+            captureForm.Show();
+            Application.DoEvents();
+            Assert.False(captureForm.Visible);
         }
 
         [Theory]

@@ -32,7 +32,8 @@ namespace IDAutomation.Windows.Forms.LinearBarCode
         public RotationAngles RotationAngle { get; set; }
 
         /// <summary>
-        /// Paints the barcode with its top-left corner at the device pixel (x, y), turned clockwise about that corner.
+        /// Paints the barcode with its top-left corner at the pixel (x, y) of the chosen resolution, turned clockwise
+        /// about that corner.
         /// </summary>
         public void PaintOnGraphics(Graphics graphics, int x, int y)
         {
@@ -47,6 +48,7 @@ namespace IDAutomation.Windows.Forms.LinearBarCode
             GraphicsState state = graphics.Save();
             graphics.PageUnit = GraphicsUnit.Pixel;
             graphics.ResetTransform();
+            graphics.ScaleTransform(graphics.DpiX / dpi, graphics.DpiY / dpi);
             graphics.TranslateTransform(x, y);
             graphics.RotateTransform(90 * (int)RotationAngle);
             for (int i = 0; i < modules.Length; i++)
@@ -54,7 +56,7 @@ namespace IDAutomation.Windows.Forms.LinearBarCode
                     graphics.FillRectangle(Brushes.Black, left + i * barWidth, top, barWidth, barHeight);
             if (ShowText)
             {
-                using (Font font = new Font(FontFamily.GenericSansSerif, 8f * dpi / 72f, GraphicsUnit.Pixel))
+                using (Font font = new Font(FontFamily.GenericSansSerif, 8f, GraphicsUnit.Point))
                 using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center })
                     graphics.DrawString(DataToEncode, font, Brushes.Black,
                         left + modules.Length * barWidth / 2, top + barHeight + cm(TextMarginCM) * pixelsPerCM, format);

@@ -61,6 +61,11 @@ namespace CapSure
             }
         }
 
+        internal IEnumerable<string> Keys
+        {
+            get { return lookupTable.Keys; }
+        }
+
         internal void SetEntry(string key, string value) 
         {
             lookupTable[key] = value;

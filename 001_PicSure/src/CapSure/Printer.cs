@@ -158,9 +158,10 @@ namespace CapSure
             string  installedPrinters = "";
 
             // save default printer name
-            var     printerSettings = new PrinterSettings {PrinterName = null};
+            var     printerSettings = new PrinterSettings();
 
-            // Reading PrinterName after assigning null gives the system default printer.
+            // A new PrinterSettings names the system default printer (Mono does not read a null
+            // name back as the default, as Windows does).
             defaultPrinterName = printerSettings.PrinterName;
 
             // find printer that looks like HP K5400

@@ -130,9 +130,7 @@ namespace CapSure
         }
 
         /// <summary>
-        /// The parameter order differs from SetupTopFirst: there is no Guid, so index 3 is the
-        /// photo barcode number and index 4 is the image. capsureGuid keeps whatever value an
-        /// earlier call stored.
+        /// Parameters in the same order as SetupTopFirst.
         /// </summary>
         public static void SetupBottomFirst(
             /* see above order*/
@@ -366,8 +364,9 @@ namespace CapSure
                    layoutId = (Printer.LayoutId) printParameters[0];                 // 1=square, 2=lordedor demo
                   jobNumber = (string)           printParameters[1];                 // 12-digit imageIds PicSureCommon.cs
                    siteName = (string)           printParameters[2];
-            photoBarcodeNumber = (string)         printParameters[3];                 // 12-digit files imageCode, unique for photo
-                 photoImage = (Image)           printParameters[4];
+                capsureGuid = (Guid)           printParameters[3];                 // 48-bit unique number or never-used GUID
+            photoBarcodeNumber = (string)         printParameters[4];                 // 12-digit files imageCode, unique for photo
+                 photoImage = (Image)           printParameters[5];
 
             switch (layoutId)
             {
