@@ -41,7 +41,7 @@ namespace VelsaVia.Tests
             Directory.CreateDirectory(pdfFolder);
             string[] before = Directory.GetFiles(pdfFolder, "*.pdf");
             var dismiss = new System.Windows.Forms.Timer { Interval = 200 };
-            dismiss.Tick += (sender, e) => { foreach (Form open in Application.OpenForms.OfType<PicSureMsgBox>().ToArray()) open.DialogResult = DialogResult.Yes; };
+            dismiss.Tick += (sender, e) => { foreach (Form open in Application.OpenForms.Cast<Form>().Where(form => form.Modal).ToArray()) open.DialogResult = DialogResult.OK; };
             dismiss.Start();
             Printer.SelectPrinter();
             print();

@@ -386,10 +386,10 @@ namespace CapSure
             {
                 // Settings are written only after validation passes, so a failed Start leaves the
                 // previous saved session intact for resuming.
-                CapSureConfig.SessionJobNumber      = sessionJobNumber;
-                CapSureConfig.SessionSiteName       = sessionSiteName;
-                CapSureConfig.SessionContactName    = sessionContactName;
-                CapSureConfig.SessionDateTime       = sessionDateTime;
+                CapSureConfig.SessionJobNumber          = sessionJobNumber;
+                CapSureConfig.SessionSiteName           = sessionSiteName;
+                CapSureConfig.SessionContactName        = sessionContactName;
+                CapSureConfig.SessionDateTime           = sessionDateTime;
                 // Setting DialogResult closes the modal dialog; callers treat Yes as both a new
                 // and a resumed session and read the four properties.
                 DialogResult = DialogResult.Yes;
