@@ -23,7 +23,7 @@ namespace ZenriLor
 		/// Field numbers follow column order in the Contacts table starting at 0. Don't reorder
 		/// these lines.
 		/// </summary>
-		internal Contact() : base(ZenriLor.PicSureDatabase.Contacts)
+		internal Contact() : base(global::ZenriLor.PicSureDatabase.Contacts)
 		{
 			int fieldNo = 0;
 			contactKey = GetFieldReference("ContactKey", fieldNo++);

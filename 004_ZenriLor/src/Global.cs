@@ -19,13 +19,18 @@ namespace ZenriLor {
     /// Drive letter with no colon; paths add ":\\", as in "C:\\PicSure Delivery\\".
     /// </summary>
     internal static readonly string    HomeDriveId = "C";
+    /// <summary>
+    /// Root folder of the home drive: "C:\" where drives have letters; where drives are mount points (Mono), the root
+    /// mount point "/".
+    /// </summary>
+    internal static readonly string    HomeDriveRoot = Path.VolumeSeparatorChar == ':' ? HomeDriveId + ":\\" : "/";
     internal static readonly string    DepositoryFolderName  = "PicSure Depository";
     internal static readonly string     DatabaseFileName  = "$ZenriLor.db";
     internal static readonly string      DeliveryFolderName= "PicSure Delivery";
     internal static readonly string    LowResPhotoFolderName = "Source Image Files MidRes";
     internal static readonly string DepositoryFolderPath;
     internal static readonly string     DatabaseFilePath;
-    internal static readonly string      DeliveryFolderPath = HomeDriveId + ":\\" + DeliveryFolderName + "\\";
+    internal static readonly string      DeliveryFolderPath = Path.Combine(HomeDriveRoot, DeliveryFolderName) + Path.DirectorySeparatorChar;
     
     #region ZipForge.ZipServer Global
 
@@ -58,7 +63,7 @@ namespace ZenriLor {
       // DepositoryFolderPath is used as a scratch value while scanning and is overwritten later in
       // every path that continues.
       foreach(string d in Environment.GetLogicalDrives()) {
-        DepositoryFolderPath = d + DepositoryFolderName + "\\";
+        DepositoryFolderPath = Path.Combine(d, DepositoryFolderName) + Path.DirectorySeparatorChar;
         if (Directory.Exists(DepositoryFolderPath)) DepositoryFolderFoundDrives.Add(d);
       }
 
@@ -73,7 +78,7 @@ namespace ZenriLor {
       // not tell which database to use.
       if (DepositoryFolderFoundDrives.Count > 1) ZenriLor.Abend("Depository folder found on multiple drives.");
       if (DepositoryFolderFoundDrives.Count == 1)
-          DepositoryFolderPath = DepositoryFolderFoundDrives[0] + DepositoryFolderName + "\\";
+          DepositoryFolderPath = Path.Combine(DepositoryFolderFoundDrives[0], DepositoryFolderName) + Path.DirectorySeparatorChar;
       else { // Folder not found on any drive.
         DialogResult r = MessageBox.Show(
           "Folder \"" + DepositoryFolderName + "\" not found on any drive.\n\n"
@@ -96,7 +101,7 @@ namespace ZenriLor {
         if (r != DialogResult.OK) Environment.Exit(0);
         // OK always creates the folder on the home drive, and DatabaseFilePath then points inside
         // it.
-        DepositoryFolderPath = HomeDriveId + ":\\" + DepositoryFolderName + "\\";
+        DepositoryFolderPath = Path.Combine(HomeDriveRoot, DepositoryFolderName) + Path.DirectorySeparatorChar;
         Directory.CreateDirectory(DepositoryFolderPath);
       }
       DatabaseFilePath = DepositoryFolderPath + DatabaseFileName;

@@ -1,11 +1,13 @@
+#if NAPPUPDATE
 using NAppUpdate.Framework;
+using NAppUpdate.Framework.Sources;
+#endif
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using NAppUpdate.Framework.Sources;
 using System.Collections.Generic;
 using System.Linq;
 using ZenriLor.Dialogs;
@@ -14,6 +16,7 @@ using Task = System.Threading.Tasks.Task;
 
 namespace ZenriLor
 {   
+#if NAPPUPDATE
     public static class VelsaViaAutoUpdate
     {
         public static async Task CheckForUpdates(UpdateManager updManager)
@@ -98,6 +101,7 @@ namespace ZenriLor
         }
 
     }
+#endif
     static class ZenriLor
     {
         /// <summary>
@@ -123,12 +127,13 @@ namespace ZenriLor
                     bool test = form.IsHandleCreated;
                     VelsaViaLoginDialog loginDialog = new VelsaViaLoginDialog();
 
-                    string fullPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\PicSure Photo Systems\";
-                    if (!File.Exists(fullPath + "Office.dat"))
+                    string fullPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\VelsaVia Photo Systems\";
+                    if (!File.Exists(fullPath + "Office.Dat"))
                     {
+                        Directory.CreateDirectory(fullPath);
                         // File.Create returns an open stream; disposing it at once releases the
                         // file so later reads and writes are not blocked.
-                        File.Create(fullPath + "Office.dat").Dispose();
+                        File.Create(fullPath + "Office.Dat").Dispose();
                     }
 
                     // A null, "Default" or empty office ID is replaced with a fresh GUID, so each
@@ -227,6 +232,7 @@ namespace ZenriLor
             }
         }
 
+#if NAPPUPDATE
         internal static async void Update()
         {
             UpdateManager updManager = UpdateManager.Instance;
@@ -238,6 +244,7 @@ namespace ZenriLor
 
             updManager.BeginPrepareUpdates(new AsyncCallback(VelsaViaAutoUpdate.OnPrepareUpdatesCompleted), null);
         }
+#endif
 
         internal static void Abend(string abendMessage )
         {

@@ -9,15 +9,9 @@ using System.Data.SQLite;
 
 using System.Xml.Serialization;
 
-using Stripe;
 
-using Microsoft.Azure.CognitiveServices.Vision.Face;
-using Microsoft.Azure.CognitiveServices.Vision.Face.Models;
 
-using ZipForge;
 
-using PicSure.Office;
-using PicSure.ClientServer;
 
 
 namespace ZenriLor

@@ -1,0 +1,380 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace ZenriLor
+{
+    internal partial class ZenriLorForm : Form
+    {
+        /// <summary>
+        /// The one main form, for the code that reaches it from elsewhere.
+        /// </summary>
+        internal static ZenriLorForm Self;
+
+        /// <summary>
+        /// Help text of each list item, by the item's text.
+        /// </summary>
+        private Dictionary<string, string> helpLookup = new Dictionary<string, string>();
+
+        /// <summary>
+        /// Whether each item of a list is done; a done item is drawn with the reportComplete brush.
+        /// </summary>
+        internal bool[] beforeListBoxComplete = new bool[5];
+        internal bool[] afterListBoxComplete = new bool[2];
+        internal bool[] createListBoxComplete = new bool[2];
+        internal bool[] deliveryListBoxComplete = new bool[4];
+        internal bool[] maintenanceListBoxComplete = new bool[11];
+
+        private SolidBrush reportsBackgroundBrush2 = new SolidBrush(Color.White);
+        private SolidBrush reportsBackgroundBrushSelected = new SolidBrush(Color.SteelBlue);
+        private SolidBrush reportComplete = new SolidBrush(Color.PaleGreen);
+        private SolidBrush reportsForegroundBrush = new SolidBrush(Color.Black);
+        private SolidBrush reportsForegroundBrushSelected = new SolidBrush(Color.White);
+
+        /// <summary>
+        /// Last mouse position over a list at which its help text was shown.
+        /// </summary>
+        private int lastX = -1, lastY = -1;
+
+        internal ZenriLorForm()
+        {
+            InitializeComponent();
+            Self = this;
+        }
+
+        /// <summary>
+        /// Fills the lists with their items and the help texts of the items.
+        /// </summary>
+        internal void Initialize()
+        {
+            beforeListBox.Items.AddRange(addListItems(new OfficeListItem[] {
+                new OfficeListItem("Add Client", "Adds a client, the school or organization you photograph, with its name."),
+                new OfficeListItem("Add Job", "Adds a photo job for a client. The job number you give it names the job everywhere in VelsaVia Office."),
+                new OfficeListItem("Load Subject Info", "Loads the subject info file you received for a job: the id, name, grade and group of each subject to photograph."),
+                new OfficeListItem("Job Packages", "Sets the photo packages offered for a job, from a package set or another job."),
+                new OfficeListItem("Print Camera Cards", "Prints a camera card with a barcode for each subject of a job, to scan at the camera on photo day.")
+            }));
+            afterListBox.Items.AddRange(addListItems(new OfficeListItem[] {
+                new OfficeListItem("Load Session Files", "Loads the photo session files (zip folders) made by the CapSure systems on photo day, and matches the photos to the job's subjects."),
+                new OfficeListItem("Set Prepay Job Number", "Chooses the job that prepaid photo orders belong to.")
+            }));
+            createListBox.Items.AddRange(addListItems(new OfficeListItem[] {
+                new OfficeListItem("Create Yearbook Media", "Creates the yearbook images and index files of a job's photos in the delivery folder."),
+                new OfficeListItem("Create Order Batch", "Creates a batch of the job's photo orders to send to the lab.")
+            }));
+            deliveryListBox.Items.AddRange(addListItems(new OfficeListItem[] {
+                new OfficeListItem("Order Upload Info File", "Writes the info file that goes with a job's photo order upload."),
+                new OfficeListItem("Job Orders Info File", "Writes the info file of all the photo orders of a job."),
+                new OfficeListItem("Print Photo ID Stickers", "Prints one photo ID sticker for each chosen subject of a job."),
+                new OfficeListItem("Print Photo ID Sticker Sheets", "Prints sheets of photo ID stickers, as many of each as you choose, for the chosen subjects of a job.")
+            }));
+            MaintenanceListbox.Items.AddRange(addListItems(new OfficeListItem[] {
+                new OfficeListItem("Delete Job", "Deletes a job and all its subjects, photos, orders, order batches, customers and packages from the database."),
+                new OfficeListItem("Job Status", "Shows the state of a job: subjects loaded and matched, photos and orders."),
+                new OfficeListItem("Change Subject Info", "Changes the name, grade or group of a subject of a job."),
+                new OfficeListItem("Maintain Package Sets", "Adds, changes and deletes the package sets that jobs take their packages from."),
+                new OfficeListItem("Reprint Order Forms", "Prints again the order forms of a job's subjects."),
+                new OfficeListItem("Reprint Batch Worksheet", "Prints again the worksheet of an order batch."),
+                new OfficeListItem("Assign Printers", "Chooses the printer that prints each kind of form."),
+                new OfficeListItem("Create Retake Index", "Writes the list of a job's subjects that have no photo yet, for retake day."),
+                new OfficeListItem("Autocrop Photo Batch", "Crops each photo of a folder around the subject's face."),
+                new OfficeListItem("Manually Crop Photos", "Crops the photos of a folder by hand."),
+                new OfficeListItem("Tutorials", "Opens the VelsaVia Office tutorial videos.")
+            }));
+        }
+
+        /// <summary>
+        /// The texts of the items, each help text kept under its item's text.
+        /// </summary>
+        private string[] addListItems(OfficeListItem[] items)
+        {
+            List<string> texts = new List<string>();
+            foreach (OfficeListItem item in items)
+            {
+                helpLookup[item.ToString()] = item.returnHelpText();
+                texts.Add(item.ToString());
+            }
+            return texts.ToArray();
+        }
+
+        private IContainer components = null;
+        private ListBox beforeListBox;
+        private Label label1;
+        private ListBox afterListBox;
+        private Label label2;
+        private ListBox createListBox;
+        private Label label3;
+        private ListBox deliveryListBox;
+        private Label label4;
+        private ListBox MaintenanceListbox;
+        private Label label5;
+        private Button button1;
+        private Button button2;
+        private Button button3;
+        private Button button4;
+        private Button button6;
+        private Button button7;
+        private Button button8;
+        private Button button9;
+        private CheckBox checkBox1;
+        private RichTextBox richTextBox1;
+        private Label label8;
+        private Button button5;
+        private StatusStrip statusStrip1;
+        private ToolStripStatusLabel prepayJobNumberStatusLabel;
+        private OpenFileDialog openFileDialog;
+        private ToolTip tt;
+
+        private void InitializeComponent()
+        {
+            components = new Container();
+            beforeListBox = new ListBox();
+            label1 = new Label();
+            afterListBox = new ListBox();
+            label2 = new Label();
+            createListBox = new ListBox();
+            label3 = new Label();
+            deliveryListBox = new ListBox();
+            label4 = new Label();
+            MaintenanceListbox = new ListBox();
+            label5 = new Label();
+            button1 = new Button();
+            button2 = new Button();
+            button3 = new Button();
+            button4 = new Button();
+            button6 = new Button();
+            button7 = new Button();
+            button8 = new Button();
+            button9 = new Button();
+            checkBox1 = new CheckBox();
+            richTextBox1 = new RichTextBox();
+            label8 = new Label();
+            button5 = new Button();
+            statusStrip1 = new StatusStrip();
+            prepayJobNumberStatusLabel = new ToolStripStatusLabel();
+            openFileDialog = new OpenFileDialog();
+            tt = new ToolTip(components);
+            statusStrip1.SuspendLayout();
+            SuspendLayout();
+            // 
+            // label1
+            // 
+            label1.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold);
+            label1.Location = new Point(12, 36);
+            label1.Name = "label1";
+            label1.Size = new Size(210, 24);
+            label1.Text = "Before Photo Day";
+            // 
+            // beforeListBox
+            // 
+            beforeListBox.ItemHeight = 24;
+            beforeListBox.Location = new Point(12, 62);
+            beforeListBox.Name = "beforeListBox";
+            beforeListBox.Size = new Size(210, 270);
+            // 
+            // label2
+            // 
+            label2.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold);
+            label2.Location = new Point(232, 36);
+            label2.Name = "label2";
+            label2.Size = new Size(210, 24);
+            label2.Text = "After Photo Day";
+            // 
+            // afterListBox
+            // 
+            afterListBox.ItemHeight = 24;
+            afterListBox.Location = new Point(232, 62);
+            afterListBox.Name = "afterListBox";
+            afterListBox.Size = new Size(210, 270);
+            // 
+            // label3
+            // 
+            label3.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold);
+            label3.Location = new Point(452, 36);
+            label3.Name = "label3";
+            label3.Size = new Size(210, 24);
+            label3.Text = "Create";
+            // 
+            // createListBox
+            // 
+            createListBox.ItemHeight = 24;
+            createListBox.Location = new Point(452, 62);
+            createListBox.Name = "createListBox";
+            createListBox.Size = new Size(210, 270);
+            // 
+            // label4
+            // 
+            label4.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold);
+            label4.Location = new Point(672, 36);
+            label4.Name = "label4";
+            label4.Size = new Size(210, 24);
+            label4.Text = "Delivery";
+            // 
+            // deliveryListBox
+            // 
+            deliveryListBox.ItemHeight = 24;
+            deliveryListBox.Location = new Point(672, 62);
+            deliveryListBox.Name = "deliveryListBox";
+            deliveryListBox.Size = new Size(210, 270);
+            // 
+            // label5
+            // 
+            label5.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold);
+            label5.Location = new Point(892, 36);
+            label5.Name = "label5";
+            label5.Size = new Size(210, 24);
+            label5.Text = "Maintenance";
+            // 
+            // MaintenanceListbox
+            // 
+            MaintenanceListbox.ItemHeight = 24;
+            MaintenanceListbox.Location = new Point(892, 62);
+            MaintenanceListbox.Name = "MaintenanceListbox";
+            MaintenanceListbox.Size = new Size(210, 270);
+            // 
+            // button1
+            // 
+            button1.Location = new Point(12, 345);
+            button1.Name = "button1";
+            button1.Size = new Size(130, 30);
+            button1.Text = "Depository";
+            button1.UseVisualStyleBackColor = true;
+            // 
+            // button2
+            // 
+            button2.Location = new Point(150, 345);
+            button2.Name = "button2";
+            button2.Size = new Size(130, 30);
+            button2.Text = "Delivery";
+            button2.UseVisualStyleBackColor = true;
+            // 
+            // button3
+            // 
+            button3.Location = new Point(288, 345);
+            button3.Name = "button3";
+            button3.Size = new Size(130, 30);
+            button3.Text = "Tutorials";
+            button3.UseVisualStyleBackColor = true;
+            // 
+            // button4
+            // 
+            button4.Location = new Point(426, 345);
+            button4.Name = "button4";
+            button4.Size = new Size(130, 30);
+            button4.Text = "CapSure";
+            button4.UseVisualStyleBackColor = true;
+            // 
+            // button6
+            // 
+            button6.Location = new Point(564, 345);
+            button6.Name = "button6";
+            button6.Size = new Size(130, 30);
+            button6.Text = "Resources";
+            button6.UseVisualStyleBackColor = true;
+            // 
+            // button7
+            // 
+            button7.Location = new Point(702, 345);
+            button7.Name = "button7";
+            button7.Size = new Size(130, 30);
+            button7.Text = "CapSure Systems";
+            button7.UseVisualStyleBackColor = true;
+            // 
+            // button8
+            // 
+            button8.Location = new Point(840, 345);
+            button8.Name = "button8";
+            button8.Size = new Size(130, 30);
+            button8.Text = "Upload Batch";
+            button8.UseVisualStyleBackColor = true;
+            // 
+            // button9
+            // 
+            button9.Location = new Point(978, 345);
+            button9.Name = "button9";
+            button9.Size = new Size(130, 30);
+            button9.Text = "Payments";
+            button9.UseVisualStyleBackColor = true;
+            // 
+            // checkBox1
+            // 
+            checkBox1.AutoSize = true;
+            checkBox1.Location = new Point(12, 12);
+            checkBox1.Name = "checkBox1";
+            checkBox1.Text = "Show help";
+            checkBox1.UseVisualStyleBackColor = true;
+            // 
+            // label8
+            // 
+            label8.AutoSize = true;
+            label8.Location = new Point(12, 385);
+            label8.Name = "label8";
+            label8.Text = "Help";
+            label8.Visible = false;
+            // 
+            // richTextBox1
+            // 
+            richTextBox1.Location = new Point(12, 402);
+            richTextBox1.Name = "richTextBox1";
+            richTextBox1.ReadOnly = true;
+            richTextBox1.Size = new Size(1090, 80);
+            richTextBox1.Visible = false;
+            // 
+            // button5
+            // 
+            button5.Name = "button5";
+            button5.Size = new Size(75, 23);
+            button5.Text = "Search";
+            button5.UseVisualStyleBackColor = true;
+            button5.Visible = false;
+            // 
+            // statusStrip1
+            // 
+            statusStrip1.Items.AddRange(new ToolStripItem[] { prepayJobNumberStatusLabel });
+            statusStrip1.Name = "statusStrip1";
+            // 
+            // prepayJobNumberStatusLabel
+            // 
+            prepayJobNumberStatusLabel.Name = "prepayJobNumberStatusLabel";
+            // 
+            // openFileDialog
+            // 
+            openFileDialog.Filter = "JPEG files (*.jpg)|*.jpg|All files (*.*)|*.*";
+            // 
+            // ZenriLorForm
+            // 
+            ClientSize = new Size(1114, 520);
+            Controls.Add(label1);
+            Controls.Add(beforeListBox);
+            Controls.Add(label2);
+            Controls.Add(afterListBox);
+            Controls.Add(label3);
+            Controls.Add(createListBox);
+            Controls.Add(label4);
+            Controls.Add(deliveryListBox);
+            Controls.Add(label5);
+            Controls.Add(MaintenanceListbox);
+            Controls.Add(button1);
+            Controls.Add(button2);
+            Controls.Add(button3);
+            Controls.Add(button4);
+            Controls.Add(button6);
+            Controls.Add(button7);
+            Controls.Add(button8);
+            Controls.Add(button9);
+            Controls.Add(checkBox1);
+            Controls.Add(label8);
+            Controls.Add(richTextBox1);
+            Controls.Add(statusStrip1);
+            Name = "ZenriLorForm";
+            StartPosition = FormStartPosition.Manual;
+            Text = "VelsaVia Office";
+            statusStrip1.ResumeLayout(false);
+            statusStrip1.PerformLayout();
+            ResumeLayout(false);
+            PerformLayout();
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+// The programs' windows share one display, where the tests find and click them by name: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace VelsaVia.Tests
+{
+    // The office program's depository, "/PicSure Depository" on the root drive (drives are mount points here). The
+    // fixture removes it, then starts the program for the first time as a fresh machine does: the program asks for the
+    // depository, and creates it and its database when told OK. The database tests of this process use the same
+    // database after that.
+    public class OfficeDepository : IDisposable
+    {
+        public const string Folder = "/PicSure Depository";
+        public readonly string Home = Path.Combine(Path.GetTempPath(), "Office_" + Guid.NewGuid().ToString("N"));
+        public readonly bool DepositoryPromptSeen, SignInSeen;
+
+        public OfficeDepository()
+        {
+            if (Directory.Exists(Folder))
+                Directory.Delete(Folder, true);
+            // The service stand-in keeps its account in this process's local application data too.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Home, "data"));
+            Directory.CreateDirectory(ServiceFolder);
+            File.WriteAllLines(Path.Combine(ServiceFolder, "account.txt"), new[] { "studio@example.com", "secret1", "4711" });
+
+            Process office = Start();
+            DepositoryPromptSeen = WaitFor(() => WindowOpen("PicSure Office"));
+            Click("OK");
+            SignInSeen = WaitFor(() => WindowOpen("VelsaVia Office Sign In"));
+            office.Kill();
+            office.WaitForExit();
+        }
+
+        public string ServiceFolder { get { return Path.Combine(Home, "data", "VelsaVia Service"); } }
+        public string OfficeDat { get { return Path.Combine(Home, "config", "VelsaVia Photo Systems", "Office.Dat"); } }
+
+        public Process Start()
+        {
+            var startInfo = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VelsaViaOffice.exe")) { UseShellExecute = false };
+            startInfo.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(Home, "config");
+            startInfo.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(Home, "data");
+            startInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
+            startInfo.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + Path.Combine(Home, "events");
+            return Process.Start(startInfo);
+        }
+
+        public static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 300 && !condition(); i++)
+                Thread.Sleep(100);
+            return condition();
+        }
+
+        public static bool WindowOpen(string title)
+        {
+            var search = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name \"^" + title + "$\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            search.StandardOutput.ReadToEnd();
+            search.WaitForExit();
+            return search.ExitCode == 0;
+        }
+
+        public static void Click(string button)
+        {
+            Process.Start("xdotool", "search --onlyvisible --name \"^" + button + "$\" mousemove --window %1 5 5 click 1").WaitForExit();
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Home, true);
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    [CollectionDefinition("Office")]
+    public class OfficeCollection : ICollectionFixture<OfficeDepository>
+    {
+    }
+}
