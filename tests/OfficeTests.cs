@@ -1,13 +1,14 @@
+extern alias office;
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using PicSureDataObjects;
+using office::PicSureDataObjects;
+using office::ZenriLor;
+using office::ZenriLor.Dialogs;
 using Xunit;
-using ZenriLor;
-using ZenriLor.Dialogs;
 
 namespace VelsaVia.Tests
 {

@@ -301,7 +301,7 @@ namespace ZenriLor {
             this.radioButton_AllPages = new System.Windows.Forms.RadioButton();
             this.radioButton_SelectGroups = new System.Windows.Forms.RadioButton();
             this.comboBox_JobNumber = new System.Windows.Forms.ComboBox();
-            this.checkedComboBox1 = new ZenriLor.Controls.CheckedComboBox();
+            this.checkedComboBox1 = new global::ZenriLor.Controls.CheckedComboBox();
             this.radioButton_SelectPages = new System.Windows.Forms.RadioButton();
             this.label4 = new System.Windows.Forms.Label();
             this.textBox_SelectPagesTo = new System.Windows.Forms.TextBox();

@@ -432,7 +432,7 @@ namespace ZenriLor
 				string metadataPicId = file.GetTag(ExifTagId.XP_Title);
 				string picid = LoadSessionFilesTask.getTaggedStringValue("PicId: ", metadataPicId);
 
-				VelsaViaDataObjects.Photo photo = VelsaViaDatabase.GetPhoto(Convert.ToInt32(picid));
+				PicSureDataObjects.Photo photo = VelsaViaDatabase.GetPhoto(Convert.ToInt32(picid));
 
 				switch (cropType)
 				{
@@ -463,6 +463,7 @@ namespace ZenriLor
 			return new Rectangle( Convert.ToInt32( strings[ 0 ] ), Convert.ToInt32( strings[ 1 ] ),
 				Convert.ToInt32( strings[ 2 ] ), Convert.ToInt32( strings[ 3 ] ) );
 		}
+#if WPF
 		/// <summary>
 		/// Converts a WPF BitmapSource to a GDI+ Bitmap by encoding it as BMP in memory.
 		/// </summary>
@@ -479,6 +480,7 @@ namespace ZenriLor
 			}
 			return bitmap;
 		}
+#endif
 		/// <summary>
 		/// w is in degrees, clockwise on screen. Without keepWholeImg the canvas keeps its size and
 		/// the corners are cut off. With it the canvas grows to the rotated bounds. The caller owns

@@ -191,7 +191,7 @@ namespace ZenriLor
 							tag.Value = this.getStreamByteArray(stream, tag.Length);
 						}
 						break;
-					case (int)TagType.Ascii:
+					case (int)TagType.AsciiString:
 						// The count includes the terminating null, so one byte fewer is read; a
 						// count of zero gives -1 and fails the length check.
 						this.seekWithin(stream, (long)exifBasePosition + this.getStreamInt32(stream, exifByteOrder));
@@ -216,11 +216,11 @@ namespace ZenriLor
 						// A rational is two 32-bit integers, numerator then denominator.
 						tag.Value = this.getStreamInt32Array(stream, 2, exifByteOrder);
 						break;
-					case (int)TagType.Single:
+					case (int)TagType.SingleFloat:
 						if (tag.Length != 1) throw new NotImplementedException("Array tag values not implemented.");
 						tag.Value = this.getStreamSingle(stream, exifByteOrder);
 						break;
-					case (int)TagType.Double:
+					case (int)TagType.DoubleFloat:
 						if (tag.Length != 1) throw new NotImplementedException("Array tag values not implemented");
 						tag.Value = this.getStreamDouble(stream, exifByteOrder);
 						break;
@@ -233,7 +233,7 @@ namespace ZenriLor
 				yield return tag;
 
 				// If the tag value is another directory, search recursively.
-				if (tag.Id == (int)ExifTagId.Exif)
+				if (tag.Id == (int)ExifTagId.SubIFD)
 				{
 					if (tag.Length != 1)
 					{
@@ -481,7 +481,7 @@ namespace ZenriLor
 				}
 
 				// If the tag value is another directory, search recursively.
-				if (tagTypeId == (int)ExifTagId.Exif)
+				if (tagTypeId == (int)ExifTagId.SubIFD)
 				{
 					// Should be 4 (long) or 3 (short)
 					int tagType = this.getStreamInt16(stream, exifByteOrder);

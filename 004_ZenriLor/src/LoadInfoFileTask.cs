@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using Ookii.Dialogs.WinForms;
 
-using PicSureClient;
 using PicSureDataObjects;
 using ZenriLor;
 

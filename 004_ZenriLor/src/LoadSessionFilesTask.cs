@@ -9,8 +9,6 @@ using System.Windows.Forms;
 using System.Text.RegularExpressions;
 
 using ComponentAce.Compression.Archiver;
-using PicSureDatabaseLayer;
-using PicSureClient;
 using PicSureDataObjects;
 
 namespace ZenriLor
@@ -362,7 +360,7 @@ namespace ZenriLor
                 }
 
                 // Create delivery sub-folders for indexed and unindexed photos
-                DirectoryInfo deliveryFolder = Utility.GetDeliveryFolder(job, client, $"Source Image Files {DeliveryImageRes.Mid.ToString()}Res", createSubfolder: true, clearSubfolder: true);
+                DirectoryInfo deliveryFolder = Utility.GetDeliveryFolder(job, client, $"Source Image Files {DeliveryImageRes.Mid.ToString()}Res", createFolder: true, emptyFolder: true);
                 // Refresh drops the cached state so the subfolder the call just cleared or created
                 // is read as it really is on disk.
                 deliveryFolder.Refresh(); // See what's actually there
@@ -420,7 +418,7 @@ namespace ZenriLor
                 Debug.Assert(photoLoadCount == photos.Count(photo => !photo.Value.IsMissing && !photo.Value.WasReshot));
 
                 // Copy the unmatched photos to the appropriate folder.
-                DirectoryInfo unmatchedSubfolder = Utility.GetDeliveryFolder(job, client, "Unmatched", createSubfolder: true, clearSubfolder: true);
+                DirectoryInfo unmatchedSubfolder = Utility.GetDeliveryFolder(job, client, "Unmatched", createFolder: true, emptyFolder: true);
                 // The unmatched folder is cleared first, so File.Copy cannot meet an existing file
                 // unless two names collide in one run.
                 foreach (FileInfo file in deliveryFolderUnindexed.GetFiles()) File.Copy(file.FullName, Path.Combine(unmatchedSubfolder.FullName, file.Name));

@@ -1,4 +1,3 @@
-using ZenriLor.Properties;
 using PicSureDataObjects;
 using System;
 using System.Collections.Generic;

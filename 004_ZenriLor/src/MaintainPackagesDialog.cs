@@ -6,8 +6,8 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using ZenriLor.PicSureClient;
-using ZenriLor.PicSureDataObjects;
+using VelsaViaClient;
+using PicSureDataObjects;
 
 namespace ZenriLor
 {

@@ -1,7 +1,7 @@
 using System.Data.SQLite;
 using ZenriLor;
 
-namespace PicSureDataObjects
+namespace ZenriLor.Schema
 {
     /// <summary>
     /// Typed view of one row of the Orders table; each property reads or writes the value of a
@@ -9,7 +9,7 @@ namespace PicSureDataObjects
     /// </summary>
     internal class Order : PicSureDatabaseRow
     {
-        SQLiteParameter orderKey, orderBatchKey, photoKey, customerKey;
+        SQLiteParameter orderKey, orderBatchKey, photoKey, customerKey, packages;
 
         internal Order() : base(PicSureDatabase.Orders)
         {
@@ -18,6 +18,7 @@ namespace PicSureDataObjects
             orderBatchKey = GetFieldReference("OrderBatchKey", index++);
             photoKey = GetFieldReference("PhotoKey", index++);
             customerKey = GetFieldReference("CustomerKey", index++);
+            packages = GetFieldReference("Packages", index++);
             GetFieldReference(null, index);
         }
 
@@ -48,6 +49,15 @@ namespace PicSureDataObjects
         {
             get { return fromNullableInt(customerKey.Value); }
             set { customerKey.Value = toNullableInt(value); }
+        }
+
+        /// <summary>
+        /// The order's package codes, separated by commas, each after the number ordered when more than one: "2A,B".
+        /// </summary>
+        public string Packages
+        {
+            get { return (string)packages.Value; }
+            set { packages.Value = value; }
         }
     }
 }

@@ -120,6 +120,10 @@ namespace ZenriLor {
     #endregion
 
     #region Clients and jobs
+    internal static IEnumerable<Client> GetClients() {
+      return select(() => new Client(), "SELECT * FROM Clients ORDER BY Name");
+    }
+
     internal static Client GetClientByKey(int clientKey) {
       Client client = new Client();
       return client.Get(clientKey) ? client : null;

@@ -50,6 +50,11 @@ namespace PicSureDataObjects
             set { subjectId.Value = value; }
         }
 
+        /// <summary>
+        /// The subject id as photos and subjects are matched by it: without surrounding spaces and leading zeros.
+        /// </summary>
+        internal string NormalSubjectId { get { return SubjectId?.Trim().TrimStart('0'); } }
+
         public string LastName
         {
             get { return (string)lastName.Value; }

@@ -94,7 +94,8 @@ CREATE TABLE Orders (
   OrderKey INTEGER PRIMARY KEY,
   OrderBatchKey INT,
   PhotoKey INT,
-  CustomerKey INT
+  CustomerKey INT,
+  Packages TEXT
 );
 CREATE TABLE OrderBatches (
   OrderBatchKey INTEGER PRIMARY KEY,

@@ -12,7 +12,7 @@ using System.IO.Compression;
 using System.Windows.Forms;
 using System.Diagnostics;
 
-using VelsaViaDataObjects;
+using PicSureDataObjects;
 using Ookii.Dialogs.WinForms;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using ZenriLor.Dialogs;
@@ -400,9 +400,9 @@ namespace ZenriLor
                 StringBuilder csvcontent = new StringBuilder();
                 CsvExport csv = new CsvExport(",", true, true);
 
-                VelsaViaDataObjects.Subject[] subjectsToTake = VelsaViaDatabase.CreateRetakeList(jobSel.SelectedJob.JobNumber);
+                PicSureDataObjects.Subject[] subjectsToTake = VelsaViaDatabase.CreateRetakeList(jobSel.SelectedJob.JobNumber);
 
-                foreach (VelsaViaDataObjects.Subject subject in subjectsToTake)
+                foreach (PicSureDataObjects.Subject subject in subjectsToTake)
                 {
 
 

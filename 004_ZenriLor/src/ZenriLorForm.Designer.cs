@@ -49,6 +49,7 @@ namespace ZenriLor
         /// </summary>
         internal void Initialize()
         {
+            createBackgroundTasks();
             beforeListBox.Items.AddRange(addListItems(new OfficeListItem[] {
                 new OfficeListItem("Add Client", "Adds a client, the school or organization you photograph, with its name."),
                 new OfficeListItem("Add Job", "Adds a photo job for a client. The job number you give it names the job everywhere in VelsaVia Office."),
@@ -99,7 +100,7 @@ namespace ZenriLor
             return texts.ToArray();
         }
 
-        private IContainer components = null;
+        private IContainer components;
         private ListBox beforeListBox;
         private Label label1;
         private ListBox afterListBox;
@@ -124,6 +125,12 @@ namespace ZenriLor
         private Button button5;
         private StatusStrip statusStrip1;
         private ToolStripStatusLabel prepayJobNumberStatusLabel;
+        private ToolStripStatusLabel progressBarDescriptionLabel;
+        private ToolStripProgressBar progressBar;
+        private MenuStrip menuStrip1;
+        private ToolStripMenuItem officeMenuItem, registerToolStripMenuItem, billingToolStripMenuItem, generateCapSureInstallToolStripMenuItem;
+        private ToolStripMenuItem toolsMenuItem, jpegTagReportMenuItem, picSureDayMenuItem;
+        private ToolStripMenuItem testMenuItem, runTestCode1MenuItem, runTestCode2MenuItem, telrelixFixMenuItem;
         private OpenFileDialog openFileDialog;
         private ToolTip tt;
 
@@ -154,6 +161,20 @@ namespace ZenriLor
             button5 = new Button();
             statusStrip1 = new StatusStrip();
             prepayJobNumberStatusLabel = new ToolStripStatusLabel();
+            progressBarDescriptionLabel = new ToolStripStatusLabel();
+            progressBar = new ToolStripProgressBar();
+            menuStrip1 = new MenuStrip();
+            officeMenuItem = new ToolStripMenuItem();
+            registerToolStripMenuItem = new ToolStripMenuItem();
+            billingToolStripMenuItem = new ToolStripMenuItem();
+            generateCapSureInstallToolStripMenuItem = new ToolStripMenuItem();
+            toolsMenuItem = new ToolStripMenuItem();
+            jpegTagReportMenuItem = new ToolStripMenuItem();
+            picSureDayMenuItem = new ToolStripMenuItem();
+            testMenuItem = new ToolStripMenuItem();
+            runTestCode1MenuItem = new ToolStripMenuItem();
+            runTestCode2MenuItem = new ToolStripMenuItem();
+            telrelixFixMenuItem = new ToolStripMenuItem();
             openFileDialog = new OpenFileDialog();
             tt = new ToolTip(components);
             statusStrip1.SuspendLayout();
@@ -162,165 +183,225 @@ namespace ZenriLor
             // label1
             // 
             label1.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold);
-            label1.Location = new Point(12, 36);
+            label1.Location = new Point(12, 60);
             label1.Name = "label1";
             label1.Size = new Size(210, 24);
             label1.Text = "Before Photo Day";
             // 
             // beforeListBox
             // 
+            beforeListBox.DrawMode = DrawMode.OwnerDrawFixed;
             beforeListBox.ItemHeight = 24;
-            beforeListBox.Location = new Point(12, 62);
+            beforeListBox.DrawItem += new DrawItemEventHandler(beforeListBox_DrawItem);
+            beforeListBox.MouseDoubleClick += new MouseEventHandler(beforeListBox_MouseDoubleClick_1);
+            beforeListBox.SelectedIndexChanged += new EventHandler(beforeListBox_SelectedIndexChanged);
+            beforeListBox.KeyDown += new KeyEventHandler(beforeListBox_KeyDown);
+            beforeListBox.KeyPress += new KeyPressEventHandler(beforeListBox_KeyPress);
+            beforeListBox.MouseMove += new MouseEventHandler(listBox_MouseMove);
+            beforeListBox.MouseLeave += new EventHandler(beforeListBox_MouseLeave);
+            beforeListBox.Location = new Point(12, 86);
             beforeListBox.Name = "beforeListBox";
             beforeListBox.Size = new Size(210, 270);
             // 
             // label2
             // 
             label2.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold);
-            label2.Location = new Point(232, 36);
+            label2.Location = new Point(232, 60);
             label2.Name = "label2";
             label2.Size = new Size(210, 24);
             label2.Text = "After Photo Day";
             // 
             // afterListBox
             // 
+            afterListBox.DrawMode = DrawMode.OwnerDrawFixed;
             afterListBox.ItemHeight = 24;
-            afterListBox.Location = new Point(232, 62);
+            afterListBox.DrawItem += new DrawItemEventHandler(afterListBox_DrawItem);
+            afterListBox.MouseDoubleClick += new MouseEventHandler(afterListBox_MouseDoubleClick_);
+            afterListBox.SelectedIndexChanged += new EventHandler(afterListBox_SelectedIndexChanged);
+            afterListBox.KeyDown += new KeyEventHandler(afterListBox_KeyDown);
+            afterListBox.KeyPress += new KeyPressEventHandler(afterListBox_KeyPress);
+            afterListBox.MouseMove += new MouseEventHandler(listBox_MouseMove);
+            afterListBox.Location = new Point(232, 86);
             afterListBox.Name = "afterListBox";
             afterListBox.Size = new Size(210, 270);
             // 
             // label3
             // 
             label3.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold);
-            label3.Location = new Point(452, 36);
+            label3.Location = new Point(452, 60);
             label3.Name = "label3";
             label3.Size = new Size(210, 24);
             label3.Text = "Create";
             // 
             // createListBox
             // 
+            createListBox.DrawMode = DrawMode.OwnerDrawFixed;
             createListBox.ItemHeight = 24;
-            createListBox.Location = new Point(452, 62);
+            createListBox.DrawItem += new DrawItemEventHandler(createListBox_DrawItem);
+            createListBox.MouseDoubleClick += new MouseEventHandler(createListBox_MouseDoubleClick_1);
+            createListBox.SelectedIndexChanged += new EventHandler(createListBox_SelectedIndexChanged);
+            createListBox.KeyDown += new KeyEventHandler(createListBox_KeyDown);
+            createListBox.KeyPress += new KeyPressEventHandler(createListBox_KeyPress);
+            createListBox.MouseMove += new MouseEventHandler(listBox_MouseMove);
+            createListBox.Location = new Point(452, 86);
             createListBox.Name = "createListBox";
             createListBox.Size = new Size(210, 270);
             // 
             // label4
             // 
             label4.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold);
-            label4.Location = new Point(672, 36);
+            label4.Location = new Point(672, 60);
             label4.Name = "label4";
             label4.Size = new Size(210, 24);
             label4.Text = "Delivery";
             // 
             // deliveryListBox
             // 
+            deliveryListBox.DrawMode = DrawMode.OwnerDrawFixed;
             deliveryListBox.ItemHeight = 24;
-            deliveryListBox.Location = new Point(672, 62);
+            deliveryListBox.DrawItem += new DrawItemEventHandler(deliveryListBox_DrawItem);
+            deliveryListBox.MouseDoubleClick += new MouseEventHandler(deliveryListBox_MouseDoubleClick_1);
+            deliveryListBox.SelectedIndexChanged += new EventHandler(deliveryListBox_SelectedIndexChanged);
+            deliveryListBox.KeyDown += new KeyEventHandler(deliveryListBox_KeyDown);
+            deliveryListBox.KeyPress += new KeyPressEventHandler(deliveryListBox_KeyPress);
+            deliveryListBox.MouseMove += new MouseEventHandler(listBox_MouseMove);
+            deliveryListBox.Location = new Point(672, 86);
             deliveryListBox.Name = "deliveryListBox";
             deliveryListBox.Size = new Size(210, 270);
             // 
             // label5
             // 
             label5.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold);
-            label5.Location = new Point(892, 36);
+            label5.Location = new Point(892, 60);
             label5.Name = "label5";
             label5.Size = new Size(210, 24);
             label5.Text = "Maintenance";
             // 
             // MaintenanceListbox
             // 
+            MaintenanceListbox.DrawMode = DrawMode.OwnerDrawFixed;
             MaintenanceListbox.ItemHeight = 24;
-            MaintenanceListbox.Location = new Point(892, 62);
+            MaintenanceListbox.DrawItem += new DrawItemEventHandler(maintenanceListBox_DrawItem);
+            MaintenanceListbox.MouseDoubleClick += new MouseEventHandler(maintenanceListBox_MouseDoubleClick_1);
+            MaintenanceListbox.SelectedIndexChanged += new EventHandler(maintenanceListBox_SelectedIndexChanged);
+            MaintenanceListbox.KeyDown += new KeyEventHandler(maintenanceListBox_KeyDown);
+            MaintenanceListbox.KeyPress += new KeyPressEventHandler(maintenanceListBox_KeyPress);
+            MaintenanceListbox.MouseMove += new MouseEventHandler(listBox_MouseMove);
+            MaintenanceListbox.Location = new Point(892, 86);
             MaintenanceListbox.Name = "MaintenanceListbox";
             MaintenanceListbox.Size = new Size(210, 270);
             // 
             // button1
             // 
-            button1.Location = new Point(12, 345);
+            button1.Location = new Point(12, 369);
             button1.Name = "button1";
             button1.Size = new Size(130, 30);
             button1.Text = "Depository";
             button1.UseVisualStyleBackColor = true;
+            button1.Click += new EventHandler(button1_Click);
+            button1.MouseEnter += new EventHandler(button1_MouseEnter);
+            button1.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
             // button2
             // 
-            button2.Location = new Point(150, 345);
+            button2.Location = new Point(150, 369);
             button2.Name = "button2";
             button2.Size = new Size(130, 30);
             button2.Text = "Delivery";
             button2.UseVisualStyleBackColor = true;
+            button2.Click += new EventHandler(button2_Click);
+            button2.MouseEnter += new EventHandler(button2_MouseEnter);
+            button2.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
             // button3
             // 
-            button3.Location = new Point(288, 345);
+            button3.Location = new Point(288, 369);
             button3.Name = "button3";
             button3.Size = new Size(130, 30);
             button3.Text = "Tutorials";
             button3.UseVisualStyleBackColor = true;
+            button3.Click += new EventHandler(tutorialsToolStripMenuItem_Click);
+            button3.MouseEnter += new EventHandler(button3_MouseEnter);
+            button3.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
             // button4
             // 
-            button4.Location = new Point(426, 345);
+            button4.Location = new Point(426, 369);
             button4.Name = "button4";
             button4.Size = new Size(130, 30);
             button4.Text = "CapSure";
             button4.UseVisualStyleBackColor = true;
+            button4.Click += new EventHandler(generateCapSureInstallToolStripMenuItem_Click);
+            button4.MouseEnter += new EventHandler(button4_MouseEnter);
+            button4.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
             // button6
             // 
-            button6.Location = new Point(564, 345);
+            button6.Location = new Point(564, 369);
             button6.Name = "button6";
             button6.Size = new Size(130, 30);
             button6.Text = "Resources";
             button6.UseVisualStyleBackColor = true;
+            button6.Click += new EventHandler(button6_Click);
+            button6.MouseEnter += new EventHandler(button6_MouseEnter);
+            button6.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
             // button7
             // 
-            button7.Location = new Point(702, 345);
+            button7.Location = new Point(702, 369);
             button7.Name = "button7";
             button7.Size = new Size(130, 30);
             button7.Text = "CapSure Systems";
             button7.UseVisualStyleBackColor = true;
+            button7.Click += new EventHandler(button7_Click);
+            button7.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
             // button8
             // 
-            button8.Location = new Point(840, 345);
+            button8.Location = new Point(840, 369);
             button8.Name = "button8";
             button8.Size = new Size(130, 30);
             button8.Text = "Upload Batch";
             button8.UseVisualStyleBackColor = true;
+            button8.Click += new EventHandler(button8_Click);
+            button8.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
             // button9
             // 
-            button9.Location = new Point(978, 345);
+            button9.Location = new Point(978, 369);
             button9.Name = "button9";
             button9.Size = new Size(130, 30);
             button9.Text = "Payments";
             button9.UseVisualStyleBackColor = true;
+            button9.Click += new EventHandler(button9_Click);
+            button9.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
             // checkBox1
             // 
             checkBox1.AutoSize = true;
-            checkBox1.Location = new Point(12, 12);
+            checkBox1.Location = new Point(12, 36);
             checkBox1.Name = "checkBox1";
             checkBox1.Text = "Show help";
             checkBox1.UseVisualStyleBackColor = true;
+            checkBox1.CheckedChanged += new EventHandler(checkBox1_CheckedChanged);
             // 
             // label8
             // 
             label8.AutoSize = true;
-            label8.Location = new Point(12, 385);
+            label8.Location = new Point(12, 409);
             label8.Name = "label8";
             label8.Text = "Help";
             label8.Visible = false;
             // 
             // richTextBox1
             // 
-            richTextBox1.Location = new Point(12, 402);
+            richTextBox1.Location = new Point(12, 426);
             richTextBox1.Name = "richTextBox1";
             richTextBox1.ReadOnly = true;
             richTextBox1.Size = new Size(1090, 80);
             richTextBox1.Visible = false;
+            richTextBox1.ContentsResized += new ContentsResizedEventHandler(richTextBox1_ContentsResized);
+            richTextBox1.TextChanged += new EventHandler(richTextBox1_TextChanged);
             // 
             // button5
             // 
@@ -329,15 +410,54 @@ namespace ZenriLor
             button5.Text = "Search";
             button5.UseVisualStyleBackColor = true;
             button5.Visible = false;
+            button5.Click += new EventHandler(button5_Click);
             // 
             // statusStrip1
             // 
-            statusStrip1.Items.AddRange(new ToolStripItem[] { prepayJobNumberStatusLabel });
+            statusStrip1.Items.AddRange(new ToolStripItem[] { prepayJobNumberStatusLabel, progressBarDescriptionLabel, progressBar });
             statusStrip1.Name = "statusStrip1";
             // 
             // prepayJobNumberStatusLabel
             // 
             prepayJobNumberStatusLabel.Name = "prepayJobNumberStatusLabel";
+            // 
+            // progressBarDescriptionLabel
+            // 
+            progressBarDescriptionLabel.Name = "progressBarDescriptionLabel";
+            progressBarDescriptionLabel.Visible = false;
+            // 
+            // progressBar
+            // 
+            progressBar.Name = "progressBar";
+            progressBar.Size = new Size(300, 16);
+            progressBar.Visible = false;
+            // 
+            // menuStrip1
+            // 
+            menuStrip1.Items.AddRange(new ToolStripItem[] { officeMenuItem, toolsMenuItem, testMenuItem });
+            menuStrip1.Name = "menuStrip1";
+            officeMenuItem.DropDownItems.AddRange(new ToolStripItem[] { registerToolStripMenuItem, billingToolStripMenuItem, generateCapSureInstallToolStripMenuItem });
+            officeMenuItem.Text = "Office";
+            registerToolStripMenuItem.Text = "Register";
+            registerToolStripMenuItem.Click += new EventHandler(registerToolStripMenuItem_Click_1);
+            billingToolStripMenuItem.Text = "Billing";
+            billingToolStripMenuItem.Click += new EventHandler(billingToolStripMenuItem_Click);
+            generateCapSureInstallToolStripMenuItem.Text = "Generate CapSure Install";
+            generateCapSureInstallToolStripMenuItem.Click += new EventHandler(generateCapSureInstallToolStripMenuItem_Click);
+            toolsMenuItem.DropDownItems.AddRange(new ToolStripItem[] { jpegTagReportMenuItem, picSureDayMenuItem });
+            toolsMenuItem.Text = "Tools";
+            jpegTagReportMenuItem.Text = "JPEG Tag Report";
+            jpegTagReportMenuItem.Click += new EventHandler(jpegTagReportMenuItem_Click);
+            picSureDayMenuItem.Text = "VelsaVia Day Website";
+            picSureDayMenuItem.Click += new EventHandler(picSureDayMenuItem_Click);
+            testMenuItem.DropDownItems.AddRange(new ToolStripItem[] { runTestCode1MenuItem, runTestCode2MenuItem, telrelixFixMenuItem });
+            testMenuItem.Text = "Test";
+            runTestCode1MenuItem.Text = "Run Test Code 1";
+            runTestCode1MenuItem.Click += new EventHandler(runTestCode1MenuItem_Click);
+            runTestCode2MenuItem.Text = "Run Test Code 2";
+            runTestCode2MenuItem.Click += new EventHandler(runTestCode2MenuItem_Click);
+            telrelixFixMenuItem.Text = "Telrelix Fix";
+            telrelixFixMenuItem.Click += new EventHandler(telrelixFixMenuItem_Click);
             // 
             // openFileDialog
             // 
@@ -345,7 +465,7 @@ namespace ZenriLor
             // 
             // ZenriLorForm
             // 
-            ClientSize = new Size(1114, 520);
+            ClientSize = new Size(1114, 545);
             Controls.Add(label1);
             Controls.Add(beforeListBox);
             Controls.Add(label2);
@@ -368,6 +488,9 @@ namespace ZenriLor
             Controls.Add(label8);
             Controls.Add(richTextBox1);
             Controls.Add(statusStrip1);
+            Controls.Add(menuStrip1);
+            MainMenuStrip = menuStrip1;
+            Resize += new EventHandler(ZenriLorForm_Resize);
             Name = "ZenriLorForm";
             StartPosition = FormStartPosition.Manual;
             Text = "VelsaVia Office";

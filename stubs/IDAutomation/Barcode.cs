@@ -9,12 +9,12 @@ using ZXing.OneD;
 
 namespace IDAutomation.Windows.Forms.LinearBarCode
 {
-    public class Barcode
+    public class Barcode : IDisposable
     {
         public enum Symbologies { Code128 }
-        public enum Code128CharacterSets { SetC }
-        public enum Resolutions { Screen, Custom }
-        public enum RotationAngles { NoRotation, Clockwise90Degrees, Clockwise180Degrees, Clockwise270Degrees }
+        public enum Code128CharacterSets { SetC, AUTO }
+        public enum Resolutions { Screen, Custom, Printer, UserCustom }
+        public enum RotationAngles { NoRotation, Clockwise90Degrees, Clockwise180Degrees, Clockwise270Degrees, Zero = NoRotation }
 
         public Symbologies SymbologyID { get; set; }
         public Code128CharacterSets Code128Set { get; set; }
@@ -38,7 +38,7 @@ namespace IDAutomation.Windows.Forms.LinearBarCode
         public void PaintOnGraphics(Graphics graphics, int x, int y)
         {
             bool[] modules = new Code128Writer().encode(DataToEncode);
-            float dpi = Resolution == Resolutions.Custom ? float.Parse(ResolutionCustomDPI, CultureInfo.InvariantCulture) : graphics.DpiX;
+            float dpi = Resolution == Resolutions.Custom || Resolution == Resolutions.UserCustom ? float.Parse(ResolutionCustomDPI, CultureInfo.InvariantCulture) : graphics.DpiX;
             float pixelsPerCM = dpi / 2.54f;
             float barWidth = Math.Max(1, (float)Math.Round(cm(XDimensionCM) * pixelsPerCM));
             float barHeight = cm(BarHeightCM) * pixelsPerCM;
@@ -63,6 +63,8 @@ namespace IDAutomation.Windows.Forms.LinearBarCode
             }
             graphics.Restore(state);
         }
+
+        public void Dispose() { }
 
         private static float cm(string value)
         {

@@ -2,7 +2,10 @@
 // the service would keep in a folder on this machine, named by the setting VelsaViaServiceFolder (by default
 // "VelsaVia Service" in the user's local application data):
 //   account.txt   the one account it keeps: its e-mail, password and account id, one to a line;
-//   signins.txt   "office GUID account id", one line for each office that signed in.
+//   signins.txt   "office GUID account id", one line for each office that signed in;
+//   cards.txt     "card id|account id|last four digits|expiry", one line for each card stored (no card numbers);
+//   charges.txt   "account id|date|amount|result", one line for each charge;
+//   uploads/      the uploaded batch zips, in a folder for each account and job.
 using System;
 using System.Configuration;
 using System.IO;
@@ -37,6 +40,41 @@ namespace VelsaViaClient
             int accId = int.Parse(account[2]);
             File.AppendAllText(signInsPath, officeGuid + " " + accId + Environment.NewLine);
             return accId;
+        }
+
+        /// <summary>
+        /// Stores a payment card for the account; the card's id at the service.
+        /// </summary>
+        public int AddCard(int accId, string cardNumber, string expiry, string securityCode)
+        {
+            string cardsPath = Path.Combine(serviceFolder, "cards.txt");
+            int cardId = File.Exists(cardsPath) ? File.ReadAllLines(cardsPath).Length + 1 : 1;
+            File.AppendAllText(cardsPath, string.Join("|", cardId, accId, cardNumber.Substring(cardNumber.Length - 4), expiry) + Environment.NewLine);
+            return cardId;
+        }
+
+        /// <summary>
+        /// The account's charges: date, amount and result of each.
+        /// </summary>
+        public string[][] GetPayments(int accId)
+        {
+            string chargesPath = Path.Combine(serviceFolder, "charges.txt");
+            if (!File.Exists(chargesPath)) return new string[0][];
+            return File.ReadAllLines(chargesPath).Select(line => line.Split('|')).Where(charge => charge[0] == accId.ToString()).Select(charge => charge.Skip(1).ToArray()).ToArray();
+        }
+
+        /// <summary>
+        /// Uploads the batch folder's zip (the folder's path with ".zip") for the account's job: "Transfer Complete", or
+        /// "Transfer Failed" when there is no zip or the office has no account.
+        /// </summary>
+        public string UploadBatchToServer(DirectoryInfo batchFolder, string jobNumber, string clientName, int accId)
+        {
+            string zipPath = batchFolder.FullName.TrimEnd(Path.DirectorySeparatorChar) + ".zip";
+            if (accId == -1 || !File.Exists(zipPath)) return "Transfer Failed";
+            string uploadFolder = Path.Combine(serviceFolder, "uploads", accId.ToString(), jobNumber);
+            Directory.CreateDirectory(uploadFolder);
+            File.Copy(zipPath, Path.Combine(uploadFolder, Path.GetFileName(zipPath)), true);
+            return string.Format("Transfer Complete: batch {0} of job {1} ({2}) uploaded.", batchFolder.Name, jobNumber, clientName);
         }
 
         /// <summary>

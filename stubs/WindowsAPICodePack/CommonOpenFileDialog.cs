@@ -1,0 +1,27 @@
+// Stand-in for the Windows API Code Pack's CommonOpenFileDialog (Microsoft.WindowsAPICodePack.Dialogs), which no
+// registry serves here. As its callers use it, it picks a folder; the work is handed on to the framework's
+// FolderBrowserDialog.
+using System.Windows.Forms;
+
+namespace Microsoft.WindowsAPICodePack.Dialogs
+{
+    public enum CommonFileDialogResult { None, Ok, Cancel }
+
+    public class CommonOpenFileDialog
+    {
+        public string InitialDirectory { get; set; }
+        public bool IsFolderPicker { get; set; }
+        /// <summary>The folder picked.</summary>
+        public string FileName { get; private set; }
+
+        public CommonFileDialogResult ShowDialog()
+        {
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog { SelectedPath = InitialDirectory })
+            {
+                if (dialog.ShowDialog() != DialogResult.OK) return CommonFileDialogResult.Cancel;
+                FileName = dialog.SelectedPath;
+                return CommonFileDialogResult.Ok;
+            }
+        }
+    }
+}
