@@ -1129,7 +1129,7 @@ namespace ZenriLor
 
 
         private int jobKey;
-        private int[] columnWidths;
+        private int[] columnWidths = new int[3];
         /// <summary>
         /// -1 when no row is selected.
         /// </summary>

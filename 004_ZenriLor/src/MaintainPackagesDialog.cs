@@ -50,7 +50,7 @@ namespace ZenriLor
         /// Set by saves, adds and deletes; decides whether closing asks before discarding.
         /// </summary>
         private Boolean anythingChanged = false;
-        private int[] columnWidths;
+        private int[] columnWidths = new int[3];
         private List<String> eventLog = new List<string>();
         
 

@@ -28,21 +28,18 @@ namespace ZenriLor
             formIndex = 0;
         }
 
-        /// <summary>Millimetres in the page's display units (hundredths of an inch).</summary>
-        private static float mm(float millimetres) { return millimetres * 100 / 25.4f; }
-
         /// <summary>
         /// Renders the next form; true while more remain.
         /// </summary>
         internal static bool RenderPages(Graphics page)
         {
-            page.PageUnit = GraphicsUnit.Display;
+            page.PageUnit = GraphicsUnit.Millimeter;
             PhotoSubject form = forms[formIndex++];
             string photoPath = Path.Combine(Utility.GetDeliveryFolderPath(job, client, Global.LowResPhotoFolderName),
                 form.Subject.SubjectId == null ? "Unindexed Photos" : "Indexed Photos", Utility.ReplaceInvalidFileSystemCharacters(form.Photo.NormalSubjectId) + ".jpg");
-            RectangleF box1 = new RectangleF(mm(layout.PhotoBox1Pos.X), mm(layout.PhotoBox1Pos.Y), mm(layout.PhotoBox1Size.Width), mm(layout.PhotoBox1Size.Height));
-            RectangleF box2 = new RectangleF(mm(layout.PhotoBox2Pos.X), mm(layout.PhotoBox2Pos.Y), mm(layout.PhotoBox2Size.Width), mm(layout.PhotoBox2Size.Height));
-            using (Font font = new Font("Microsoft Sans Serif", 11, FontStyle.Bold))
+            RectangleF box1 = new RectangleF(layout.PhotoBox1Pos.PointF, layout.PhotoBox1Size.SizeF);
+            RectangleF box2 = new RectangleF(layout.PhotoBox2Pos.PointF, layout.PhotoBox2Size.SizeF);
+            using (Font font = new Font("Microsoft Sans Serif", 11 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World))    // 11 points
             {
                 if (File.Exists(photoPath))
                     using (Image photo = Image.FromFile(photoPath))
@@ -53,18 +50,20 @@ namespace ZenriLor
                         }
                 else
                     page.DrawString("No photo", font, Brushes.Black, box1);
-                page.DrawRectangle(Pens.Black, box1.X, box1.Y, box1.Width, box1.Height);
-                page.DrawRectangle(Pens.Black, box2.X, box2.Y, box2.Width, box2.Height);
+                page.DrawRectangle(new Pen(Color.Black, .5F), box1.X, box1.Y, box1.Width, box1.Height);
+                page.DrawRectangle(new Pen(Color.Black, .5F), box2.X, box2.Y, box2.Width, box2.Height);
                 string subjectText = form.Subject.SubjectId == null ? "Photo matched to no subject"
                     : string.Format("{0}, {1}\nId {2}\nGrade {3}  {4}", form.Subject.LastName, form.Subject.FirstName, form.Subject.SubjectId, form.Subject.Grade, form.Subject.GroupName);
                 page.DrawString(string.Format("{0}\nJob {1}\n\n{2}\n\nPhoto {3:D12}", client.Name, job.JobNumber, subjectText, form.Photo.PhotoKey),
-                    font, Brushes.Black, box1.Right + mm(8), box1.Top);
+                    font, Brushes.Black, box1.Right + 8, box1.Top);
             }
             using (Barcode barcode = new Barcode { SymbologyID = Barcode.Symbologies.Code128, Code128Set = Barcode.Code128CharacterSets.SetC, ShowText = true,
-                XDimensionCM = "0.03", BarHeightCM = "1", LeftMarginCM = "0", TopMarginCM = "0", Resolution = Barcode.Resolutions.Custom, ResolutionCustomDPI = "100" })
+                XDimensionCM = "0.03", BarHeightCM = "1", LeftMarginCM = "0", TopMarginCM = "0", Resolution = Barcode.Resolutions.Custom, ResolutionCustomDPI = Printer.Resolution.DPInchX.ToString() })
             {
                 barcode.DataToEncode = form.Photo.PhotoKey.ToString("D12");
-                barcode.PaintOnGraphics(page, (int)mm(layout.Barcode3BoxPos.X), (int)mm(layout.Barcode3BoxPos.Y - 20));
+                // The barcode is placed in the printer's pixels.
+                Point barcodeOrigin = (layout.Barcode3BoxPos * Printer.Resolution.DPMilliXY).Point;
+                barcode.PaintOnGraphics(page, barcodeOrigin.X, barcodeOrigin.Y);
             }
             return formIndex < forms.Count;
         }

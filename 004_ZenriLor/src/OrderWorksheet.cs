@@ -44,18 +44,19 @@ namespace ZenriLor
         /// </summary>
         internal static bool RenderPages(Graphics page)
         {
-            page.PageUnit = GraphicsUnit.Display;
-            using (Font headingFont = new Font("Microsoft Sans Serif", 11, FontStyle.Bold))
-            using (Font lineFont = new Font(FontFamily.GenericMonospace, 9))
+            page.PageUnit = GraphicsUnit.Millimeter;
+            // Font sizes of 11 and 9 points, in millimetres.
+            using (Font headingFont = new Font("Microsoft Sans Serif", 11 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World))
+            using (Font lineFont = new Font(FontFamily.GenericMonospace, 9 * 25.4f / 72, GraphicsUnit.World))
             {
                 pageNumber++;
-                page.DrawString(heading + "    Page " + pageNumber, headingFont, Brushes.Black, 50, 50);
-                page.DrawString("Order    Photo         Subject    Name                           Packages", lineFont, Brushes.Black, 50, 85);
-                float y = 105;
+                page.DrawString(heading + "    Page " + pageNumber, headingFont, Brushes.Black, 12, 12);
+                page.DrawString("Order    Photo         Subject    Name                           Packages", lineFont, Brushes.Black, 12, 22);
+                float y = 28;
                 foreach (string line in lines.Skip(lineNum).Take(linesPerPage))
                 {
-                    page.DrawString(line, lineFont, Brushes.Black, 50, y);
-                    y += 18;
+                    page.DrawString(line, lineFont, Brushes.Black, 12, y);
+                    y += 5;
                 }
             }
             lineNum += linesPerPage;

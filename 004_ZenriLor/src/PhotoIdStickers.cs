@@ -25,8 +25,9 @@ namespace ZenriLor
 			titleFormat = (StringFormat)StringFormat.GenericDefault.Clone();
 			titleFormat.FormatFlags = StringFormatFlags.DirectionVertical;
 
-			printFontSmall = new Font("Microsoft Sans Serif", 7.5F, FontStyle.Regular, GraphicsUnit.Point, 0);
-			printFontLarge = new Font("Microsoft Sans Serif", 14, FontStyle.Bold, GraphicsUnit.Point, 0);
+			// Point sizes given in millimetres, the page unit, so the text prints at its size on Mono as well.
+			printFontSmall = new Font("Microsoft Sans Serif", 7.5F * 25.4f / 72, FontStyle.Regular, GraphicsUnit.World, 0);
+			printFontLarge = new Font("Microsoft Sans Serif", 14 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
 
 			printPen = new Pen(Color.Black, 0.5F);
 			printBlackBrush = new SolidBrush(Color.Black);

@@ -68,22 +68,40 @@ namespace ZenriLor
             printDocument.Print();
         }
 
+        /// <summary>
+        /// Renders the page into a bitmap at the printer's resolution and prints the bitmap. The forms draw in
+        /// millimetres; Mono's printing graphics ignores PageUnit, and a bitmap's places text by pixels whatever its
+        /// PageUnit, so the bitmap claims 25.4 dots per inch, where a millimetre is one pixel for text and shapes alike,
+        /// and a transform scales that to its real pixels.
+        /// </summary>
         private static void OnPrintPage(object sender, PrintPageEventArgs eventArgs)
         {
-            switch (form)
+            Rectangle bounds = eventArgs.PageBounds;    // Hundredths of an inch
+            float dpi = Resolution.DPInchX > 0 ? Resolution.DPInchX : 300;
+            using (Bitmap bitmap = new Bitmap((int)(bounds.Width * dpi / 100), (int)(bounds.Height * dpi / 100)))
             {
-                case FormId.CameraCards:
-                    eventArgs.HasMorePages = CameraCards.RenderPages(eventArgs.Graphics);
-                    break;
-                case FormId.IdStickers:
-                    eventArgs.HasMorePages = PhotoIdStickers.RenderPages(eventArgs.Graphics);
-                    break;
-                case FormId.OrderForms:
-                    eventArgs.HasMorePages = OrderForms.RenderPages(eventArgs.Graphics);
-                    break;
-                case FormId.OrderWorksheet:
-                    eventArgs.HasMorePages = OrderWorksheet.RenderPages(eventArgs.Graphics);
-                    break;
+                bitmap.SetResolution(25.4f, 25.4f);
+                using (Graphics page = Graphics.FromImage(bitmap))
+                {
+                    page.Clear(Color.White);
+                    page.ScaleTransform(dpi / 25.4f, dpi / 25.4f);
+                    switch (form)
+                    {
+                        case FormId.CameraCards:
+                            eventArgs.HasMorePages = CameraCards.RenderPages(page);
+                            break;
+                        case FormId.IdStickers:
+                            eventArgs.HasMorePages = PhotoIdStickers.RenderPages(page);
+                            break;
+                        case FormId.OrderForms:
+                            eventArgs.HasMorePages = OrderForms.RenderPages(page);
+                            break;
+                        case FormId.OrderWorksheet:
+                            eventArgs.HasMorePages = OrderWorksheet.RenderPages(page);
+                            break;
+                    }
+                }
+                eventArgs.Graphics.DrawImage(bitmap, bounds);
             }
         }
     }

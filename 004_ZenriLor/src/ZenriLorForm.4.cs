@@ -172,7 +172,7 @@ namespace ZenriLor
             CameraCardsDialog dialog = new CameraCardsDialog();
             if (dialog.ShowDialog(this) != DialogResult.OK)
                 return;
-            Job job = dialog.SelectedJob;
+            Job job = PicSureDatabase.GetJob(dialog.JobNumber);
             IEnumerable<Subject> subjects = PicSureDatabase.GetSubjects(job);
             if (dialog.PrintOption == "byGroup")
                 subjects = subjects.Where(subject => dialog.GroupSelection.Contains(subject.GroupName));

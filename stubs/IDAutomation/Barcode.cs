@@ -33,12 +33,15 @@ namespace IDAutomation.Windows.Forms.LinearBarCode
 
         /// <summary>
         /// Paints the barcode with its top-left corner at the pixel (x, y) of the chosen resolution, turned clockwise
-        /// about that corner.
+        /// about that corner. The pixels are placed in the page's own units and transform, so the barcode lands where
+        /// the page's other drawing puts that point.
         /// </summary>
         public void PaintOnGraphics(Graphics graphics, int x, int y)
         {
             bool[] modules = new Code128Writer().encode(DataToEncode);
             float dpi = Resolution == Resolutions.Custom || Resolution == Resolutions.UserCustom ? float.Parse(ResolutionCustomDPI, CultureInfo.InvariantCulture) : graphics.DpiX;
+            // Page units for one pixel of the chosen resolution.
+            float unit = unitsPerInch(graphics) / dpi;
             float pixelsPerCM = dpi / 2.54f;
             float barWidth = Math.Max(1, (float)Math.Round(cm(XDimensionCM) * pixelsPerCM));
             float barHeight = cm(BarHeightCM) * pixelsPerCM;
@@ -46,22 +49,32 @@ namespace IDAutomation.Windows.Forms.LinearBarCode
             float top = cm(TopMarginCM) * pixelsPerCM;
 
             GraphicsState state = graphics.Save();
-            graphics.PageUnit = GraphicsUnit.Pixel;
-            graphics.ResetTransform();
-            graphics.ScaleTransform(graphics.DpiX / dpi, graphics.DpiY / dpi);
-            graphics.TranslateTransform(x, y);
+            graphics.TranslateTransform(x * unit, y * unit);
             graphics.RotateTransform(90 * (int)RotationAngle);
             for (int i = 0; i < modules.Length; i++)
                 if (modules[i])
-                    graphics.FillRectangle(Brushes.Black, left + i * barWidth, top, barWidth, barHeight);
+                    graphics.FillRectangle(Brushes.Black, (left + i * barWidth) * unit, top * unit, barWidth * unit, barHeight * unit);
             if (ShowText)
             {
-                using (Font font = new Font(FontFamily.GenericSansSerif, 8f, GraphicsUnit.Point))
+                // 8 points, in the page's units.
+                using (Font font = new Font(FontFamily.GenericSansSerif, 8f * unitsPerInch(graphics) / 72, GraphicsUnit.World))
                 using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center })
                     graphics.DrawString(DataToEncode, font, Brushes.Black,
-                        left + modules.Length * barWidth / 2, top + barHeight + cm(TextMarginCM) * pixelsPerCM, format);
+                        (left + modules.Length * barWidth / 2) * unit, (top + barHeight) * unit + cm(TextMarginCM) * unitsPerInch(graphics) / 2.54f, format);
             }
             graphics.Restore(state);
+        }
+
+        private static float unitsPerInch(Graphics graphics)
+        {
+            switch (graphics.PageUnit)
+            {
+                case GraphicsUnit.Millimeter: return 25.4f;
+                case GraphicsUnit.Inch: return 1;
+                case GraphicsUnit.Point: return 72;
+                case GraphicsUnit.Document: return 300;
+                default: return graphics.DpiX;
+            }
         }
 
         public void Dispose() { }
