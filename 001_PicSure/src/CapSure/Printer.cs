@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 
@@ -41,10 +42,11 @@ namespace CapSure
             printDocument = new PrintDocument();
             printDocument.PrintPage += new PrintPageEventHandler(OnPrintPage);
 
-            PrintFontSmall = new Font("Microsoft Sans Serif", 10, FontStyle.Bold, GraphicsUnit.Point, 0);
-            PrintFontMiddle = new Font("Microsoft Sans Serif", 11.5F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            PrintFontLarge = new Font("Microsoft Sans Serif", 13, FontStyle.Bold, GraphicsUnit.Point, 0);
-            PrintFontHuge = new Font("Microsoft Sans Serif", 44, FontStyle.Bold, GraphicsUnit.Point, 0);
+            // Point sizes given in millimetres, the page unit, so the text prints at its size on Mono as well.
+            PrintFontSmall = new Font("Microsoft Sans Serif", 10 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
+            PrintFontMiddle = new Font("Microsoft Sans Serif", 11.5F * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
+            PrintFontLarge = new Font("Microsoft Sans Serif", 13 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
+            PrintFontHuge = new Font("Microsoft Sans Serif", 44 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
 
             PrintPen = new Pen(Color.Black, .5F);
             PrintBrush = new SolidBrush(Color.Black);
@@ -128,19 +130,53 @@ namespace CapSure
             IsBusy = false;
         }
         
+        /// <summary>
+        /// Scale from the page's millimetres to the pixels of the bitmap that OnPrintPage renders the page on.
+        /// </summary>
+        public static Matrix PageScale = new Matrix();
+
+        /// <summary>
+        /// A transform given in the page's millimetres, as it applies on the rendered page.
+        /// </summary>
+        public static Matrix PageTransform(Matrix transform)
+        {
+            Matrix pageTransform = transform.Clone();
+            pageTransform.Multiply(PageScale, MatrixOrder.Append);
+            return pageTransform;
+        }
+
+        /// <summary>
+        /// Renders the page into a bitmap at the printer's resolution and prints the bitmap. The forms draw in
+        /// millimetres; Mono's printing graphics ignores PageUnit, and a bitmap's places text by pixels whatever its
+        /// PageUnit, so the bitmap claims 25.4 dots per inch, where a millimetre is one pixel for text and shapes alike,
+        /// and PageScale scales that to its real pixels.
+        /// </summary>
         private static void OnPrintPage(object sender, PrintPageEventArgs eventArgs)
         {
-            // Form is read here, so it has to be set before printDocument.Print is called.
-            switch (Form)
+            Rectangle bounds = eventArgs.PageBounds;    // Hundredths of an inch
+            float dpi = Resolution.DPInchX > 0 ? Resolution.DPInchX : 300;
+            using (Bitmap bitmap = new Bitmap((int)(bounds.Width * dpi / 100), (int)(bounds.Height * dpi / 100)))
             {
-                case FormId.OrderForm:
-                case  FormId.OrderFormFlip:
-                     eventArgs.HasMorePages = OrderForm.RenderPage(eventArgs.Graphics);
-                    break;
+                bitmap.SetResolution(25.4f, 25.4f);
+                PageScale = new Matrix(dpi / 25.4f, 0, 0, dpi / 25.4f, 0, 0);
+                using (Graphics page = Graphics.FromImage(bitmap))
+                {
+                    page.Clear(Color.White);
+                    page.Transform = PageScale;
+                    // Form is read here, so it has to be set before printDocument.Print is called.
+                    switch (Form)
+                    {
+                        case FormId.OrderForm:
+                        case  FormId.OrderFormFlip:
+                             eventArgs.HasMorePages = OrderForm.RenderPage(page);
+                            break;
 
-                case FormId.InfoSheet:
-                    eventArgs.HasMorePages = InfoSheet.RenderPage(eventArgs.Graphics);
-                    break;
+                        case FormId.InfoSheet:
+                            eventArgs.HasMorePages = InfoSheet.RenderPage(page);
+                            break;
+                    }
+                }
+                eventArgs.Graphics.DrawImage(bitmap, bounds);
             }
         }
 

@@ -687,7 +687,7 @@ namespace CapSure
             if (Printer.LocatorsEnabled) page.FillEllipse(Printer.LocatorBrush, barcode2Pos.X - 2, barcode2Pos.Y - 2, 4, 4);
 
             // print watermark text on photoImage2 photoImage2Pos:
-            page.Transform = watermarkTransform;
+            page.Transform = Printer.PageTransform(watermarkTransform);
             page.DrawString(watermarkText, Printer.PrintFontHuge, Printer.PrintWatermarkBrush, watermarkPos.PointF);
             if (Printer.LocatorsEnabled)
             {
@@ -698,7 +698,7 @@ namespace CapSure
 
             if (PicSureCommon.PrintEnvelopeBitmap)
             {
-                page.Transform = envelopeTransform;
+                page.Transform = Printer.PageTransform(envelopeTransform);
                 page.DrawImage(PicSureCommon.EnvelopeImage, new RectangleF(envelopePos.PointF, envelopeSize.SizeF));
 
                 // Resets the page transform when locators are enabled. Everything drawn afterwards
@@ -714,13 +714,13 @@ namespace CapSure
                 page.FillEllipse(Printer.LocatorBrush, envelopePos.X + envelopeSize.Width - 2, envelopePos.Y + envelopeSize.Height - 2, 4, 4);
             }
 
-            page.Transform = qrCodeTransform;
+            page.Transform = Printer.PageTransform(qrCodeTransform);
             page.DrawImage(qrCodeImage, new RectangleF(qrCodePos.PointF, qrCodeSize.SizeF));
             page.DrawString("Scan to order!", Printer.PrintFontLarge, Printer.PrintBrush, qrCodePos.X-2.5f, qrCodePos.Y-4);
             page.DrawString(qrContentUrl.Substring(8).ToLower(), Printer.PrintFontSmall, Printer.PrintBrush, Math.Max(qrCodePos.X - 8, 0), qrCodePos.Y + qrCodeSize.Height - 1);
             if (Printer.LocatorsEnabled) page.FillEllipse(Printer.LocatorBrush, qrCodePos.X - 2, qrCodePos.Y - 2, 4, 4);
 
-            page.Transform = returnAddressTransform;
+            page.Transform = Printer.PageTransform(returnAddressTransform);
             page.DrawString("Name _______________________\n" +
                             "Address _____________________\n" +
                             "City ________________  State ___\n" +
@@ -732,7 +732,7 @@ namespace CapSure
             barcode.PaintOnGraphics(page, barcode3PosPix.X, barcode3PosPix.Y);
             if (Printer.LocatorsEnabled) page.FillEllipse(Printer.LocatorBrush, barcode3Pos.X - 2, barcode3Pos.Y - 2, 4, 4);
 
-            page.Transform = jobNumberTransform;
+            page.Transform = Printer.PageTransform(jobNumberTransform);
             // Shows the barcode data as plain text, because barcode 3 has no text of its own.
             page.DrawString(jobNumber + "\n" + siteName+ "\n" + barcode.DataToEncode, Printer.PrintFontSmall, Printer.PrintBrush, jobNumberPos.PointF);
             if (Printer.LocatorsEnabled) page.FillEllipse(Printer.LocatorBrush, jobNumberPos.X - 2, jobNumberPos.Y - 2, 4, 4);
