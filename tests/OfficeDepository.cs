@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Xunit;
 
@@ -29,9 +30,9 @@ namespace VelsaVia.Tests
             File.WriteAllLines(Path.Combine(ServiceFolder, "account.txt"), new[] { "studio@example.com", "secret1", "4711" });
 
             Process office = Start();
-            DepositoryPromptSeen = WaitFor(() => WindowOpen("PicSure Office"));
-            Click("OK");
-            SignInSeen = WaitFor(() => WindowOpen("VelsaVia Office Sign In"));
+            DepositoryPromptSeen = WaitFor(() => WindowOpen("PicSure Office", office));
+            Click("OK", office);
+            SignInSeen = WaitFor(() => WindowOpen("VelsaVia Office Sign In", office));
             office.Kill();
             office.WaitForExit();
         }
@@ -49,6 +50,13 @@ namespace VelsaVia.Tests
             return Process.Start(startInfo);
         }
 
+        // What the program wrote to the event log (an abend's message and trace), for a failing test's message.
+        public string Events()
+        {
+            string events = Path.Combine(Home, "events");
+            return Directory.Exists(events) ? string.Join("\n", Directory.GetFiles(events, "*", SearchOption.AllDirectories).Select(File.ReadAllText)) : "";
+        }
+
         public static bool WaitFor(Func<bool> condition)
         {
             for (int i = 0; i < 300 && !condition(); i++)
@@ -56,17 +64,18 @@ namespace VelsaVia.Tests
             return condition();
         }
 
-        public static bool WindowOpen(string title)
+        // A window of the process (the program's, not this test process's own windows) with the title.
+        public static bool WindowOpen(string title, Process process)
         {
-            var search = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name \"^" + title + "$\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            var search = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --pid " + process.Id + " --name \"^" + title + "$\"") { UseShellExecute = false, RedirectStandardOutput = true });
             search.StandardOutput.ReadToEnd();
             search.WaitForExit();
             return search.ExitCode == 0;
         }
 
-        public static void Click(string button)
+        public static void Click(string button, Process process)
         {
-            Process.Start("xdotool", "search --onlyvisible --name \"^" + button + "$\" mousemove --window %1 5 5 click 1").WaitForExit();
+            Process.Start("xdotool", "search --onlyvisible --pid " + process.Id + " --name \"^" + button + "$\" mousemove --window %1 5 5 click 1").WaitForExit();
         }
 
         public void Dispose()

@@ -138,12 +138,12 @@ namespace VelsaVia.Tests
             Process office = depository.Start(), second = null;
             try
             {
-                Assert.True(OfficeDepository.WaitFor(() => OfficeDepository.WindowOpen("Before Photo Day")));
-                Assert.False(OfficeDepository.WindowOpen("VelsaVia Office Sign In"));
+                Assert.True(OfficeDepository.WaitFor(() => OfficeDepository.WindowOpen("Before Photo Day", office)), "No main form. " + depository.Events());
+                Assert.False(OfficeDepository.WindowOpen("VelsaVia Office Sign In", office));
 
                 second = depository.Start();
-                Assert.True(OfficeDepository.WaitFor(() => OfficeDepository.WindowOpen("No")));
-                OfficeDepository.Click("No");
+                Assert.True(OfficeDepository.WaitFor(() => OfficeDepository.WindowOpen("No", second)));
+                OfficeDepository.Click("No", second);
                 Assert.True(second.WaitForExit(10000));
                 Assert.False(office.HasExited);
             }
@@ -151,7 +151,7 @@ namespace VelsaVia.Tests
             {
                 setAccId(0);
                 if (second != null && !second.HasExited) second.Kill();
-                office.Kill();
+                if (!office.HasExited) office.Kill();
                 office.WaitForExit();
             }
         }
