@@ -84,13 +84,13 @@ namespace VelsaVia.Tests
         public void InfoFileSkipsOrStopsAtABadLineAndNeedsTheIdAndNameColumns()
         {
             string path = Path.Combine(OfficeDepository.Folder, "info-rules.csv");
-            File.WriteAllLines(path, new[] { "Student ID,Last,First,Grade,Homeroom", "1,A,Al,1,R1", "2,B,Bo", ",C,Cy,1,R1", "4,\"D, Jr.\",Di,2,R2" });
+            File.WriteAllLines(path, new[] { "Student ID,Last,First,Grade,Homeroom", "1,A,Al,1,R1", "2,B,Bo,1,R1,extra", ",C,Cy,1,R1", "4,\"D, Jr.\",Di,2,R2" });
             InfoFile infoFile = null;
             var driver = new OfficeDriver().Message("Subject Info File").Message("Subject Info File").Run(() => infoFile = new InfoFile(path));
             Assert.Equal(new[] { "1", "4" }, infoFile.InfoRows.Select(row => row.SubjectId));
             Assert.Equal(new[] { "R1", "R2" }, infoFile.InfoRows.Select(row => row.GroupName));
             Assert.Equal("D, Jr.", infoFile.InfoRows[1].LastName);
-            Assert.Contains("has 3 fields instead of 5", driver.Messages[0]);
+            Assert.Contains("has 6 fields instead of 5", driver.Messages[0]);
             Assert.Contains("has no id number", driver.Messages[1]);
 
             new OfficeDriver().Message("Subject Info File", DialogResult.Cancel).Run(() => infoFile = new InfoFile(path));

@@ -27,8 +27,9 @@ namespace PicSureDataObjects
         internal int DataRowCount { get { return InfoRows.Count; } }
 
         /// <summary>
-        /// Reads the file. A line it can't read is reported, and the user skips it (OK) or stops (Cancel); stopping, or
-        /// a header without the id and name columns, leaves no rows.
+        /// Reads the file. A line with more fields than the header, or without an id, is reported, and the user skips it
+        /// (OK) or stops (Cancel); stopping, or a header without the id and name columns, leaves no rows. Fields missing
+        /// at a line's end are empty.
         /// </summary>
         internal InfoFile(string filePath)
         {
@@ -39,7 +40,7 @@ namespace PicSureDataObjects
                 Utility.InvokeMessageBox(string.Format("Subject info file {0} is empty.", fileName), "Subject Info File", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            List<string> header = SplitRecord(lines[0]).Select(name => name.Trim().ToLower()).ToList();
+            List<string> header = Utility.SplitCSV(lines[0]).Select(name => name.Trim().ToLower()).ToList();
             Func<string[], int> column = names => header.FindIndex(name => names.Any(part => name.Contains(part)));
             int id = column(new[] { "id" }), last = column(new[] { "last" }), first = column(new[] { "first" }),
                 grade = column(new[] { "grade" }), group = column(new[] { "teacher", "group", "class", "homeroom" }), file = column(new[] { "file" });
@@ -51,13 +52,13 @@ namespace PicSureDataObjects
             }
             for (int lineIndex = 1; lineIndex < lines.Length; lineIndex++)
             {
-                string[] fields = SplitRecord(lines[lineIndex]);
+                string[] fields = Utility.SplitCSV(lines[lineIndex]);
                 Func<int, string> field = index => index < 0 || index >= fields.Length ? "" : fields[index].Trim();
-                if (fields.Length != header.Count || field(id) == "")
+                if (fields.Length > header.Count || field(id) == "")
                 {
                     DialogResult result = Utility.InvokeMessageBox(
                         string.Format("Line {0} of subject info file {1} {2}:\n{3}\n\nOK skips the line, Cancel stops loading the file.", lineIndex + 1, fileName,
-                            fields.Length != header.Count ? string.Format("has {0} fields instead of {1}", fields.Length, header.Count) : "has no id number", lines[lineIndex]),
+                            fields.Length > header.Count ? string.Format("has {0} fields instead of {1}", fields.Length, header.Count) : "has no id number", lines[lineIndex]),
                         "Subject Info File", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
                     if (result != DialogResult.OK)
                     {
@@ -68,34 +69,6 @@ namespace PicSureDataObjects
                 }
                 InfoRows.Add(new InfoRow { SubjectId = field(id), LastName = field(last), FirstName = field(first), Grade = field(grade), GroupName = field(group), FileName = field(file) });
             }
-        }
-
-        /// <summary>
-        /// The fields of a CSV line; a field in quotes may hold commas and doubled quotes.
-        /// </summary>
-        internal static string[] SplitRecord(string line)
-        {
-            List<string> fields = new List<string>();
-            string field = "";
-            bool quoted = false;
-            for (int i = 0; i < line.Length; i++)
-            {
-                char c = line[i];
-                if (quoted && c == '"' && i + 1 < line.Length && line[i + 1] == '"') { field += '"'; i++; }
-                else if (c == '"') quoted = !quoted;
-                else if (c == ',' && !quoted) { fields.Add(field); field = ""; }
-                else field += c;
-            }
-            fields.Add(field);
-            return fields.ToArray();
-        }
-
-        /// <summary>
-        /// A CSV line of the fields, each in quotes when it holds a comma or a quote.
-        /// </summary>
-        internal static string Record(params string[] fields)
-        {
-            return string.Join(",", fields.Select(field => field == null ? "" : field.Contains(',') || field.Contains('"') ? "\"" + field.Replace("\"", "\"\"") + "\"" : field));
         }
 
         /// <summary>

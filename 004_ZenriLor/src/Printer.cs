@@ -13,7 +13,6 @@ namespace ZenriLor
     {
         public enum FormId { CameraCards, IdStickers, OrderForms, OrderWorksheet }
 
-        public static string        Name;
         public static Resolution    Resolution;
         public static MarginsF      Margins;
 
@@ -40,8 +39,7 @@ namespace ZenriLor
         public static void Print(FormId printForm, Int16 numCopies, params object[] printParams)
         {
             form = printForm;
-            Name = AssignedPrinter(printForm);
-            printDocument.PrinterSettings.PrinterName = Name;
+            printDocument.PrinterSettings.PrinterName = AssignedPrinter(printForm);
             printDocument.PrinterSettings.Copies = numCopies;
             if (printDocument.PrinterSettings.IsValid == false)
             {

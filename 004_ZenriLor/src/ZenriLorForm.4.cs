@@ -294,13 +294,13 @@ namespace ZenriLor
             if (dialog.ShowDialog(this) != DialogResult.OK)
                 return;
             Job job = dialog.SelectedJob;
-            Client client = PicSureDatabase.GetClientByKey(job.ClientKey);
-            string filePath = Path.Combine(Utility.GetDeliveryFolderPath(job, client, ""), job.JobNumber + ".OrderUpload.csv");
-            Directory.CreateDirectory(Path.GetDirectoryName(filePath));
-            InfoFile.WriteInfoFile("Id Number,Last Name,First Name,Grade,Teacher,File Name",
-                PicSureDatabase.GetSubjects(job).Where(subject => subject.PhotoKey != 0)
-                    .Select(subject => InfoFile.Record(subject.SubjectId, subject.LastName, subject.FirstName, subject.Grade, subject.GroupName, Utility.ReplaceInvalidFileSystemCharacters(subject.NormalSubjectId) + ".jpg")),
-                filePath);
+            CsvExport csv = new CsvExport(",", false, true);
+            foreach (Subject subject in PicSureDatabase.GetSubjects(job).Where(subject => subject.PhotoKey != 0))
+            {
+                addInfoFileRow(csv, subject.SubjectId, subject);
+                csv["File Name"] = Utility.ReplaceInvalidFileSystemCharacters(subject.NormalSubjectId) + ".jpg";
+            }
+            string filePath = writeDeliveryInfoFile(job, ".OrderUpload.csv", csv);
             deliveryListBoxComplete[0] = true;
             MessageBox.Show(this, "Order upload info file created:\n" + filePath, "Create Order Upload Info File");
         }
@@ -314,19 +314,47 @@ namespace ZenriLor
             if (dialog.ShowDialog(this) != DialogResult.OK)
                 return;
             Job job = dialog.SelectedJob;
-            Client client = PicSureDatabase.GetClientByKey(job.ClientKey);
-            string filePath = Path.Combine(Utility.GetDeliveryFolderPath(job, client, ""), job.JobNumber + ".JobOrders.csv");
-            Directory.CreateDirectory(Path.GetDirectoryName(filePath));
-            var records = new List<string>();
+            Dictionary<int, Subject> subjects = PicSureDatabase.GetSubjects(job).ToDictionary(subject => subject.SubjectKey);
+            CsvExport csv = new CsvExport(",", false, true);
+            int orderCount = 0;
             foreach (Photo photo in PicSureDatabase.GetPhotos(job))
-            {
-                Subject subject = photo.SubjectKey == 0 ? null : PicSureDatabase.GetSubjects(job).FirstOrDefault(s => s.SubjectKey == photo.SubjectKey);
                 foreach (Order order in PicSureDatabase.GetOrders(photo))
-                    records.Add(InfoFile.Record(photo.SubjectId, subject?.LastName, subject?.FirstName, subject?.Grade, subject?.GroupName, photo.PhotoKey.ToString("D12") + ".jpg", order.Packages));
-            }
-            InfoFile.WriteInfoFile("Id Number,Last Name,First Name,Grade,Teacher,File Name,Packages", records, filePath);
+                {
+                    Subject subject;
+                    subjects.TryGetValue(photo.SubjectKey, out subject);
+                    addInfoFileRow(csv, photo.SubjectId, subject);
+                    csv["File Name"] = photo.PhotoKey.ToString("D12") + ".jpg";
+                    csv["Packages"] = order.Packages;
+                    orderCount++;
+                }
+            string filePath = writeDeliveryInfoFile(job, ".JobOrders.csv", csv);
             deliveryListBoxComplete[1] = true;
-            MessageBox.Show(this, string.Format("Job orders info file created with {0} order{1}:\n{2}", records.Count, Utility.IfPlural(records.Count, "s"), filePath), "Create Job Orders Info File");
+            MessageBox.Show(this, string.Format("Job orders info file created with {0} order{1}:\n{2}", orderCount, Utility.IfPlural(orderCount, "s"), filePath), "Create Job Orders Info File");
+        }
+
+        /// <summary>
+        /// Adds a row with the subject's columns of an info file, as LoadInfoFileTask reads them back.
+        /// </summary>
+        private static void addInfoFileRow(CsvExport csv, string subjectId, Subject subject)
+        {
+            csv.AddRow();
+            csv["Id Number"] = subjectId;
+            csv["Last Name"] = subject?.LastName;
+            csv["First Name"] = subject?.FirstName;
+            csv["Grade"] = subject?.Grade;
+            csv["Teacher"] = subject?.GroupName;
+        }
+
+        /// <summary>
+        /// Writes the info file into the job's delivery folder, named by the job number and the ending.
+        /// </summary>
+        private static string writeDeliveryInfoFile(Job job, string fileNameEnding, CsvExport csv)
+        {
+            string folderPath = Utility.GetDeliveryFolderPath(job, PicSureDatabase.GetClientByKey(job.ClientKey), "");
+            Directory.CreateDirectory(folderPath);
+            string filePath = Path.Combine(folderPath, job.JobNumber + fileNameEnding);
+            csv.ExportToFile(filePath);
+            return filePath;
         }
 
         /// <summary>
