@@ -13,17 +13,18 @@ namespace VelsaVia.Tests
     // The office program's depository, "/PicSure Depository" on the root drive (drives are mount points here). The
     // fixture removes it, then starts the program for the first time as a fresh machine does: the program asks for the
     // depository, and creates it and its database when told OK. The database tests of this process use the same
-    // database after that.
+    // database after that. The delivery folder the jobs write, "/PicSure Delivery", goes with it.
     public class OfficeDepository : IDisposable
     {
-        public const string Folder = "/PicSure Depository";
+        public const string Folder = "/PicSure Depository", Delivery = "/PicSure Delivery";
         public readonly string Home = Path.Combine(Path.GetTempPath(), "Office_" + Guid.NewGuid().ToString("N"));
         public readonly bool DepositoryPromptSeen, SignInSeen;
 
         public OfficeDepository()
         {
-            if (Directory.Exists(Folder))
-                Directory.Delete(Folder, true);
+            foreach (string folder in new[] { Folder, Delivery })
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
             // The service stand-in keeps its account in this process's local application data too.
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Home, "data"));
             Directory.CreateDirectory(ServiceFolder);
@@ -82,6 +83,8 @@ namespace VelsaVia.Tests
         {
             Directory.Delete(Home, true);
             Directory.Delete(Folder, true);
+            if (Directory.Exists(Delivery))
+                Directory.Delete(Delivery, true);
         }
     }
 

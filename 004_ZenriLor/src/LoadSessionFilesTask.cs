@@ -641,14 +641,33 @@ namespace ZenriLor
 
         private Bitmap resizeRotatePhoto(MemoryStream photoFileStream, int photoImageHeight)
         {
-            Bitmap photoImageOrig = new Bitmap(photoFileStream);
+            // The photo is read from a file: libgdiplus (Mono) reads a JPEG's tags only from a file, not from a stream.
+            string photoFilePath = Path.GetTempFileName();
+            File.WriteAllBytes(photoFilePath, photoFileStream.ToArray());
+            Bitmap photoImageOrig = new Bitmap(photoFilePath);
             // The "height" argument is used as the new width, giving width = height*H/W; a
             // 4000x3000 original becomes 800x600, with aspect kept.
             int photoImageWidth = photoImageHeight * photoImageOrig.Height / photoImageOrig.Width;
-            Bitmap photoImageResized = new Bitmap(photoImageOrig, photoImageHeight, photoImageWidth);
+            Bitmap photoImageResized;
+
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                // libgdiplus keeps no tags on a bitmap made in memory: the original is turned upright first, and the
+                // copy takes the size the turned copy would have.
+                Size storedSize = photoImageOrig.Size;
+                Utility.RotatePhotoImage(photoImageOrig);
+                bool turned = photoImageOrig.Size != storedSize;
+                photoImageResized = new Bitmap(photoImageOrig, turned ? photoImageWidth : photoImageHeight, turned ? photoImageHeight : photoImageWidth);
+                photoImageOrig.Dispose();
+                File.Delete(photoFilePath);
+                return photoImageResized;
+            }
+            photoImageResized = new Bitmap(photoImageOrig, photoImageHeight, photoImageWidth);
 
             // Copy properties
             for (int i = 0; i < photoImageOrig.PropertyItems.Length; i++) photoImageResized.SetPropertyItem(photoImageOrig.PropertyItems[i]);
+            photoImageOrig.Dispose();
+            File.Delete(photoFilePath);
 
             Utility.RotatePhotoImage(photoImageResized);
             return photoImageResized;

@@ -203,10 +203,10 @@ namespace ZenriLor {
       return select(() => new Photo(), "SELECT * FROM Photos WHERE JobKey = @JobKey ORDER BY PhotoKey", "@JobKey", job.JobKey);
     }
 
-    /// <summary>The job's photos that are matched to a subject, each with its subject.</summary>
+    /// <summary>The job's photos, each with the subject it is matched to (a subject with no fields when it is matched to none).</summary>
     internal static IEnumerable<PhotoSubject> GetPhotosDeliverable(Job job) {
       List<PhotoSubject> photoSubjects = new List<PhotoSubject>();
-      using (SQLiteCommand command = new SQLiteCommand("SELECT Photos.*, Subjects.* FROM Photos JOIN Subjects ON Subjects.SubjectKey = Photos.SubjectKey " +
+      using (SQLiteCommand command = new SQLiteCommand("SELECT Photos.*, Subjects.* FROM Photos LEFT JOIN Subjects ON Subjects.SubjectKey = Photos.SubjectKey " +
         "AND Subjects.PhotoKey = Photos.PhotoKey WHERE Photos.JobKey = @JobKey ORDER BY Photos.PhotoKey", Connection)) {
         command.Parameters.AddWithValue("@JobKey", job.JobKey);
         using (SQLiteDataReader reader = command.ExecuteReader()) {
