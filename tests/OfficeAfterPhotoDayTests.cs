@@ -19,7 +19,7 @@ namespace VelsaVia.Tests
 
         public OfficeAfterPhotoDayTests(OfficeDepository depository) { }
 
-        private static Action<Form> pick(string jobNumber)
+        internal static Action<Form> Pick(string jobNumber)
         {
             return window => { OfficeDriver.Set(window, "comboBox_JobNumber", jobNumber); OfficeDriver.Press(window, "button_Okay"); };
         }
@@ -37,7 +37,7 @@ namespace VelsaVia.Tests
         // Loads the job's session files, answering OK to both questions; a tag is given if a new station is met.
         internal static OfficeDriver LoadSessionFiles(string jobNumber, string stationTag = null)
         {
-            var driver = new OfficeDriver().Answer("Load Photo Session Files", pick(jobNumber)).Message(title);
+            var driver = new OfficeDriver().Answer("Load Photo Session Files", Pick(jobNumber)).Message(title);
             if (stationTag != null)
                 driver.Answer(title, window => { OfficeDriver.Set(window, "textBox_Answer", stationTag); OfficeDriver.Press(window, "button_Okay"); });
             return driver.Message(title).Message(title).DoubleClick("afterListBox", 0);
@@ -77,13 +77,13 @@ namespace VelsaVia.Tests
         {
             jobWithSubjects("Gum School", "G2026");
             OfficeBeforePhotoDayTests.AddClientAndJob("Hazel School", "H2026");
-            new OfficeDriver().Answer("Set Prepay Job Number", pick("G2026")).DoubleClick("afterListBox", 1);
+            new OfficeDriver().Answer("Set Prepay Job Number", Pick("G2026")).DoubleClick("afterListBox", 1);
             Assert.Equal("G2026", OfficeDriver.Field<ToolStripStatusLabel>(OfficeDriver.Form, "prepayJobNumberStatusLabel").Text);
         }
 
         // A job with subjects whose session file has photos of subjects 1 and 2 and of an id no subject has; photo keys,
         // unique in the office, are taken from the job's letter.
-        private static Job jobWithPhotos(string client, string jobNumber)
+        internal static Job JobWithPhotos(string client, string jobNumber)
         {
             Job job = jobWithSubjects(client, jobNumber);
             string p = jobNumber.Substring(0, 1);
@@ -97,19 +97,19 @@ namespace VelsaVia.Tests
         [Fact]
         public void CreateYearbookMediaCopiesTheYearbookCropsAndIndexesThemOrAsksWhenCropsAreMissing()
         {
-            Job job = jobWithPhotos("Ivy School", "I2026");
+            Job job = JobWithPhotos("Ivy School", "I2026");
             string midRes = deliveryFolder(job, "Source Image Files MidRes");
             Func<string, string> crops = subfolder => Directory.CreateDirectory(Path.Combine(midRes, subfolder, "YearbookCrop")).FullName;
             foreach (string photo in Directory.GetFiles(Path.Combine(midRes, "Indexed Photos")))
                 File.Copy(photo, Path.Combine(crops("Indexed Photos"), Path.GetFileName(photo)));
             const string yearbook = "Create Yearbook File";
-            var driver = new OfficeDriver().Answer("Create Yearbook Media", pick("I2026")).Message(yearbook, DialogResult.Cancel).Message(yearbook)
+            var driver = new OfficeDriver().Answer("Create Yearbook Media", Pick("I2026")).Message(yearbook, DialogResult.Cancel).Message(yearbook)
                 .DoubleClick("createListBox", 0);
             Assert.StartsWith("ALERT! Only 2 of 3 photos found in session files.\n1 photo missing.", driver.Messages[0]);
             Assert.Equal("Yearbook file creation for job I2026 cancelled.", driver.Messages[1]);
 
             File.Copy(Path.Combine(midRes, "Unindexed Photos", "X9.jpg"), Path.Combine(crops("Unindexed Photos"), "X9.jpg"));
-            driver = new OfficeDriver().Answer("Create Yearbook Media", pick("I2026")).Message(yearbook).DoubleClick("createListBox", 0);
+            driver = new OfficeDriver().Answer("Create Yearbook Media", Pick("I2026")).Message(yearbook).DoubleClick("createListBox", 0);
             Assert.Equal("Success creating yearbook file for job I2026.\nSee Delivery folder.", driver.Messages[0]);
             string folder = deliveryFolder(job, Path.Combine("Yearbook", "I2026"));
             Assert.Equal(new[] { "I2026\tIndexed Photos\tI1.jpg\t3\tAvery\tAnn\t\t\tRoom 1\t\t\tI1", "I2026\tIndexed Photos\tI2.jpg\t3\tBrook\tBen\t\t\tRoom 1\t\t\tI2" },
@@ -122,17 +122,17 @@ namespace VelsaVia.Tests
         [Fact]
         public void CreateOrderBatchPutsTheOrdersInNoBatchIntoTheNextBatch()
         {
-            Job job = jobWithPhotos("Juniper School", "J2026");
+            Job job = JobWithPhotos("Juniper School", "J2026");
             foreach (Photo photo in PicSureDatabase.GetPhotos(job).Take(2))
                 new Order { PhotoKey = photo.PhotoKey, Packages = "2A,B" }.Insert();
             const string batch = "Create Order Batch";
-            var driver = new OfficeDriver().Answer(batch, pick("J2026")).Message(batch).DoubleClick("createListBox", 1);
+            var driver = new OfficeDriver().Answer(batch, Pick("J2026")).Message(batch).DoubleClick("createListBox", 1);
             Assert.Equal("Batch 1 of job J2026 created with 2 photo orders.", driver.Messages[0]);
             OrderBatch created = PicSureDatabase.GetOrderBatch(job.JobKey, 1);
             Assert.Equal(2, created.NumPhotoOrders);
             Assert.All(PicSureDatabase.GetPhotos(job).Take(2).SelectMany(PicSureDatabase.GetOrders), order => Assert.Equal(created.OrderBatchKey, order.OrderBatchKey));
 
-            driver = new OfficeDriver().Answer(batch, pick("J2026")).Message(batch).DoubleClick("createListBox", 1);
+            driver = new OfficeDriver().Answer(batch, Pick("J2026")).Message(batch).DoubleClick("createListBox", 1);
             Assert.Equal("Job J2026 has no orders that are not in a batch.", driver.Messages[0]);
         }
 
@@ -140,7 +140,7 @@ namespace VelsaVia.Tests
         public void LoadSessionFilesStopsWhenTheJobHasNoSessionFile()
         {
             jobWithSubjects("Larch School", "L3026");
-            var driver = new OfficeDriver().Answer("Load Photo Session Files", pick("L3026")).Message(title).DoubleClick("afterListBox", 0);
+            var driver = new OfficeDriver().Answer("Load Photo Session Files", Pick("L3026")).Message(title).DoubleClick("afterListBox", 0);
             Assert.Equal(new[] { "No photo session file found in depository for job L3026." }, driver.Messages);
         }
 
@@ -168,7 +168,7 @@ namespace VelsaVia.Tests
             Func<string, string, bool, string> load = (id, guid, asked) =>
             {
                 SessionFiles.Write(OfficeDepository.Folder, "N3026.1.zip", new[] { id, guid, "0.9" }, SessionFiles.Photo(401, "N1", "N3026", photoDay));
-                var driver = new OfficeDriver().Answer("Load Photo Session Files", pick("N3026")).Message(title).Message(title);
+                var driver = new OfficeDriver().Answer("Load Photo Session Files", Pick("N3026")).Message(title).Message(title);
                 if (asked)
                     driver.Answer(title, window => { OfficeDriver.Set(window, "textBox_Answer", "N" + id.Length); OfficeDriver.Press(window, "button_Okay"); });
                 return string.Join("|", driver.Message(title).Message(title).DoubleClick("afterListBox", 0).Messages);

@@ -408,7 +408,9 @@ namespace ZenriLor
 		/// </summary>
 		private void PreventSleep()
 		{
-			SetThreadExecutionState(EXECUTION_STATE.ES_CONTINUOUS | EXECUTION_STATE.ES_AWAYMODE_REQUIRED);
+			// Where the host has no kernel32 (Mono on Linux), its sleep is left as it is.
+			try { SetThreadExecutionState(EXECUTION_STATE.ES_CONTINUOUS | EXECUTION_STATE.ES_AWAYMODE_REQUIRED); }
+			catch (TypeLoadException) { }
 		}
 	}
 }

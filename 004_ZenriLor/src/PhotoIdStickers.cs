@@ -204,19 +204,19 @@ namespace ZenriLor
 
 				if (data.GroupName == "[Unmatched]")
 				{
-					var imagePath = string.Format("{0}\\{1}.jpg", unindexedPhotosFolderPath, subject.SubjectId);
+					var imagePath = Path.Combine(unindexedPhotosFolderPath, subject.SubjectId + ".jpg");
 					image = createStickerImage(page, imagePath, subject.SubjectId, "");
 				}
 				else
 				{
-					var imagePath = string.Format("{0}\\{1}.jpg", indexedPhotosFolderPath, subject.SubjectId);
+					var imagePath = Path.Combine(indexedPhotosFolderPath, subject.SubjectId + ".jpg");
 					var exists = File.Exists(imagePath);
 
 					// A photo may be saved without the leading zeros of the subject ID, e.g.
 					// "00123" is also looked for as "123.jpg".
 					if (!exists && subject.SubjectId[0] == '0')
 					{
-						imagePath = string.Format("{0}\\{1}.jpg", indexedPhotosFolderPath, subject.SubjectId.TrimStart('0'));
+						imagePath = Path.Combine(indexedPhotosFolderPath, subject.SubjectId.TrimStart('0') + ".jpg");
 						exists = File.Exists(imagePath);
 					}
 
@@ -232,7 +232,8 @@ namespace ZenriLor
 					float x = pagePositionFirstSticker.X - pageRowIndex * stickerSize.Height;
 					float y = pagePositionFirstSticker.Y + pageColIndex * stickerSize.Width;
 
-					page.DrawImage(image, x, y);
+					// At its size in millimetres: libgdiplus draws an image's pixels as page units.
+					page.DrawImage(image, x, y, image.Width / Printer.Resolution.DPMilliXY.Width, image.Height / Printer.Resolution.DPMilliXY.Height);
 
 					getSubjectNextStickerPosition();
 				}
@@ -257,8 +258,12 @@ namespace ZenriLor
 		{
 			try { 
 				Size renderedSize = (stickerSize * Printer.Resolution.DPMilliXY).Size;
-				bm = new Bitmap(renderedSize.Width, renderedSize.Height, page);
+				// As on the printer's page, a millimetre is one pixel scaled to the sticker's pixels: libgdiplus (Mono)
+				// places text by pixels whatever the PageUnit (and crashes turning a bitmap made from a Graphics).
+				bm = new Bitmap(renderedSize.Width, renderedSize.Height);
+				bm.SetResolution(25.4f, 25.4f);
 				Graphics stickerGraphics = Graphics.FromImage(bm);
+				stickerGraphics.ScaleTransform(Printer.Resolution.DPMilliXY.Width, Printer.Resolution.DPMilliXY.Height);
 
 				stickerGraphics.PageUnit = GraphicsUnit.Millimeter;
 				stickerGraphics.CompositingMode = CompositingMode.SourceOver;

@@ -22,8 +22,8 @@ namespace ZenriLor
 		internal static string GetDeliveryFolderPath(Job job, Client client, string subfolderName)
 		{
 			// The path ends with a separator, so the subfolder combines under it. Example job 1234
-			// with client Lincoln gives <DeliveryFolderPath>1234.Lincoln\.
-			string path = string.Format("{0}{1}.{2}\\", Global.DeliveryFolderPath, job.JobNumber, client.Name);
+			// with client Lincoln gives <DeliveryFolderPath>1234.Lincoln\ (a slash where paths use one).
+			string path = string.Format("{0}{1}.{2}{3}", Global.DeliveryFolderPath, job.JobNumber, client.Name, Path.DirectorySeparatorChar);
 			if (!string.IsNullOrEmpty(subfolderName))
 				path = Path.Combine(path, subfolderName);
 			return path;
