@@ -76,7 +76,7 @@ namespace VelsaVia.Tests
         public void SetPrepayJobNumberMakesTheChosenJobActive()
         {
             jobWithSubjects("Gum School", "G2026");
-            OfficeBeforePhotoDayTests.AddClientAndJob("Hazel School", "H2026");
+            OfficeBeforePhotoDayTests.AddClientAndJob("Hazel School", "H3026");
             new OfficeDriver().Answer("Set Prepay Job Number", Pick("G2026")).DoubleClick("afterListBox", 1);
             Assert.Equal("G2026", OfficeDriver.Field<ToolStripStatusLabel>(OfficeDriver.Form, "prepayJobNumberStatusLabel").Text);
         }
