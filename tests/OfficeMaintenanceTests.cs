@@ -1,6 +1,8 @@
 extern alias office;
 using System;
+using System.ComponentModel;
 using System.IO;
+using System.Reflection;
 using System.Linq;
 using System.Windows.Forms;
 using office::PicSureDataObjects;
@@ -113,6 +115,15 @@ namespace VelsaVia.Tests
             string path = Path.Combine(Utility.GetDeliveryFolderPath(job, PicSureDatabase.GetClientByKey(job.ClientKey), ""), "Retake.csv");
             Assert.EndsWith(path, driver.Messages[0]);
             Assert.Equal(new[] { "sep=,", "First Name,Last Name,Student ID,Class Name", "Cal,Carter,Y3,Room 2" }, File.ReadAllLines(path));
+        }
+
+        [Fact]
+        public void TutorialsHandsItsAddressToTheSystemsBrowserWhichThisMachineHasNot()
+        {
+            var handler = typeof(ZenriLorForm).GetMethod("tutorialsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance);
+            var error = Assert.Throws<TargetInvocationException>(() => handler.Invoke(OfficeDriver.Form, new object[] { null, EventArgs.Empty }));
+            Assert.IsType<Win32Exception>(error.InnerException);
+            Assert.Contains("Process.Start (System.String fileName)", error.InnerException.StackTrace);
         }
     }
 }
