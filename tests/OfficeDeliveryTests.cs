@@ -79,7 +79,7 @@ namespace VelsaVia.Tests
             var pdf = OfficePrinting.NextPdf(() => new OfficeDriver()
                 .Answer("Print Photo ID Stickers", window => { OfficeDriver.Set(window, "comboBox_JobNumber", "S3026"); OfficeDriver.Press(window, "button_Print"); })
                 .DoubleClick("deliveryListBox", 2));
-            Assert.Contains("Pages:           2", pdfInfo(pdf));
+            Assert.Contains("Pages:           2", OfficePrinting.Info(pdf));
             Assert.Equal(2, stickerPhotos(OfficePrinting.Page(pdf, 1)));
             Assert.Equal(0, stickerPhotos(OfficePrinting.Page(pdf, 2)));
         }
@@ -101,14 +101,6 @@ namespace VelsaVia.Tests
                 .Message("Print Photo ID Stickers").DoubleClick("deliveryListBox", 3));
             Assert.Equal(new[] { "Number of stickers must be a whole number from 1 up." }, driver.Messages);
             Assert.Equal(6, stickerPhotos(OfficePrinting.Page(pdf, 1)));
-        }
-
-        private static string pdfInfo(string pdf)
-        {
-            var info = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdfinfo", "\"" + pdf + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            string output = info.StandardOutput.ReadToEnd();
-            info.WaitForExit();
-            return output;
         }
     }
 }

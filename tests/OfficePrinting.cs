@@ -30,11 +30,11 @@ namespace VelsaVia.Tests
             return pdf;
         }
 
-        // The first page as an image.
-        public static Bitmap Page(string pdf, int page = 1)
+        // A page (the first by default) as an image.
+        public static Bitmap Page(string pdf, int page = 1, int dotsPerInch = 150)
         {
             string png = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Process.Start(new ProcessStartInfo("pdftoppm", "-png -r 150 -f " + page + " -l " + page + " -singlefile \"" + pdf + "\" " + png) { UseShellExecute = false }).WaitForExit();
+            Process.Start(new ProcessStartInfo("pdftoppm", "-png -r " + dotsPerInch + " -f " + page + " -l " + page + " -singlefile \"" + pdf + "\" " + png) { UseShellExecute = false }).WaitForExit();
             return new Bitmap(png + ".png");
         }
 
@@ -47,10 +47,21 @@ namespace VelsaVia.Tests
 
         public static string Text(string pdf)
         {
-            var text = Process.Start(new ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
-            string output = text.StandardOutput.ReadToEnd();
+            return output("pdftotext", "\"" + pdf + "\" -");
+        }
+
+        // What pdfinfo tells of the PDF ("Pages: ...").
+        public static string Info(string pdf)
+        {
+            return output("pdfinfo", "\"" + pdf + "\"");
+        }
+
+        private static string output(string program, string arguments)
+        {
+            var text = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+            string result = text.StandardOutput.ReadToEnd();
             text.WaitForExit();
-            return output;
+            return result;
         }
     }
 }

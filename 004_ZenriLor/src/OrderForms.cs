@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using IDAutomation.Windows.Forms.LinearBarCode;
 
@@ -16,6 +17,14 @@ namespace ZenriLor
         private static Client client;
         private static List<PhotoSubject> forms;
         private static int formIndex;
+
+        /// <summary>
+        /// The order forms' own paper, the layout's page size (in hundredths of an inch).
+        /// </summary>
+        internal static PaperSize Paper
+        {
+            get { return new PaperSize("Order form", (int)(layout.PageSize.Width / 25.4f * 100), (int)(layout.PageSize.Height / 25.4f * 100)); }
+        }
 
         /// <summary>
         /// Parameters by position: job, client, the photos with their subjects.

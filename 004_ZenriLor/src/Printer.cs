@@ -48,6 +48,7 @@ namespace ZenriLor
             }
             Resolution = new Resolution(printDocument.DefaultPageSettings.PrinterResolution.X, printDocument.DefaultPageSettings.PrinterResolution.Y);
             Margins = new MarginsF(3.3f, 3.3f, 3.3f, 3.3f);
+            printDocument.DefaultPageSettings.PaperSize = printDocument.PrinterSettings.DefaultPageSettings.PaperSize;
             switch (printForm)
             {
                 case FormId.CameraCards:
@@ -58,6 +59,7 @@ namespace ZenriLor
                     break;
                 case FormId.OrderForms:
                     OrderForms.Setup(printParams);
+                    printDocument.DefaultPageSettings.PaperSize = OrderForms.Paper;
                     break;
                 case FormId.OrderWorksheet:
                     OrderWorksheet.Setup(printParams);

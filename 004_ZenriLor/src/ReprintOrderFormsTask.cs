@@ -57,7 +57,8 @@ namespace ZenriLor
                 Subject subject;
                 if (subjects.TryGetValue(photo.SubjectKey, out subject))
                 {
-                    if (subjectSelectOption != "groups" || groupSelection.Contains(subject.GroupName))
+                    // A subject's older photo, left by a reshoot, has no form of its own.
+                    if (subject.PhotoKey == photo.PhotoKey && (subjectSelectOption != "groups" || groupSelection.Contains(subject.GroupName)))
                         indexed.Add(new PhotoSubject { Photo = photo, Subject = subject });
                 }
                 else if (includeUnindexedPhotos)
