@@ -1,6 +1,7 @@
 // Stand-in for the Windows API Code Pack's CommonOpenFileDialog (Microsoft.WindowsAPICodePack.Dialogs), which no
 // registry serves here. As its callers use it, it picks a folder; the work is handed on to the framework's
 // FolderBrowserDialog.
+using System.IO;
 using System.Windows.Forms;
 
 namespace Microsoft.WindowsAPICodePack.Dialogs
@@ -16,7 +17,8 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 
         public CommonFileDialogResult ShowDialog()
         {
-            using (FolderBrowserDialog dialog = new FolderBrowserDialog { SelectedPath = InitialDirectory })
+            // A start folder that this machine has not (the callers name Windows paths) is left to the dialog.
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog { SelectedPath = Directory.Exists(InitialDirectory) ? InitialDirectory : "" })
             {
                 if (dialog.ShowDialog() != DialogResult.OK) return CommonFileDialogResult.Cancel;
                 FileName = dialog.SelectedPath;
