@@ -32,7 +32,7 @@ namespace VelsaVia.Tests
         }
 
         // Answers the folder picker (the framework's folder browser) with the folder.
-        private static Action<Form> pickFolder(string folder)
+        internal static Action<Form> PickFolder(string folder)
         {
             return window =>
             {
@@ -48,7 +48,7 @@ namespace VelsaVia.Tests
         public void AutocropCropsEachPortraitThreeWaysAndRejectsAPhotoWithoutAFace()
         {
             string folder = photoFolder();
-            new OfficeDriver().Answer("Browse For Folder", pickFolder(folder))
+            new OfficeDriver().Answer("Browse For Folder", PickFolder(folder))
                 .Answer("Autocrop Photo Batch", window => OfficeDriver.Press(window, "button_Okay")).DoubleClick("MaintenanceListbox", 8);
             foreach (string crop in new[] { "InternetCrop", "YearbookCrop", "IDCrop" })
                 Assert.Equal(new[] { "1001.jpg", "1002.jpg" }, Directory.GetFiles(Path.Combine(folder, crop)).Select(Path.GetFileName).OrderBy(name => name));
@@ -79,7 +79,7 @@ namespace VelsaVia.Tests
         {
             string folder = photoFolder();
             File.Delete(Path.Combine(folder, "empty.jpg"));
-            var driver = new OfficeDriver().Answer("Browse For Folder", pickFolder(folder))
+            var driver = new OfficeDriver().Answer("Browse For Folder", PickFolder(folder))
                 .Answer("Manually Crop Photos", window => { OfficeDriver.Press(window, "button_Save"); OfficeDriver.Press(window, "button_Save"); })
                 .Message("Manually Crop Photos").DoubleClick("MaintenanceListbox", 9);
             Assert.Equal(new[] { "All photos of the folder are done." }, driver.Messages);

@@ -24,9 +24,9 @@ namespace ZenriLor
                 try
                 {
                     // The kept id counts while its process runs; a process started after the id was kept has only
-                    // been given the same id again.
+                    // been given the same id again. (Start times are known to the second only.)
                     Process running = Process.GetProcessById(runningId);
-                    if (!running.HasExited && running.StartTime <= File.GetLastWriteTime(processIdFilePath))
+                    if (!running.HasExited && running.StartTime <= File.GetLastWriteTime(processIdFilePath).AddSeconds(1))
                         return false;
                 }
                 catch (ArgumentException) { } // No process with that id

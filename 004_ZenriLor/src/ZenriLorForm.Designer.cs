@@ -331,7 +331,7 @@ namespace ZenriLor
             button4.Size = new Size(130, 30);
             button4.Text = "CapSure";
             button4.UseVisualStyleBackColor = true;
-            button4.Click += new EventHandler(generateCapSureInstallToolStripMenuItem_Click);
+            button4.Click += new EventHandler(button4_Click);
             button4.MouseEnter += new EventHandler(button4_MouseEnter);
             button4.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 

@@ -109,7 +109,7 @@ namespace ZenriLor
         try
         {
           // Opening with append set to false replaces any earlier report from a previous run.
-          streamWriter = new StreamWriter(@"c:\PicSure Delivery\Telrelix report", false, Encoding.ASCII);
+          streamWriter = new StreamWriter(Path.Combine(Global.DeliveryFolderPath, "Telrelix report"), false, Encoding.ASCII);
         }
         catch
         {
