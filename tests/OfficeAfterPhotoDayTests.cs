@@ -186,5 +186,23 @@ namespace VelsaVia.Tests
             Assert.Equal(entries + 1, PicSureDatabase.GetAllCapsureEntry().Count());
             Assert.Contains(PicSureDatabase.GetAllCapsureEntry(), entry => entry.CapSureName == "9999" && entry.Tag == "N4");
         }
+
+        [Fact]
+        public void APhotoIsTurnedUprightAsItsOrientationTagSays()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
+            foreach (int orientation in new[] { 5, 6 })
+            {
+                var shot = SessionFiles.Photo(1, "1", "X", photoDay);
+                shot.Orientation = orientation;
+                File.WriteAllBytes(path, SessionFiles.Jpeg(shot));
+                using (System.Drawing.Image photo = System.Drawing.Image.FromFile(path))
+                {
+                    Assert.True(Utility.RotatePhotoImage(photo));
+                    Assert.Equal(new System.Drawing.Size(500, 400), photo.Size);
+                }
+            }
+            File.Delete(path);
+        }
     }
 }

@@ -21,6 +21,7 @@ namespace VelsaVia.Tests
             public string Job;
             public DateTime Time;
             public string Marks = "Selected,Printed";
+            public int Orientation = 1;
         }
 
         public static Shot Photo(int photoKey, string subjectId, string job, DateTime time)
@@ -64,14 +65,14 @@ namespace VelsaVia.Tests
             }
             string title = string.Format("Job: {0}\nSite: Main Hall\nPicId: {1}", shot.Job, shot.PhotoKey);
             string comment = string.Format("Contact: Office\nSubject: Student {0}\nSubject id#: {0}\n{1}", shot.SubjectId, shot.Marks);
-            byte[] exif = exifBlock(title, comment, shot.Time.ToString("yyyy:MM:dd HH:mm:ss"));
+            byte[] exif = exifBlock(shot.Orientation, title, comment, shot.Time.ToString("yyyy:MM:dd HH:mm:ss"));
             int app0End = image[3] == 0xE0 ? 4 + (image[4] << 8 | image[5]) : 2;
             return image.Take(app0End).Concat(exif).Concat(image.Skip(app0End)).ToArray();
         }
 
-        // APP1 "Exif": a little-endian TIFF block, IFD0 with the orientation (upright), XP_Title, XP_Comment and the Exif
+        // APP1 "Exif": a little-endian TIFF block, IFD0 with the orientation, XP_Title, XP_Comment and the Exif
         // sub-IFD holding DateTimeOriginal.
-        private static byte[] exifBlock(string title, string comment, string time)
+        private static byte[] exifBlock(int orientation, string title, string comment, string time)
         {
             List<byte> tiff = new List<byte>(Encoding.ASCII.GetBytes("II"));
             tiff.AddRange(BitConverter.GetBytes((short)42));
@@ -81,7 +82,7 @@ namespace VelsaVia.Tests
             int valueOffset = 8 + ifd0Size + subIfdSize;
             int[] offsets = { valueOffset, valueOffset + values[0].Length, valueOffset + values[0].Length + values[1].Length };
             tiff.AddRange(BitConverter.GetBytes((short)4));
-            tiff.AddRange(entry(274, 3, 1, 1));
+            tiff.AddRange(entry(274, 3, 1, orientation));
             tiff.AddRange(entry(34665, 4, 1, 8 + ifd0Size));
             tiff.AddRange(entry(40091, 2, values[0].Length, offsets[0]));
             tiff.AddRange(entry(40092, 2, values[1].Length, offsets[1]));

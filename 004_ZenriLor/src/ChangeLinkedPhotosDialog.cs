@@ -45,10 +45,10 @@ namespace ZenriLor {
         }
 
         private void InitializeComponent() {
-            this.photoLinkControl1 = new ZenriLor.PhotoLinkControl();
-            this.photoLinkControl2 = new ZenriLor.PhotoLinkControl();
-            this.photoLinkControl3 = new ZenriLor.PhotoLinkControl();
-            this.photoLinkControl4 = new ZenriLor.PhotoLinkControl();
+            this.photoLinkControl1 = new global::ZenriLor.PhotoLinkControl();
+            this.photoLinkControl2 = new global::ZenriLor.PhotoLinkControl();
+            this.photoLinkControl3 = new global::ZenriLor.PhotoLinkControl();
+            this.photoLinkControl4 = new global::ZenriLor.PhotoLinkControl();
             this.button1 = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // photoLinkControl1

@@ -4,8 +4,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using PicSure.DataObjects;
-using PicSureClient;
+using VelsaVia.DataObjects;
+using VelsaViaClient;
 
 namespace ZenriLor
 {
@@ -67,9 +67,9 @@ namespace ZenriLor
             SelectedCard = 0;
             SetAsDefault = false;
 
-            var paymentClient = new PicSureComClient();
+            var paymentClient = new VelsaViaComClient();
 
-            PicSure.DataObjects.ChargeInfo ci = new PicSure.DataObjects.ChargeInfo();
+            ChargeInfo ci = new ChargeInfo();
             // First() throws when no card entries are stored.
             ci.cardIndex = PicSureDatabase.getCCEntriesServerEntryId().First();
             ci.amount = paymentDetails.TotalPurchase;

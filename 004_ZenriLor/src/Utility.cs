@@ -750,9 +750,8 @@ namespace ZenriLor
                 case 2: { flip = RotateFlipType.RotateNoneFlipX; break; }
                 case 3: { flip = RotateFlipType.Rotate180FlipNone; break; }
                 case 4: { flip = RotateFlipType.Rotate180FlipX; break; }
-                // Cases 5 and 7 are the transposed orientations. 7 maps to Rotate270FlipX, while 5
-                // maps to a plain horizontal flip.
-                case 5: { flip = RotateFlipType.RotateNoneFlipX; break; }
+                // Cases 5 and 7 are the transposed orientations.
+                case 5: { flip = RotateFlipType.Rotate90FlipX; break; }
                 case 6: { flip = RotateFlipType.Rotate90FlipNone; break; }
                 case 7: { flip = RotateFlipType.Rotate270FlipX; break; }
                 case 8: { flip = RotateFlipType.Rotate270FlipNone; break; }

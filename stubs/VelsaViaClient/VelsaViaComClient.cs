@@ -5,11 +5,14 @@
 //   signins.txt   "office GUID account id", one line for each office that signed in;
 //   cards.txt     "card id|account id|last four digits|expiry", one line for each card stored (no card numbers);
 //   charges.txt   "account id|date|amount|result", one line for each charge;
+// A billing service can't be had: a charge is declined unless a test's own call sets ApproveCharges.
 //   uploads/      the uploaded batch zips, in a folder for each account and job.
 using System;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using VelsaVia.DataObjects;
 
 namespace VelsaViaClient
 {
@@ -51,6 +54,25 @@ namespace VelsaViaClient
             int cardId = File.Exists(cardsPath) ? File.ReadAllLines(cardsPath).Length + 1 : 1;
             File.AppendAllText(cardsPath, string.Join("|", cardId, accId, cardNumber.Substring(cardNumber.Length - 4), expiry) + Environment.NewLine);
             return cardId;
+        }
+
+        /// <summary>
+        /// Whether charges are approved; only a test's own call sets it.
+        /// </summary>
+        public static bool ApproveCharges;
+
+        /// <summary>
+        /// Charges the card (its id at the service) with the amount and keeps the charge for its account: 1 when it is
+        /// paid, 0 when declined.
+        /// </summary>
+        public Task<int> ChargeCardAsync(ChargeInfo charge)
+        {
+            string cardsPath = Path.Combine(serviceFolder, "cards.txt");
+            string[] card = File.Exists(cardsPath) ? File.ReadAllLines(cardsPath).Select(line => line.Split('|')).FirstOrDefault(fields => fields[0] == charge.cardIndex.ToString()) : null;
+            int result = ApproveCharges && card != null ? 1 : 0;
+            File.AppendAllText(Path.Combine(serviceFolder, "charges.txt"), string.Join("|", card == null ? "-1" : card[1], DateTime.Now.ToString("yyyy-MM-dd"),
+                charge.amount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), result == 1 ? "paid" : "declined") + Environment.NewLine);
+            return Task.FromResult(result);
         }
 
         /// <summary>
