@@ -191,7 +191,10 @@ namespace VelsaVia.Tests
         [Fact]
         public void TheFolderAndWebsiteButtonsHandTheirPathOrAddressToWindowsProgramsThisMachineHasNot()
         {
-            foreach (string control in new[] { "button1", "button2", "button6", "picSureDayMenuItem" })
+            // The help text's search button shows with a help text.
+            OfficeDriver.Field<CheckBox>(OfficeDriver.Form, "checkBox1").Checked = true;
+            OfficeDriver.Field<RichTextBox>(OfficeDriver.Form, "richTextBox1").Text = "Load Subject Info";
+            foreach (string control in new[] { "button5", "button1", "button2", "button6", "picSureDayMenuItem" })
                 Assert.IsType<Win32Exception>(click(new OfficeDriver(), control));
         }
 
