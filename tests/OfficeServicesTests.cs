@@ -139,6 +139,7 @@ namespace VelsaVia.Tests
                 OfficeDriver.Set(window, "textBox_Cvc", "123");
                 OfficeDriver.Press(window, "button_AddCard");
             };
+            PicSureDatabase.GetBillingEntries().ForEach(entry => entry.Delete());
             string[] shown = null;
             var driver = new OfficeDriver().Answer("Billing", window =>
             {
