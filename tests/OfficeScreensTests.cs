@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using office::PicSureDataObjects;
 using office::VelsaViaClient;
 using office::ZenriLor;
+using office::ZenriLor.Dialogs;
 using VelsaVia.DataObjects;
 using Xunit;
 
@@ -61,6 +62,27 @@ namespace VelsaVia.Tests
             try { Assert.True(payWithDefaultCard(details, shown)); }
             finally { VelsaViaComClient.ApproveCharges = false; }
             Assert.EndsWith("|32.40|paid", File.ReadAllLines(Path.Combine(depository.ServiceFolder, "charges.txt")).Last());
+        }
+
+        [Fact]
+        public void TheCheckoutListsThePaymentsItemsAndReportsADeclinedCharge()
+        {
+            PicSureDatabase.GetBillingEntries().ForEach(entry => entry.Delete());
+            new BillingEntry { CardPicServerId = new VelsaViaComClient().AddCard(4711, "4242424242424242", "09/29", "123"), Last4 = "4242", DefaultCard = bool.TrueString }.Insert();
+            string[] lines = null;
+            string total = null;
+            var driver = new OfficeDriver().Answer("PicSureCheckoutDialog", window =>
+            {
+                lines = window.Controls.Find("flowLayoutPanel2", true)[0].Controls.Cast<Control>()
+                    .Select(line => string.Join(" ", line.Controls.Cast<Control>().Select(label => label.Text))).ToArray();
+                total = window.Controls.Find("FinalTotal", true)[0].Text;
+                ((Button)window.Controls.Find("button3", true)[0]).PerformClick();
+                window.Close();
+            }).Message("Payment Error");
+            driver.Run(() => new PicSureCheckoutDialog(twoItems()).ShowDialog(OfficeDriver.Form));
+            Assert.Equal(new[] { "Two 5x7 2 $12.50 $25.00", "Retouch 1 $5.00 $5.00", "Tax   $2.40" }, lines);
+            Assert.Equal("$32.40", total);
+            Assert.Equal(new[] { "Payment Error" }, driver.Messages);
         }
 
         [Fact]

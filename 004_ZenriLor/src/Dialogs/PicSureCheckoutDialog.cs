@@ -1,7 +1,7 @@
-using PicSure.DataObjects;
+using VelsaVia.DataObjects;
 using ZenriLor.Controls;
 using ZenriLor.Properties;
-using PicSureClient;
+using VelsaViaClient;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -129,8 +129,8 @@ namespace ZenriLor.Dialogs
 				// The button is disabled before the charge so a second click cannot start another
 				// charge while this one runs.
 				this.button3.Enabled = false;
-				PicSureComClient client = new PicSureComClient();
-				PicSure.DataObjects.ChargeInfo info = new PicSure.DataObjects.ChargeInfo
+				VelsaViaComClient client = new VelsaViaComClient();
+				VelsaVia.DataObjects.ChargeInfo info = new VelsaVia.DataObjects.ChargeInfo
 				{
 					cardIndex = PicSureCheckoutDialog.selectedCard.card.CardPicServerId,
 					amount = this.paymentDetails.TotalPurchase
