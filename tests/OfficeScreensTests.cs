@@ -110,6 +110,23 @@ namespace VelsaVia.Tests
         }
 
         [Fact]
+        public void ThePictureBoxTurnsItsPhotoUprightAsTheOrientationTagSays()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
+            var shot = SessionFiles.Photo(1, "1", "X", DateTime.Now);
+            shot.Orientation = 6;
+            File.WriteAllBytes(path, SessionFiles.Jpeg(shot));
+            using (var box = new PictureBoxWithOrientation())
+            using (System.Drawing.Image photo = System.Drawing.Image.FromFile(path))
+            {
+                box.Image = photo;
+                Assert.Equal(new System.Drawing.Size(500, 400), box.Image.Size);
+                Assert.DoesNotContain(0x0112, box.Image.PropertyIdList);
+            }
+            File.Delete(path);
+        }
+
+        [Fact]
         public void TheChangeAssignedImageDialogOpensWithItsCaption()
         {
             bool opened = false;

@@ -80,7 +80,7 @@ namespace VelsaVia.Tests
         }
 
         [Fact]
-        public void ReRegisteringASystemKeepsItsIdAndTheRegisteredSystemsListShowsIt()
+        public void ReRegisteringKeepsTheSystemsIdCoRegisteringRefusesAKeyForAnotherNameOrASystemRegisteredHere()
         {
             var entry = new CapSureEntry { CapSureName = "Hall Station", Guid = "", Tag = "HL", Version = "" };
             entry.Insert();
@@ -94,6 +94,21 @@ namespace VelsaVia.Tests
             string tag;
             Assert.True(CapSureKey.DecodeCapSureKey(key, "Hall Station", out nameOkay, out systemId, out tag, out photoSeqNum) && nameOkay);
             Assert.Equal(entry.CapsureEntryKey, systemId);
+
+            // Co-registering takes a key only with its own system's name, and a system not yet registered here.
+            driver = new OfficeDriver().Answer("Register CapSure", registrationType("radioButton_Coregistration"))
+                .Answer("CapSure Co-registration", window =>
+                {
+                    OfficeDriver.Set(window, "textBox_RegistrationKey", key);
+                    OfficeDriver.Set(window, "textBox_CapSureName", "Other Station");
+                    OfficeDriver.Press(window, "button_Okay");
+                    OfficeDriver.Set(window, "textBox_CapSureName", "Hall Station");
+                    OfficeDriver.Press(window, "button_Okay");
+                    OfficeDriver.Press(window, "button_Cancel");
+                }).Message("CapSure Co-registration").Message("CapSure Co-registration");
+            click(driver, "generateCapSureInstallToolStripMenuItem");
+            Assert.Equal(new[] { "The registration key is not the key of this CapSure system name.",
+                string.Format("CapSure system id {0} is already registered with this Office system.", entry.CapsureEntryKey) }, driver.Messages);
 
             string[] listed = null;
             click(new OfficeDriver().Answer("Registered CapSure Systems", window =>

@@ -649,27 +649,27 @@ namespace ZenriLor
             // 4000x3000 original becomes 800x600, with aspect kept.
             int photoImageWidth = photoImageHeight * photoImageOrig.Height / photoImageOrig.Width;
             Bitmap photoImageResized;
-
-            if (Type.GetType("Mono.Runtime") != null)
+            // libgdiplus keeps no tags on a bitmap made in memory: under Mono the original is turned upright first,
+            // and the copy takes the size the turned copy would have.
+            bool turnFirst = Type.GetType("Mono.Runtime") != null;
+            if (turnFirst)
             {
-                // libgdiplus keeps no tags on a bitmap made in memory: the original is turned upright first, and the
-                // copy takes the size the turned copy would have.
                 Size storedSize = photoImageOrig.Size;
                 Utility.RotatePhotoImage(photoImageOrig);
                 bool turned = photoImageOrig.Size != storedSize;
                 photoImageResized = new Bitmap(photoImageOrig, turned ? photoImageWidth : photoImageHeight, turned ? photoImageHeight : photoImageWidth);
-                photoImageOrig.Dispose();
-                File.Delete(photoFilePath);
-                return photoImageResized;
             }
-            photoImageResized = new Bitmap(photoImageOrig, photoImageHeight, photoImageWidth);
+            else
+            {
+                photoImageResized = new Bitmap(photoImageOrig, photoImageHeight, photoImageWidth);
 
-            // Copy properties
-            for (int i = 0; i < photoImageOrig.PropertyItems.Length; i++) photoImageResized.SetPropertyItem(photoImageOrig.PropertyItems[i]);
+                // Copy properties
+                for (int i = 0; i < photoImageOrig.PropertyItems.Length; i++) photoImageResized.SetPropertyItem(photoImageOrig.PropertyItems[i]);
+            }
             photoImageOrig.Dispose();
             File.Delete(photoFilePath);
 
-            Utility.RotatePhotoImage(photoImageResized);
+            if (!turnFirst) Utility.RotatePhotoImage(photoImageResized);
             return photoImageResized;
         }
 

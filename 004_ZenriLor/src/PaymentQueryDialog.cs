@@ -69,7 +69,7 @@ namespace ZenriLor
 
             var paymentClient = new VelsaViaComClient();
 
-            ChargeInfo ci = new ChargeInfo();
+            VelsaVia.DataObjects.ChargeInfo ci = new VelsaVia.DataObjects.ChargeInfo();
             // First() throws when no card entries are stored.
             ci.cardIndex = PicSureDatabase.getCCEntriesServerEntryId().First();
             ci.amount = paymentDetails.TotalPurchase;
