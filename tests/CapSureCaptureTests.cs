@@ -4,9 +4,13 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CapSure;
+using ZenriLor;
+using ZXing;
+using ZXing.Common;
 using Xunit;
 
 namespace VelsaVia.Tests
@@ -16,7 +20,6 @@ namespace VelsaVia.Tests
     public class CapSureCaptureTests
     {
         private readonly CapSureStation station;
-        private static readonly string pdfFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
 
         public CapSureCaptureTests(CapSureStation station)
         {
@@ -36,25 +39,30 @@ namespace VelsaVia.Tests
 
         // Selects the printer as CapSureForm does before its first print, prints, and returns the first page of the
         // PDF that the printer stand-in wrote, as a bitmap.
-        private static Bitmap printed(Action print)
+        private static Bitmap printed(Action print, int dotsPerInch = 30)
         {
-            Directory.CreateDirectory(pdfFolder);
-            string[] before = Directory.GetFiles(pdfFolder, "*.pdf");
             var dismiss = new System.Windows.Forms.Timer { Interval = 200 };
             dismiss.Tick += (sender, e) => { foreach (Form open in Application.OpenForms.Cast<Form>().Where(form => form.Modal).ToArray()) open.DialogResult = DialogResult.OK; };
             dismiss.Start();
             Printer.SelectPrinter();
-            print();
+            // Mono reads the printer's resolution (the PDF printer's 300 dpi) only into the first printer settings of a
+            // process and gives later ones 200 dpi: CapSure's own process makes its settings first, this one the office's.
+            Printer.Resolution = new Resolution(300, 300);
+            string pdf = OfficePrinting.NextPdf(print);
             dismiss.Stop();
-
-            string pdf = null;
-            for (int i = 0; i < 300 && pdf == null; i++, Thread.Sleep(100))
-                pdf = Directory.GetFiles(pdfFolder, "*.pdf").Except(before).FirstOrDefault(file => new FileInfo(file).Length > 0);
             Assert.NotNull(pdf);
-            Thread.Sleep(500);
-            string png = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Process.Start(new ProcessStartInfo("pdftoppm", "-png -r 30 -f 1 -l 1 -singlefile \"" + pdf + "\" " + png) { UseShellExecute = false }).WaitForExit();
-            return new Bitmap(png + ".png");
+            return OfficePrinting.Page(pdf, 1, dotsPerInch);
+        }
+
+        // The part of a page printed at 10 dots a millimetre that lies in the box given in millimetres.
+        private static Bitmap part(Bitmap page, float x, float y, float width, float height)
+        {
+            return page.Clone(new RectangleF(x * 10, y * 10, width * 10, height * 10), PixelFormat.Format24bppRgb);
+        }
+
+        private static Result read(Bitmap image, BarcodeFormat format)
+        {
+            return new BarcodeReader { Options = new DecodingOptions { TryHarder = true, PossibleFormats = new[] { format } } }.Decode(image);
         }
 
         private static int darkPixels(Bitmap page)
@@ -134,21 +142,48 @@ namespace VelsaVia.Tests
             Assert.Throws<FileNotFoundException>(() => PicSureCommon.BackgroundServer.Run(PicSureCommon.GetPhotoFileImage, InvokeType.Sync, "000000000042"));
         }
 
+        // A portrait photo's form, top-first and twice bottom-first: on the layout's 214 x 357 mm paper, each photo's
+        // barcode beside the photo, 1.5 mm from it and centred on it, barcode 3 and its text, the QR code in its box.
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
-        public void ProofOrderFormPrintsPhotosAndBarcodes(bool flipMode)
+        public void ProofOrderFormPrintsOnItsPaperWithTheBarcodesBesideThePhotos(bool flipMode)
         {
             Printer.FormId formId = flipMode ? Printer.FormId.OrderFormFlip : Printer.FormId.OrderForm;
             Image photo = cameraPhoto("000000000043");
 
-            Bitmap page = printed(() =>
+            for (int print = 0; print < (flipMode ? 2 : 1); print++)
             {
-                Printer.PreSetup(formId, Printer.LayoutId.LordedorDemo, "J2026", "Lakeside School", CapSureConfig.CapSureGuid, "000000000043", photo);
-                Printer.Print(formId, 1, photo);
-            });
+                Bitmap page = printed(() =>
+                {
+                    Printer.PreSetup(formId, Printer.LayoutId.LordedorDemo, "J2026", "Lakeside School", CapSureConfig.CapSureGuid, "000000000043", photo);
+                    Printer.Print(formId, 1, photo);
+                }, 254);
 
-            Assert.True(darkPixels(page) > 500);
+                Assert.Equal(214, page.Width / 10.0, 0);
+                Assert.Equal(357, page.Height / 10.0, 0);
+                foreach (int number in new[] { 1, 2 })
+                {
+                    var position = (SuperPoint)typeof(OrderForm).GetField("photoImage" + number + "Pos", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                    var size = (SuperSize)typeof(OrderForm).GetField("photoImage" + number + "Size", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                    // Top-first the barcode runs down the photo's right side, bottom-first up its left side.
+                    float edge = flipMode ? position.X : position.X + size.Width;
+                    int outward = flipMode ? -1 : 1;
+                    Bitmap strip = part(page, flipMode ? edge - 6 : edge + 1, position.Y, 5, size.Height);
+                    strip.RotateFlip(RotateFlipType.Rotate90FlipNone);
+                    Result barcode = read(strip, BarcodeFormat.CODE_128);
+                    Assert.Equal("000000000043", barcode?.Text);
+                    Assert.InRange(barcode.ResultPoints.Average(point => point.X) / 10, size.Height / 2 - 1, size.Height / 2 + 1);
+                    // The bars start beyond the photo's frame line (1 to 1.5 mm from the photo).
+                    float bars = 1.6f;
+                    while (bars < 10 && darkPixels(part(page, edge + outward * bars - (flipMode ? 0.1f : 0), position.Y + size.Height / 2 - 10, 0.1f, 20)) < 50)
+                        bars += 0.1f;
+                    Assert.InRange(bars, 1.5f, 2.5f);
+                }
+                Assert.Equal("000000000043", read(flipMode ? part(page, 150, 44, 60, 20) : part(page, 0, 290, 60, 20), BarcodeFormat.CODE_128)?.Text);
+                Assert.True(darkPixels(flipMode ? part(page, 150, 32, 60, 14) : part(page, 0, 304, 60, 14)) > 500);
+                Assert.NotNull(read(flipMode ? part(page, 158, 152, 42, 42) : part(page, 14, 163, 42, 42), BarcodeFormat.QR_CODE));
+            }
         }
 
         [Fact]

@@ -71,6 +71,34 @@ namespace VelsaVia.Tests
             }
         }
 
+        // The close box of the window: the WM_DELETE_WINDOW message that a window manager sends it.
+        private static void closeBox(string title)
+        {
+            var search = Process.Start(new ProcessStartInfo("xdotool", "search --name \"^" + title + "$\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            string window = search.StandardOutput.ReadToEnd().Trim();
+            search.WaitForExit();
+            Process.Start(new ProcessStartInfo("/usr/bin/python3", "-c \"import sys; from Xlib import display, protocol, X; d = display.Display(); w = d.create_resource_object('window', int(sys.argv[1])); " +
+                "w.send_event(protocol.event.ClientMessage(window=w, client_type=d.intern_atom('WM_PROTOCOLS'), data=(32, [d.intern_atom('WM_DELETE_WINDOW'), X.CurrentTime, 0, 0, 0]))); d.flush()\" " + window) { UseShellExecute = false }).WaitForExit();
+        }
+
+        [Fact]
+        public void ClosingActivationEndsTheProgramOnceUnverified()
+        {
+            Process capSure = startCapSure();
+            try
+            {
+                Assert.True(waitFor(() => windowOpen("Activation")));
+                closeBox("Activation");
+                Assert.True(capSure.WaitForExit(20000));
+                Assert.Equal(0, capSure.ExitCode);
+                Assert.Equal("0", File.ReadAllLines(Path.Combine(Station, "CapSureSysID.dat"))[3]);
+            }
+            finally
+            {
+                if (!capSure.HasExited) capSure.Kill();
+            }
+        }
+
         [Fact]
         public void ExceptionDuringStartIsLoggedAndShownByAbend()
         {

@@ -32,37 +32,46 @@ namespace IDAutomation.Windows.Forms.LinearBarCode
         public RotationAngles RotationAngle { get; set; }
 
         /// <summary>
-        /// Paints the barcode with its top-left corner at the pixel (x, y) of the chosen resolution, turned clockwise
-        /// about that corner. The pixels are placed in the page's own units and transform, so the barcode lands where
-        /// the page's other drawing puts that point.
+        /// Paints the barcode inside the box whose top-left corner is the device pixel (x, y), turned clockwise within
+        /// that box; the bars are whole dots of the chosen resolution. The pixels are placed in the page's own units and
+        /// transform, so the barcode lands where the page's other drawing puts that point.
         /// </summary>
         public void PaintOnGraphics(Graphics graphics, int x, int y)
         {
             bool[] modules = new Code128Writer().encode(DataToEncode);
-            float dpi = Resolution == Resolutions.Custom || Resolution == Resolutions.UserCustom ? float.Parse(ResolutionCustomDPI, CultureInfo.InvariantCulture) : graphics.DpiX;
-            // Page units for one pixel of the chosen resolution.
+            float[] transform = graphics.Transform.Elements;
+            float deviceDpi = graphics.DpiX * (float)Math.Sqrt(transform[0] * transform[0] + transform[1] * transform[1]);
+            float dpi = Resolution == Resolutions.Custom || Resolution == Resolutions.UserCustom ? float.Parse(ResolutionCustomDPI, CultureInfo.InvariantCulture) : deviceDpi;
+            // Page units for one dot of the chosen resolution and for one device pixel.
             float unit = unitsPerInch(graphics) / dpi;
+            float pixel = unitsPerInch(graphics) / deviceDpi;
             float pixelsPerCM = dpi / 2.54f;
             float barWidth = Math.Max(1, (float)Math.Round(cm(XDimensionCM) * pixelsPerCM));
             float barHeight = cm(BarHeightCM) * pixelsPerCM;
             float left = cm(LeftMarginCM) * pixelsPerCM;
             float top = cm(TopMarginCM) * pixelsPerCM;
+            float textTop = (top + barHeight) * unit + cm(TextMarginCM) * unitsPerInch(graphics) / 2.54f;
 
-            GraphicsState state = graphics.Save();
-            graphics.TranslateTransform(x * unit, y * unit);
-            graphics.RotateTransform(90 * (int)RotationAngle);
-            for (int i = 0; i < modules.Length; i++)
-                if (modules[i])
-                    graphics.FillRectangle(Brushes.Black, (left + i * barWidth) * unit, top * unit, barWidth * unit, barHeight * unit);
-            if (ShowText)
+            // 8 points, in the page's units.
+            using (Font font = new Font(FontFamily.GenericSansSerif, 8f * unitsPerInch(graphics) / 72, GraphicsUnit.World))
             {
-                // 8 points, in the page's units.
-                using (Font font = new Font(FontFamily.GenericSansSerif, 8f * unitsPerInch(graphics) / 72, GraphicsUnit.World))
-                using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center })
-                    graphics.DrawString(DataToEncode, font, Brushes.Black,
-                        (left + modules.Length * barWidth / 2) * unit, (top + barHeight) * unit + cm(TextMarginCM) * unitsPerInch(graphics) / 2.54f, format);
+                // The unturned box: the quiet zones beside the bars, the top margin above and below them and the text.
+                float width = (2 * left + modules.Length * barWidth) * unit;
+                float height = ShowText ? textTop + graphics.MeasureString(DataToEncode, font).Height + top * unit : (2 * top + barHeight) * unit;
+                int quarters = (int)RotationAngle;
+                GraphicsState state = graphics.Save();
+                graphics.TranslateTransform(x * pixel + (quarters == 1 ? height : quarters == 2 ? width : 0), y * pixel + (quarters == 2 ? height : quarters == 3 ? width : 0));
+                graphics.RotateTransform(90 * quarters);
+                for (int i = 0; i < modules.Length; i++)
+                    if (modules[i])
+                        graphics.FillRectangle(Brushes.Black, (left + i * barWidth) * unit, top * unit, barWidth * unit, barHeight * unit);
+                if (ShowText)
+                {
+                    using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center })
+                        graphics.DrawString(DataToEncode, font, Brushes.Black, (left + modules.Length * barWidth / 2) * unit, textTop, format);
+                }
+                graphics.Restore(state);
             }
-            graphics.Restore(state);
         }
 
         private static float unitsPerInch(Graphics graphics)

@@ -99,6 +99,8 @@ namespace CapSure
             {
                 try
                 {
+                    // Order forms print on their layout's own paper, the info sheet on the printer's.
+                    printDocument.DefaultPageSettings.PaperSize = printForm == FormId.InfoSheet ? printDocument.PrinterSettings.DefaultPageSettings.PaperSize : OrderForm.Paper;
                     switch (printForm)
                     {
                         case FormId.OrderForm:

@@ -139,6 +139,18 @@ namespace CapSure
             invokeSetup(setupBottomFirstThread, printParameters);
         }
 
+        /// <summary>
+        /// The paper of the layout that the setup chose.
+        /// </summary>
+        internal static PaperSize Paper
+        {
+            get
+            {
+                printSetupThread.Join();
+                return new PaperSize("Order form", (int)(layout.PageSize.Width / 25.4f * 100), (int)(layout.PageSize.Height / 25.4f * 100));
+            }
+        }
+
         static void invokeSetup(ParameterizedThreadStart setupThreadStart, object[] printParameters)
         {
             // A running setup is aborted and joined first, so an older thread cannot overwrite the
@@ -521,8 +533,8 @@ namespace CapSure
 
             transformMatrix.Reset();
             qrCodeSize = layout.QRCodeBoxSize;
-            // Mirrors the QR box through the page. This uses the qrCodePos value already stored,
-            // so it depends on what an earlier setup left there.
+            // Mirrors the layout's QR box, less the margins as the top-first setup places it, through the page.
+            qrCodePos = layout.QRCodeBoxPos - Printer.Margins.LeftTopCorner;
             qrCodePos.X = layout.PageSize.Width + Printer.Margins.Right - Printer.Margins.Left - qrCodePos.X - qrCodeSize.Width;
             qrCodePos.Y = layout.PageSize.Height + Printer.Margins.Bottom - Printer.Margins.Top - qrCodePos.Y - qrCodeSize.Height;
             // Rotated about the centre of the QR box, so the code stays in the same place while it
@@ -594,9 +606,8 @@ namespace CapSure
             page.PageUnit = GraphicsUnit.Millimeter;
             page.CompositingMode = CompositingMode.SourceOver;
 
-            // Measured before DataToEncode is assigned below, so it uses the data left from the
-            // previous render.
-            SuperSize barcodeSize = new SuperSize(page.MeasureString(barcode.DataToEncode, Printer.PrintFontSmall));
+            // The size of the text that the photo barcodes print under their bars.
+            SuperSize barcodeSize = new SuperSize(page.MeasureString(photoBarcodeNumber, Printer.PrintFontSmall));
             barcode.XDimensionCM = barcodeXDimensionCM;
             barcode.BarHeightCM = barcodeBarHeightCM;
             barcode.LeftMarginCM = barcodeLeftMarginCM;
@@ -634,11 +645,11 @@ namespace CapSure
                 {
                     // Converts millimetres to device pixels, rounded to the nearest whole pixel:
                     // mm * dpi / 25.4 + 0.5.
-                    barcode1PosPix.X -= (int) (barcodeSize.Height * page.DpiX / 25.4f + 0.5f);
+                    barcode1PosPix.X -= (int) (barcodeSize.Height * Printer.Resolution.DPInchX / 25.4f + 0.5f);
                 }
                 else // vertical offset for 180 degree rotation
                 {
-                    barcode1PosPix.Y -= (int) (barcodeSize.Height * page.DpiY / 25.4f + 0.5f);  // height is the width, before rotating
+                    barcode1PosPix.Y -= (int) (barcodeSize.Height * Printer.Resolution.DPInchY / 25.4f + 0.5f);  // height is the width, before rotating
                 }
             }
             // print barcode with text
@@ -671,11 +682,11 @@ namespace CapSure
             {
                 if (photoImage2.Width < photoImage2.Height) // horizontal offset for 90 degree rotation
                 {
-                    barcode2PosPix.X -= (int) (barcodeSize.Height * page.DpiX / 25.4f + 0.5f);
+                    barcode2PosPix.X -= (int) (barcodeSize.Height * Printer.Resolution.DPInchX / 25.4f + 0.5f);
                 }
                 else // vertical offset for 180 degree rotation
                 {
-                    barcode2PosPix.Y -= (int) (barcodeSize.Height * page.DpiY / 25.4f + 0.5f);  // height is the width, before rotating
+                    barcode2PosPix.Y -= (int) (barcodeSize.Height * Printer.Resolution.DPInchY / 25.4f + 0.5f);  // height is the width, before rotating
                 } 
             }
             // print barcode with text
@@ -728,6 +739,7 @@ namespace CapSure
             if (Printer.LocatorsEnabled) page.FillEllipse(Printer.LocatorBrush, returnAddressPos.X - 2, returnAddressPos.Y - 2, 4, 4);
 
             // print job and photo number and photo proof state
+            page.Transform = Printer.PageScale;
             barcode.RotationAngle = barcode3Angle;
             barcode.PaintOnGraphics(page, barcode3PosPix.X, barcode3PosPix.Y);
             if (Printer.LocatorsEnabled) page.FillEllipse(Printer.LocatorBrush, barcode3Pos.X - 2, barcode3Pos.Y - 2, 4, 4);

@@ -65,8 +65,9 @@ namespace CapSure
 
 		private void PicSureActivation_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			// Closing the dialog without a verified installation ends the whole application.
-			if( CapSureConfig.IsInstallVerified == false )
+			// Closing the dialog without a verified installation ends the whole application. Application.Exit
+			// closes this dialog again (Mono raises FormClosing once more), which must not exit a second time.
+			if( CapSureConfig.IsInstallVerified == false && e.CloseReason != CloseReason.ApplicationExitCall )
 				Application.Exit();
 		}
 	}
