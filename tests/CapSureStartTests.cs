@@ -71,14 +71,12 @@ namespace VelsaVia.Tests
             }
         }
 
-        // The close box of the window: the WM_DELETE_WINDOW message that a window manager sends it.
-        private static void closeBox(string title)
+        // The close box of the process's window: the WM_DELETE_WINDOW message that a window manager sends it.
+        private static void closeBox(string title, Process process)
         {
-            var search = Process.Start(new ProcessStartInfo("xdotool", "search --name \"^" + title + "$\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            string window = search.StandardOutput.ReadToEnd().Trim();
-            search.WaitForExit();
             Process.Start(new ProcessStartInfo("/usr/bin/python3", "-c \"import sys; from Xlib import display, protocol, X; d = display.Display(); w = d.create_resource_object('window', int(sys.argv[1])); " +
-                "w.send_event(protocol.event.ClientMessage(window=w, client_type=d.intern_atom('WM_PROTOCOLS'), data=(32, [d.intern_atom('WM_DELETE_WINDOW'), X.CurrentTime, 0, 0, 0]))); d.flush()\" " + window) { UseShellExecute = false }).WaitForExit();
+                "w.send_event(protocol.event.ClientMessage(window=w, client_type=d.intern_atom('WM_PROTOCOLS'), data=(32, [d.intern_atom('WM_DELETE_WINDOW'), X.CurrentTime, 0, 0, 0]))); d.flush()\" " +
+                OfficeDepository.Windows(title, process)[0]) { UseShellExecute = false }).WaitForExit();
         }
 
         [Fact]
@@ -87,8 +85,8 @@ namespace VelsaVia.Tests
             Process capSure = startCapSure();
             try
             {
-                Assert.True(waitFor(() => windowOpen("Activation")));
-                closeBox("Activation");
+                Assert.True(waitFor(() => OfficeDepository.WindowOpen("Activation", capSure)));
+                closeBox("Activation", capSure);
                 Assert.True(capSure.WaitForExit(20000));
                 Assert.Equal(0, capSure.ExitCode);
                 Assert.Equal("0", File.ReadAllLines(Path.Combine(Station, "CapSureSysID.dat"))[3]);

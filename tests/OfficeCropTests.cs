@@ -31,6 +31,9 @@ namespace VelsaVia.Tests
             return folder;
         }
 
+        // The folder that the last picker answered started in.
+        private static string pickerStart;
+
         // Answers the folder picker (the framework's folder browser) with the folder.
         internal static Action<Form> PickFolder(string folder)
         {
@@ -39,6 +42,7 @@ namespace VelsaVia.Tests
                 Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
                 all = control => control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
                 Control tree = all(window).First(control => control.GetType().Name == "FolderBrowserTreeView");
+                pickerStart = OfficeDriver.Field<FolderBrowserDialog>(tree, "parentDialog").SelectedPath;
                 OfficeDriver.Field<FolderBrowserDialog>(tree, "parentDialog").SelectedPath = folder;
                 all(window).OfType<Button>().First(button => button.Text == "OK").PerformClick();
             };
@@ -48,8 +52,10 @@ namespace VelsaVia.Tests
         public void AutocropCropsEachPortraitThreeWaysAndRejectsAPhotoWithoutAFace()
         {
             string folder = photoFolder();
+            Directory.CreateDirectory(OfficeDepository.Delivery);
             new OfficeDriver().Answer("Browse For Folder", PickFolder(folder))
                 .Answer("Autocrop Photo Batch", window => OfficeDriver.Press(window, "button_Okay")).DoubleClick("MaintenanceListbox", 8);
+            Assert.Equal(Global.DeliveryFolderPath, pickerStart);
             foreach (string crop in new[] { "InternetCrop", "YearbookCrop", "IDCrop" })
                 Assert.Equal(new[] { "1001.jpg", "1002.jpg" }, Directory.GetFiles(Path.Combine(folder, crop)).Select(Path.GetFileName).OrderBy(name => name));
             Assert.Equal(new[] { "empty.jpg" }, Directory.GetFiles(Path.Combine(folder, "Rejects")).Select(Path.GetFileName));
@@ -83,6 +89,8 @@ namespace VelsaVia.Tests
                 .Answer("Manually Crop Photos", window => { OfficeDriver.Press(window, "button_Save"); OfficeDriver.Press(window, "button_Save"); })
                 .Message("Manually Crop Photos").DoubleClick("MaintenanceListbox", 9);
             Assert.Equal(new[] { "All photos of the folder are done." }, driver.Messages);
+            Assert.Equal(Path.Combine(Global.DepositoryFolderPath, "SPF"), pickerStart);
+            Assert.Empty(Directory.GetDirectories(".", "C:*"));
             using (Image cropped = Image.FromFile(Path.Combine(folder, "Cropped", "1002.jpg")))
                 Assert.Equal(new Size(320, 400), cropped.Size);
         }

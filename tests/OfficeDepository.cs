@@ -41,14 +41,22 @@ namespace VelsaVia.Tests
         public string ServiceFolder { get { return Path.Combine(Home, "data", "VelsaVia Service"); } }
         public string OfficeDat { get { return Path.Combine(Home, "config", "VelsaVia Photo Systems", "Office.Dat"); } }
 
-        public Process Start()
+        // Starts the program as the README does, the Explorer stand-in on PATH; what it writes goes to the output given.
+        public Process Start(DataReceivedEventHandler output = null)
         {
-            var startInfo = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VelsaViaOffice.exe")) { UseShellExecute = false };
+            var startInfo = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VelsaViaOffice.exe")) { UseShellExecute = false, RedirectStandardOutput = output != null };
+            startInfo.EnvironmentVariables["PATH"] = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/Explorer")) + ":" + startInfo.EnvironmentVariables["PATH"];
             startInfo.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(Home, "config");
             startInfo.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(Home, "data");
             startInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
             startInfo.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + Path.Combine(Home, "events");
-            return Process.Start(startInfo);
+            Process office = Process.Start(startInfo);
+            if (output != null)
+            {
+                office.OutputDataReceived += output;
+                office.BeginOutputReadLine();
+            }
+            return office;
         }
 
         // What the program wrote to the event log (an abend's message and trace), for a failing test's message.
@@ -65,18 +73,30 @@ namespace VelsaVia.Tests
             return condition();
         }
 
-        // A window of the process (the program's, not this test process's own windows) with the title.
+        // The visible windows of the process (the program's, not this test process's own windows) with the title. Mono's
+        // windows carry no _NET_WM_PID, which xdotool's --pid reads: the X server tells the process of each window's client.
+        public static string[] Windows(string title, Process process)
+        {
+            var search = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name \"^" + title + "$\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            string found = search.StandardOutput.ReadToEnd().Replace('\n', ' ');
+            search.WaitForExit();
+            var owner = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-c \"import sys; from Xlib import display; from Xlib.ext import res; d = display.Display(); " +
+                "print(' '.join(w for w in sys.argv[2:] if d.res_query_client_ids([{'client': int(w), 'mask': res.LocalClientPIDMask}]).ids[0].value[0] == int(sys.argv[1])))\" " +
+                process.Id + " " + found) { UseShellExecute = false, RedirectStandardOutput = true });
+            string windows = owner.StandardOutput.ReadToEnd();
+            owner.WaitForExit();
+            return windows.Split(new[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
         public static bool WindowOpen(string title, Process process)
         {
-            var search = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --pid " + process.Id + " --name \"^" + title + "$\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            search.StandardOutput.ReadToEnd();
-            search.WaitForExit();
-            return search.ExitCode == 0;
+            return Windows(title, process).Length > 0;
         }
 
         public static void Click(string button, Process process)
         {
-            Process.Start("xdotool", "search --onlyvisible --pid " + process.Id + " --name \"^" + button + "$\" mousemove --window %1 5 5 click 1").WaitForExit();
+            foreach (string window in Windows(button, process).Take(1))
+                Process.Start("xdotool", "mousemove --window " + window + " 5 5 click 1").WaitForExit();
         }
 
         public void Dispose()

@@ -87,6 +87,21 @@ namespace VelsaVia.Tests
             string pdf = OfficePrinting.NextPdf(() => new OfficeDriver().Answer("Reprint Batch Worksheet", batch("1")).DoubleClick("MaintenanceListbox", 5));
             // The heading, the column names and the three orders.
             Assert.Equal(5, textLines(OfficePrinting.Page(pdf)));
+
+            // An assigned printer that is no longer installed.
+            ConfigSetting settings = PicSureDatabase.GetConfigSettings();
+            settings.ORPrintDefault = "Removed Printer";
+            settings.Update();
+            try
+            {
+                driver = new OfficeDriver().Answer("Reprint Batch Worksheet", batch("1")).Message("").DoubleClick("MaintenanceListbox", 5);
+                Assert.Equal(new[] { "No printer found" }, driver.Messages);
+            }
+            finally
+            {
+                settings.ORPrintDefault = "Default";
+                settings.Update();
+            }
         }
 
         // The lines of text on a page: runs of at least three pixel rows with ink.

@@ -80,14 +80,32 @@ namespace VelsaVia.Tests
         }
 
         [Fact]
-        public void ReRegisteringKeepsTheSystemsIdCoRegisteringRefusesAKeyForAnotherNameOrASystemRegisteredHere()
+        public void ReRegisteringKeepsTheSystemsIdAndCopiesTheInstallerCoRegisteringRefusesAKeyForAnotherNameOrASystemRegisteredHere()
         {
             var entry = new CapSureEntry { CapSureName = "Hall Station", Guid = "", Tag = "HL", Version = "" };
             entry.Insert();
-            var driver = new OfficeDriver().Answer("Register CapSure", registrationType("radioButton_Reregistration"))
-                .Answer("CapSure Re-registration", window => { OfficeDriver.Set(window, "comboBox_CapSure", "Hall Station"); OfficeDriver.Press(window, "button_Okay"); })
-                .Message("CapSure Registration");
-            Assert.IsAssignableFrom<IOException>(click(driver, "generateCapSureInstallToolStripMenuItem"));
+            // The installer placed where the office reads it under Mono, where Program Files is "": the working folder.
+            string installer = Path.Combine("PicSure Office", "CapSureSource", "CapSureSetup.exe");
+            Directory.CreateDirectory(Path.GetDirectoryName(installer));
+            Directory.CreateDirectory(OfficeDepository.Delivery);
+            OfficeDriver driver = null;
+            try
+            {
+                foreach (string setup in new[] { "setup 1", "setup 2" })
+                {
+                    File.WriteAllText(installer, setup);
+                    driver = new OfficeDriver().Answer("Register CapSure", registrationType("radioButton_Reregistration"))
+                        .Answer("CapSure Re-registration", window => { OfficeDriver.Set(window, "comboBox_CapSure", "Hall Station"); OfficeDriver.Press(window, "button_Okay"); })
+                        .Message("CapSure Registration").Message("");
+                    Assert.Null(click(driver, "generateCapSureInstallToolStripMenuItem"));
+                    Assert.StartsWith("Generated CapSure Install located in /PicSure Delivery/ ", driver.Messages[1]);
+                    Assert.Equal(setup, File.ReadAllText(Path.Combine(OfficeDepository.Delivery, "CapSureSetup.exe")));
+                }
+            }
+            finally
+            {
+                Directory.Delete("PicSure Office", true);
+            }
             string key = driver.Messages[0].Substring("CapSure registration key:  ".Length).Split('\n')[0];
             bool nameOkay;
             int systemId, photoSeqNum;
@@ -205,12 +223,12 @@ namespace VelsaVia.Tests
         }
 
         [Fact]
-        public void TheFolderAndWebsiteButtonsHandTheirPathOrAddressToWindowsProgramsThisMachineHasNot()
+        public void TheWebsiteButtonsHandTheirAddressToTheSystemsBrowserThisMachineHasNot()
         {
             // The help text's search button shows with a help text.
             OfficeDriver.Field<CheckBox>(OfficeDriver.Form, "checkBox1").Checked = true;
             OfficeDriver.Field<RichTextBox>(OfficeDriver.Form, "richTextBox1").Text = "Load Subject Info";
-            foreach (string control in new[] { "button5", "button1", "button2", "button6", "picSureDayMenuItem" })
+            foreach (string control in new[] { "button5", "button6", "picSureDayMenuItem" })
                 Assert.IsType<Win32Exception>(click(new OfficeDriver(), control));
         }
 

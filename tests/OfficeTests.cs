@@ -157,6 +157,31 @@ namespace VelsaVia.Tests
         }
 
         [Fact]
+        public void TheDepositoryAndDeliveryButtonsShowTheirFoldersInExplorer()
+        {
+            setAccId(4711);
+            File.AppendAllText(Path.Combine(depository.ServiceFolder, "signins.txt"), PicSureDatabase.GetOfficeGuid() + " 4711\n");
+            Directory.CreateDirectory(OfficeDepository.Delivery);
+            var output = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            Process office = depository.Start((sender, line) => output.Enqueue(line.Data));
+            try
+            {
+                Assert.True(OfficeDepository.WaitFor(() => OfficeDepository.WindowOpen("Before Photo Day", office)), "No main form. " + depository.Events());
+                OfficeDepository.Click("Depository", office);
+                Assert.True(OfficeDepository.WaitFor(() => output.Contains("/PicSure Depository/") && output.Any(line => line != null && line.EndsWith(" $ZenriLor.db"))));
+                OfficeDepository.Click("Delivery", office);
+                Assert.True(OfficeDepository.WaitFor(() => output.Contains("/PicSure Delivery/")));
+                Assert.False(office.HasExited);
+            }
+            finally
+            {
+                setAccId(0);
+                if (!office.HasExited) office.Kill();
+                office.WaitForExit();
+            }
+        }
+
+        [Fact]
         public void WithShowHelpCheckedTheItemUnderTheMouseShowsItsHelpText()
         {
             string help = null;

@@ -39,7 +39,9 @@ namespace ZenriLor
         public static void Print(FormId printForm, Int16 numCopies, params object[] printParams)
         {
             form = printForm;
-            printDocument.PrinterSettings.PrinterName = AssignedPrinter(printForm);
+            // Mono takes the name of a printer that is not installed, then throws reading its settings; IsValid tells.
+            try { printDocument.PrinterSettings.PrinterName = AssignedPrinter(printForm); }
+            catch (NullReferenceException) { }
             printDocument.PrinterSettings.Copies = numCopies;
             if (printDocument.PrinterSettings.IsValid == false)
             {

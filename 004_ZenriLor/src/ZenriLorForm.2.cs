@@ -91,13 +91,13 @@ namespace ZenriLor
             // Unchecking the help box hides the help panel through its CheckedChanged handler
             // before the folder opens.
             checkBox1.Checked = false;
-            Process.Start("explorer.exe", @"c:\VelsaVia Depository");
+            Process.Start("explorer.exe", Global.DepositoryFolderPath);
         }
 
         private void button2_Click(object sender, EventArgs e)
         {
             checkBox1.Checked = false;
-            Process.Start("explorer.exe", @"c:\VelsaVia Delivery");
+            Process.Start("explorer.exe", Global.DeliveryFolderPath);
 
         }
 
@@ -448,7 +448,7 @@ namespace ZenriLor
         private void autocropPhotoBatchToolStripMenuItem_Click(object sender, EventArgs e)
         {
             CommonOpenFileDialog openFolderDialog = new CommonOpenFileDialog();
-            openFolderDialog.InitialDirectory = @"C:\VelsaVia Delivery";
+            openFolderDialog.InitialDirectory = Global.DeliveryFolderPath;
             openFolderDialog.IsFolderPicker = true;
             if (openFolderDialog.ShowDialog() == CommonFileDialogResult.Ok)
             {
@@ -485,7 +485,7 @@ namespace ZenriLor
         private void manuallyCropPhotosToolStripMenuItem_Click(object sender, EventArgs e)
         {
             CommonOpenFileDialog openFolderDialog = new CommonOpenFileDialog();
-            openFolderDialog.InitialDirectory = @"C:\VelsaVia Depository\SPF";
+            openFolderDialog.InitialDirectory = Path.Combine(Global.DepositoryFolderPath, "SPF");
             // The start folder is created if it is missing, so the picker always opens in it.
             if (!Directory.Exists(openFolderDialog.InitialDirectory))
                 Directory.CreateDirectory(openFolderDialog.InitialDirectory);

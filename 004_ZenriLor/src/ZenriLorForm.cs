@@ -557,7 +557,7 @@ namespace ZenriLor
       }
       if (generateInstall == true)
       {
-        string directory = @"C:\PicSure Delivery";
+        string directory = Global.DeliveryFolderPath;
         // The installer is taken from the 32-bit Program Files folder and copied into the delivery
         // folder under the same file name.
         string path =  Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86),@"PicSure Office\CapSureSource\CapSureSetup.exe");
