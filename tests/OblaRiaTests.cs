@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.IO.Pipes;
+using System.Linq;
 using System.Threading;
 using Microsoft.CSharp;
 using Xunit;
@@ -16,6 +17,7 @@ namespace VelsaVia.Tests
         private readonly string root = Path.Combine(Path.GetTempPath(), "OblaRiaTests_" + Guid.NewGuid().ToString("N"));
         private readonly string install;
         private readonly Process service;
+        private const string asNobody = "--reuid=65534 --regid=65534 --clear-groups ";
 
         public OblaRiaTests()
         {
@@ -30,7 +32,10 @@ namespace VelsaVia.Tests
                 "<add key=\"InstallationPath\" value=\"" + install + "\" /></appSettings></configuration>");
             CompileOffice("1.0.0.0", Path.Combine(install, "VelsaViaOffice.exe"));
             File.WriteAllText(Path.Combine(install, "old.txt"), "old");
-            service = Process.Start(new ProcessStartInfo("mono-service", "--no-daemon -l:" + Path.Combine(root, "lock") + " -d:" + svc + " OblaRia.exe") { UseShellExecute = false });
+            // The service and the program run as nobody: under Mono the service closes the processes among whose modules
+            // is the program's file, and this test process (root's, whose modules it cannot read) has the office loaded.
+            Process.Start("chown", "-R 65534:65534 " + root).WaitForExit();
+            service = Process.Start(new ProcessStartInfo("setpriv", asNobody + "mono-service --no-daemon -l:" + Path.Combine(root, "lock") + " -d:" + svc + " OblaRia.exe") { UseShellExecute = false });
         }
 
         public void Dispose()
@@ -46,7 +51,7 @@ namespace VelsaVia.Tests
         private static void CompileOffice(string version, string output)
         {
             string source = "using System.IO; [assembly: System.Reflection.AssemblyFileVersion(\"" + version + "\")]" +
-                " class Office { static void Main(string[] args) { File.WriteAllText(\"started.txt\", string.Join(\" \", args)); } }";
+                " class Office { static void Main(string[] args) { if (args.Length == 0) System.Threading.Thread.Sleep(60000); File.WriteAllText(\"started.txt\", string.Join(\" \", args)); } }";
             var results = new CSharpCodeProvider().CompileAssemblyFromSource(new CompilerParameters { GenerateExecutable = true, OutputAssembly = output }, source);
             Assert.False(results.Errors.HasErrors);
         }
@@ -86,11 +91,16 @@ namespace VelsaVia.Tests
         }
 
         [Fact]
-        public void UpdateWithNewerPackageReplacesInstallFolderAndStartsProgram()
+        public void UpdateWithNewerPackageClosesTheRunningProgramReplacesInstallFolderAndStartsProgram()
         {
             MakePackage("2.0.0");
+            // The program started from the install folder: a mono process (not one named VelsaViaOffice).
+            Process office = Process.Start(new ProcessStartInfo("setpriv", asNobody + "mono VelsaViaOffice.exe") { UseShellExecute = false, WorkingDirectory = install });
+            Assert.True(WaitFor(() => { office.Refresh(); return office.Modules.Cast<ProcessModule>().Any(module => module.ModuleName == "VelsaViaOffice.exe"); }));
 
             Assert.Null(Send("Update"));
+
+            Assert.True(office.WaitForExit(10000));
 
             Assert.True(WaitFor(() => File.Exists(Path.Combine(install, "started.txt"))));
             Assert.Equal("--afterupdate", File.ReadAllText(Path.Combine(install, "started.txt")));

@@ -89,8 +89,9 @@ namespace OblaRia
             DirectoryInfo officeFolder = new DirectoryInfo(officeFolderPath);
             DirectoryInfo tempOfficeFolder = new DirectoryInfo(updatedcontentspath);
 
-            // Kill all processes matching the PackageName
-            Process[] matchingProcesses = Process.GetProcessesByName(PackageName);
+            // Kill all processes matching the PackageName, and under Mono those running the program, where a program runs
+            // as a mono process among whose modules is the program's file
+            Process[] matchingProcesses = Process.GetProcesses().Where(process => process.ProcessName == PackageName || RunsFile(process, Path.GetFileName(ExePath))).ToArray();
             foreach (Process process in matchingProcesses)
             {
                 process.Kill();
@@ -141,6 +142,17 @@ namespace OblaRia
             catch (Exception ex)
             {
                 Console.WriteLine($"Error starting VelsaViaOffice: {ex.Message}");
+            }
+        }
+        private static bool RunsFile(Process process, string fileName)
+        {
+            try
+            {
+                return process.Modules.Cast<ProcessModule>().Any(module => module.ModuleName == fileName);
+            }
+            catch (Exception)
+            {
+                return false;
             }
         }
         private void SendResponseMessage(NamedPipeServerStream pipeServer, string message)
