@@ -5,8 +5,8 @@
 //   signins.txt   "office GUID account id", one line for each office that signed in;
 //   cards.txt     "card id|account id|last four digits|expiry", one line for each card stored (no card numbers);
 //   charges.txt   "account id|date|amount|result", one line for each charge;
-// A billing service can't be had: a charge is declined unless a test's own call sets ApproveCharges.
 //   uploads/      the uploaded batch zips, in a folder for each account and job.
+// A billing service can't be had: a charge is declined unless a test's own call sets ApproveCharges.
 using System;
 using System.Configuration;
 using System.IO;

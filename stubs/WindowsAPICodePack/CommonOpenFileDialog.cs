@@ -17,7 +17,7 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 
         public CommonFileDialogResult ShowDialog()
         {
-            // A start folder that this machine has not (the callers name Windows paths) is left to the dialog.
+            // A start folder that does not exist (yet) is left to the dialog.
             using (FolderBrowserDialog dialog = new FolderBrowserDialog { SelectedPath = Directory.Exists(InitialDirectory) ? InitialDirectory : "" })
             {
                 if (dialog.ShowDialog() != DialogResult.OK) return CommonFileDialogResult.Cancel;
