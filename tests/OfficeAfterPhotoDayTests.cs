@@ -67,6 +67,8 @@ namespace VelsaVia.Tests
             Assert.Equal(2, PicSureDatabase.GetJob("F2026").NumSubjMatched);
             string midRes = deliveryFolder(job, "Source Image Files MidRes");
             Assert.Equal(new[] { "F1.jpg", "F2.jpg" }, Directory.GetFiles(Path.Combine(midRes, "Indexed Photos")).Select(Path.GetFileName).OrderBy(name => name));
+            Assert.Equal(new[] { "File Name", "000000000101.jpg", "000000000103.jpg", "" },
+                File.ReadAllLines(Path.Combine(midRes, "F2026.PhotoIndex.csv")).Select(line => line.Split(',').Last()));
             Assert.True(File.Exists(Path.Combine(deliveryFolder(job, "Unmatched"), "X9.jpg")));
             CapSureEntry station = PicSureDatabase.GetAllCapsureEntry().Single(entry => entry.Guid == "5f0c8e2a-9d41-4b7e-a1c3-3e2f6d8b9a10");
             Assert.Equal("7 ST7 1.0", station.CapSureName + " " + station.Tag + " " + station.Version);

@@ -365,10 +365,6 @@ namespace ZenriLor
                 // is read as it really is on disk.
                 deliveryFolder.Refresh(); // See what's actually there
 
-                // The index is built from database rows read before the transaction below, so its
-                // file names reflect the previous load, not this one.
-                InfoFile.WriteInfoFile("Id Number,Last Name,First Name,Grade,Teacher,File Name", infoFileRecordsFromDatabase(job), $"{deliveryFolder.FullName}\\{job.JobNumber}.PhotoIndex.csv");
-
                 DirectoryInfo deliveryFolderIndexed = new DirectoryInfo($"{deliveryFolder.FullName}\\Indexed Photos");
                 deliveryFolderIndexed.Create();
                 DirectoryInfo deliveryFolderUnindexed = new DirectoryInfo($"{deliveryFolder.FullName}\\Unindexed Photos");
@@ -485,6 +481,9 @@ namespace ZenriLor
                     ReportProgress(uiRequest);
                     return null;
                 }
+
+                // The index is built from the database once this load's photo keys are committed.
+                InfoFile.WriteInfoFile("Id Number,Last Name,First Name,Grade,Teacher,File Name", infoFileRecordsFromDatabase(job), $"{deliveryFolder.FullName}\\{job.JobNumber}.PhotoIndex.csv");
 
                 // Close status as done.
                 uiRequest.Request = UIRequest.Message;
