@@ -35,7 +35,9 @@ namespace VelsaVia.Tests
             // The service and the program run as nobody: under Mono the service closes the processes among whose modules
             // is the program's file, and this test process (root's, whose modules it cannot read) has the office loaded.
             Process.Start("chown", "-R 65534:65534 " + root).WaitForExit();
-            service = Process.Start(new ProcessStartInfo("setpriv", asNobody + "mono-service --no-daemon -l:" + Path.Combine(root, "lock") + " -d:" + svc + " OblaRia.exe") { UseShellExecute = false });
+            var start = new ProcessStartInfo("setpriv", asNobody + "mono-service --no-daemon -l:" + Path.Combine(root, "lock") + " -d:" + svc + " OblaRia.exe") { UseShellExecute = false };
+            start.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + Path.Combine(root, "events");
+            service = Process.Start(start);
         }
 
         public void Dispose()
@@ -56,7 +58,7 @@ namespace VelsaVia.Tests
             Assert.False(results.Errors.HasErrors);
         }
 
-        private void MakePackage(string version)
+        private void MakePackage(string version, string folder = "VelsaVia Office/")
         {
             string exe = Path.Combine(root, "new.exe");
             CompileOffice(version + ".0", exe);
@@ -65,8 +67,8 @@ namespace VelsaVia.Tests
                 using (var writer = new StreamWriter(zip.CreateEntry("VelsaViaOffice.nuspec").Open()))
                     writer.Write("<?xml version=\"1.0\"?><package xmlns=\"http://schemas.microsoft.com/packaging/2013/05/nuspec.xsd\"><metadata>" +
                         "<id>VelsaViaOffice</id><version>" + version + "</version><authors>VelsaVia</authors><description>Office</description></metadata></package>");
-                zip.CreateEntryFromFile(exe, "VelsaVia Office/VelsaViaOffice.exe");
-                using (var writer = new StreamWriter(zip.CreateEntry("VelsaVia Office/Forms/layout.txt").Open()))
+                zip.CreateEntryFromFile(exe, folder + "VelsaViaOffice.exe");
+                using (var writer = new StreamWriter(zip.CreateEntry(folder + "Forms/layout.txt").Open()))
                     writer.Write("new");
             }
         }
@@ -116,6 +118,25 @@ namespace VelsaVia.Tests
 
             Assert.Equal("Update Complete", Send("Update"));
             Assert.True(File.Exists(Path.Combine(install, "old.txt")));
+        }
+
+        [Fact]
+        public void FailedUpdateIsLoggedAndKeepsInstallFolderAndWritesNothingOutsideItsTempFolder()
+        {
+            string outside = "escaped_" + Guid.NewGuid().ToString("N");
+            MakePackage("2.0.0", "../" + outside + "/");
+            Assert.Null(Send("Update"));
+            Assert.False(Directory.Exists(Path.Combine(Path.GetTempPath(), outside)));
+
+            File.Delete(Path.Combine(root, "srv", "updates", "VelsaViaOffice.nupkg"));
+            MakePackage("2.0.0", "Office/");
+            Assert.Null(Send("Update"));
+
+            Assert.True(File.Exists(Path.Combine(install, "old.txt")));
+            Assert.Equal("1.0.0.0", FileVersionInfo.GetVersionInfo(Path.Combine(install, "VelsaViaOffice.exe")).FileVersion);
+            string log = string.Join("\n", Directory.GetFiles(Path.Combine(root, "events"), "*", SearchOption.AllDirectories).Select(File.ReadAllText));
+            Assert.Contains("Update failed: Package entry ../" + outside, log);
+            Assert.Contains("Update failed: The package holds no VelsaVia Office folder", log);
         }
 
         [Fact]

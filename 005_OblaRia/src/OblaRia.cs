@@ -61,7 +61,15 @@ namespace OblaRia
 
         private void HandleConnection(IAsyncResult result)
         {
-            _pipeServer.EndWaitForConnection(result);
+            try
+            {
+                _pipeServer.EndWaitForConnection(result);
+            }
+            catch (ObjectDisposedException)
+            {
+                // The service stopped: the close completed the wait
+                return;
+            }
 
             try
             {
@@ -74,8 +82,9 @@ namespace OblaRia
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                EventLog.WriteEntry("Update failed: " + ex.Message, EventLogEntryType.Error);
             }
             finally
             {
@@ -88,6 +97,10 @@ namespace OblaRia
             string updatedcontentspath = Path.Combine(tempOfficeContentsPath, ApplicationName);
             DirectoryInfo officeFolder = new DirectoryInfo(officeFolderPath);
             DirectoryInfo tempOfficeFolder = new DirectoryInfo(updatedcontentspath);
+            if (!tempOfficeFolder.Exists)
+            {
+                throw new DirectoryNotFoundException($"The package holds no {ApplicationName} folder");
+            }
 
             // Kill all processes matching the PackageName, and under Mono those running the program, where a program runs
             // as a mono process among whose modules is the program's file
@@ -206,7 +219,11 @@ namespace OblaRia
                 {
                     foreach (string file in reader.GetFiles())
                     {
-                        string destinationFilePath = Path.Combine(tempOfficeContentsPath, file);
+                        string destinationFilePath = Path.GetFullPath(Path.Combine(tempOfficeContentsPath, file));
+                        if (!destinationFilePath.StartsWith(Path.GetFullPath(tempOfficeContentsPath) + Path.DirectorySeparatorChar))
+                        {
+                            throw new InvalidDataException($"Package entry {file} lies outside the package folder");
+                        }
                         Directory.CreateDirectory(Path.GetDirectoryName(destinationFilePath));
                         reader.ExtractFile(file, destinationFilePath, logger: null);
                     }
