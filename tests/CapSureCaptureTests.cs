@@ -1,9 +1,11 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using CapSure;
 using ZenriLor;
@@ -99,7 +101,17 @@ namespace VelsaVia.Tests
             restart.PerformClick();
             Assert.Equal("Job entries must be cleared to continue job", CapSureStation.Field<Label>(next, "labelErrorMessage").Text);
             CapSureStation.Field<Button>(next, "buttonClear").PerformClick();
-            restart.PerformClick();
+            // Continued on a machine whose culture reads the day first
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                restart.PerformClick();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
             Assert.Equal(DialogResult.Yes, next.DialogResult);
             Assert.Equal("J2026", next.SessionJobNumber);
             Assert.Equal("Lakeside School", next.SessionSiteName);
@@ -141,7 +153,7 @@ namespace VelsaVia.Tests
         }
 
         // A portrait photo's form, top-first and twice bottom-first: on the layout's 214 x 357 mm paper, each photo's
-        // barcode beside the photo, 1.5 mm from it and centred on it, barcode 3 and its text, the QR code in its box.
+        // barcode beside the photo, 1.5 mm from it and centred on it, barcode 3 and its text, the QR code with the photo's order code in its box.
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -180,7 +192,7 @@ namespace VelsaVia.Tests
                 }
                 Assert.Equal("000000000043", read(flipMode ? part(page, 150, 44, 60, 20) : part(page, 0, 290, 60, 20), BarcodeFormat.CODE_128)?.Text);
                 Assert.True(darkPixels(flipMode ? part(page, 150, 32, 60, 14) : part(page, 0, 304, 60, 14)) > 500);
-                Assert.NotNull(read(flipMode ? part(page, 158, 152, 42, 42) : part(page, 14, 163, 42, 42), BarcodeFormat.QR_CODE));
+                Assert.Matches("^HTTPS://ORDERS.PHOTO-PROOFS.EXAMPLE/[0-9A-Z]{12}$", read(flipMode ? part(page, 158, 152, 42, 42) : part(page, 14, 163, 42, 42), BarcodeFormat.QR_CODE)?.Text);
             }
         }
 

@@ -190,12 +190,17 @@ namespace PicSure
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            // Return closes the dialog with DialogResult.Yes for every type, whichever button has
-            // focus. Setting DialogResult on a modal form ends ShowDialog.
+            // Return chooses the button that has focus, or Yes where there is none (Continue).
+            // Setting DialogResult on a modal form ends ShowDialog.
             if (e.KeyCode == Keys.Return)
             {
                 e.Handled = true;
-                DialogResult = DialogResult.Yes;
+                if (button1.Focused)
+                    OnClick_Button1(this, e);
+                else if (button2.Focused)
+                    OnClick_Button2(this, e);
+                else
+                    DialogResult = DialogResult.Yes;
             }
             // Marking the key handled keeps the Alt+F4 key-down from reaching the focused control.
             if (e.KeyData == (Keys.Alt | Keys.F4))

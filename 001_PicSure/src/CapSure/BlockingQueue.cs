@@ -51,8 +51,8 @@ namespace CapSure
 
         internal ItemType[] getQueueInfo()
         {
-            ItemType[] result = new ItemType[queue.Count];
-            lock (queue) { queue.CopyTo(result, 0); }
+            ItemType[] result;
+            lock (queue) { result = new ItemType[queue.Count]; queue.CopyTo(result, 0); }
             return result;
         }
     }

@@ -187,7 +187,7 @@ namespace CapSure
 		}
 
 		/// <summary>
-		/// Enter always sets DialogResult.Yes, whatever the type and whichever button has focus,
+		/// Enter chooses the button that has focus, or Yes where there is none (Continue),
 		/// and this closes the modal dialog.
 		/// </summary>
 		protected override void OnKeyDown(KeyEventArgs e)
@@ -195,7 +195,12 @@ namespace CapSure
 			if (e.KeyCode == Keys.Return)
 			{
 				e.Handled = true;
-				this.DialogResult = DialogResult.Yes;
+				if (button1.Focused)
+					OnClick_Button1(this, e);
+				else if (button2.Focused)
+					OnClick_Button2(this, e);
+				else
+					this.DialogResult = DialogResult.Yes;
 			}
 
 			// Marks Alt+F4 as handled so the key does not reach other handlers.

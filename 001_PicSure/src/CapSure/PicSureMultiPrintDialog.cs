@@ -161,7 +161,11 @@ namespace CapSure
 						try
 						{
 							numCopies = Convert.ToInt16(textBoxNumberCopies.Text);
-							if(numCopies <= numCopiesMax)
+							if(numCopies < 0)
+							{
+								SetErrorMessage("Copies cannot be less than 0");
+							}
+							else if(numCopies <= numCopiesMax)
 							{
 								DialogResult = DialogResult.Yes;
 							}

@@ -102,12 +102,12 @@ namespace CapSure
                 // Integer form of the same scaling, rounded to nearest by adding half the divisor:
                 // 300x200 into 100x100 gives width 100, height (40000+300)/600 = 67.
                 height = Math.Min(sourceHeight, (2 * sourceHeight * targetWidth + sourceWidth) / (2 * sourceWidth));
-                width = (2 * sourceWidth * height + sourceHeight) / (2 * sourceHeight);
+                width = Math.Min(targetWidth, (2 * sourceWidth * height + sourceHeight) / (2 * sourceHeight));
             }
             else
             {
                 width = Math.Min(sourceWidth, (2 * sourceWidth * targetHeight + sourceHeight) / (2 * sourceHeight));
-                height = (2 * sourceHeight * width + sourceWidth) / (2 * sourceWidth);
+                height = Math.Min(targetHeight, (2 * sourceHeight * width + sourceWidth) / (2 * sourceWidth));
             }
 
             return new Size(width, height);

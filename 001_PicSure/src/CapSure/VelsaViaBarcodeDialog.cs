@@ -137,9 +137,12 @@ namespace CapSure
                     break;
 
                 case Keys.LButton | Keys.Back | Keys.Shift:
-                    e.Handled = true;
-                    DialogResult = DialogResult.No;
-                    returnStatus = "GoBack";
+                    if (goBackOkay)
+                    {
+                        e.Handled = true;
+                        DialogResult = DialogResult.No;
+                        returnStatus = "GoBack";
+                    }
                     break;
 
                 case Keys.Control | Keys.R:

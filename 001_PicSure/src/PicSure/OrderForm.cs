@@ -638,24 +638,25 @@ namespace CapSure
             // debug locator (happens to be located at inside reference point)
             if (Printer.LocatorsEnabled) page.FillEllipse(Printer.LocatorBrush, photoImage1Pos.X - 2, photoImage1Pos.Y - 2, 4, 4);
 
-            // offset barcode rendering postion (lower left corner) for flip mode
+            // offset barcode rendering postion (lower left corner) for flip mode, from the setup's position
+            Point barcode1At = barcode1PosPix;
             if (Printer.FlipMode)
             {
                 if (photoImage1.Width < photoImage1.Height) // horizontal offset for 90 degree rotation
                 {
                     // Converts millimetres to device pixels, rounded to the nearest whole pixel:
                     // mm * dpi / 25.4 + 0.5.
-                    barcode1PosPix.X -= (int) (barcodeSize.Height * Printer.Resolution.DPInchX / 25.4f + 0.5f);
+                    barcode1At.X -= (int) (barcodeSize.Height * Printer.Resolution.DPInchX / 25.4f + 0.5f);
                 }
                 else // vertical offset for 180 degree rotation
                 {
-                    barcode1PosPix.Y -= (int) (barcodeSize.Height * Printer.Resolution.DPInchY / 25.4f + 0.5f);  // height is the width, before rotating
+                    barcode1At.Y -= (int) (barcodeSize.Height * Printer.Resolution.DPInchY / 25.4f + 0.5f);  // height is the width, before rotating
                 }
             }
             // print barcode with text
             barcode.ShowText = true;
             barcode.RotationAngle = barcode1Angle;
-            barcode.PaintOnGraphics(page, barcode1PosPix.X, barcode1PosPix.Y);
+            barcode.PaintOnGraphics(page, barcode1At.X, barcode1At.Y);
             barcode.ShowText = false;
 
             if (Printer.LocatorsEnabled) page.FillEllipse(Printer.LocatorBrush, barcode1Pos.X - 2, barcode1Pos.Y - 2, 4, 4);
@@ -677,22 +678,23 @@ namespace CapSure
             // debug locator (happens to be located at inside reference point)
             if (Printer.LocatorsEnabled) page.FillEllipse(Printer.LocatorBrush, photoImage2Pos.X - 2, photoImage2Pos.Y - 2, 4, 4);
 
-            // offset barcode rendering postion (lower left corner) for flip mode
+            // offset barcode rendering postion (lower left corner) for flip mode, from the setup's position
+            Point barcode2At = barcode2PosPix;
             if (Printer.FlipMode)
             {
                 if (photoImage2.Width < photoImage2.Height) // horizontal offset for 90 degree rotation
                 {
-                    barcode2PosPix.X -= (int) (barcodeSize.Height * Printer.Resolution.DPInchX / 25.4f + 0.5f);
+                    barcode2At.X -= (int) (barcodeSize.Height * Printer.Resolution.DPInchX / 25.4f + 0.5f);
                 }
                 else // vertical offset for 180 degree rotation
                 {
-                    barcode2PosPix.Y -= (int) (barcodeSize.Height * Printer.Resolution.DPInchY / 25.4f + 0.5f);  // height is the width, before rotating
+                    barcode2At.Y -= (int) (barcodeSize.Height * Printer.Resolution.DPInchY / 25.4f + 0.5f);  // height is the width, before rotating
                 } 
             }
             // print barcode with text
             barcode.ShowText = true;
             barcode.RotationAngle = barcode2Angle;
-            barcode.PaintOnGraphics(page, barcode2PosPix.X, barcode2PosPix.Y);
+            barcode.PaintOnGraphics(page, barcode2At.X, barcode2At.Y);
             barcode.ShowText = false;
 
             if (Printer.LocatorsEnabled) page.FillEllipse(Printer.LocatorBrush, barcode2Pos.X - 2, barcode2Pos.Y - 2, 4, 4);
@@ -789,9 +791,10 @@ namespace CapSure
                 ? QRCoder.QRCodeGenerator.ECCLevel.M
                 : QRCoder.QRCodeGenerator.ECCLevel.H;
 
-            qrContentUrl = "HTTPS://ORDERS.PHOTO-PROOFS.EXAMPLE/";
+            qrContentUrl = "HTTPS://ORDERS.PHOTO-PROOFS.EXAMPLE/" + qrNumber;
+            // The smallest version that holds the address and the order code
             QRCoder.QRCodeData qrCodeData = qrGenerator
-                .CreateQrCode(qrContentUrl, errorCorrectionLevel, false, false, QRCoder.QRCodeGenerator.EciMode.Default, quietZone);
+                .CreateQrCode(qrContentUrl, errorCorrectionLevel, false, false, QRCoder.QRCodeGenerator.EciMode.Default);
             QRCoder.QRCode qrCode = new QRCoder.QRCode(qrCodeData);
 
             // 21 + 2 * 4 + 4 = 33 modules. For example, a 20 mm box at 11.81 px/mm gives

@@ -70,12 +70,19 @@ namespace CapSure
 		// public methods
 		internal void Run()
 		{
-			// No caller waits on an async task, so its return data and exception are not recorded
-			// and its completion event is never set.
+			// No caller waits on an async task, so its return data is not recorded and its
+			// completion event is never set; its exception is kept, so the thread runs on.
 			switch (this.InvokeType)
 			{
 				case InvokeType.Async:
-					taskWorker(parameters);
+					try
+					{
+						taskWorker(parameters);
+					}
+					catch (Exception e)
+					{
+						taskException = e;
+					}
 					break;
 				case InvokeType.Sync:
 					// The finally block releases the waiting caller even when the worker throws.
@@ -200,6 +207,8 @@ namespace CapSure
 				// currentBackgroundTask still refers to the previous task.
 				currentBackgroundTaskState = "Completed";
 				currentBackgroundTask = taskQueue.Dequeue();
+				// The queue gives no task once it is stopped
+				if (currentBackgroundTask == null) break;
 				isBusy = true;
 				taskInvocationNumber++;
 				currentBackgroundTaskState = "Started";
@@ -228,10 +237,10 @@ namespace CapSure
 		internal void Stop()
 		{
 			requestStopEvent.Set();
-			backgroundTaskThread.Join();
 
-			// yield any client task waiting on a queued task
+			// yield the background thread waiting for a queued task
 			taskQueue.Stop();
+			backgroundTaskThread.Join();
 		}
 		internal string GetBackgroundTaskInfo()
 		{

@@ -147,9 +147,11 @@ namespace PicSure {
 		break;
 
 	      case Keys.Shift | Keys.Back | Keys.LButton:
-		e.Handled = true;
-              	DialogResult = DialogResult.No;
-		returnStatus = "GoBack";
+		if (goBackOkay) {
+		   e.Handled = true;
+              	   DialogResult = DialogResult.No;
+		   returnStatus = "GoBack";
+		}
 		break;
 
 	      case Keys.R|Keys.Control:

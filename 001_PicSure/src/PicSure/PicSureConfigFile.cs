@@ -31,7 +31,7 @@ class PicSureConfigFile {
     }
 
     public static Guid CapSureIDGUID { get { return capSureIDGUID; } set {capSureIDGUID = value; } }
-    public static string CapSureID { get { return tag.PadLeft(4,'0'); } set {capSureID = tag.PadLeft(4,'0'); } }
+    public static string CapSureID { get { return capSureID; } set {capSureID = value; } }
     public static string Tag { get { return tag; } set {tag = value; } }
 
     public static int PhotoFrameNumber { get { return photoFrameNumber; } set { photoFrameNumber = value; } }
@@ -140,10 +140,10 @@ class PicSureConfigFile {
         configDataStream = new FileStream(pData, FileMode.Create);
         configDataWriter= new BinaryWriter(configDataStream);
 	configDataWriter.Write(photoFrameNumber);
-	configDataWriter.Write(sessionJobNumber);
-	configDataWriter.Write(sessionSiteName);
-	configDataWriter.Write(sessionContactName);
-	configDataWriter.Write(sessionDateTime);
+	configDataWriter.Write(sessionJobNumber ?? "");
+	configDataWriter.Write(sessionSiteName ?? "");
+	configDataWriter.Write(sessionContactName ?? "");
+	configDataWriter.Write(sessionDateTime ?? "");
 	configDataWriter.Close();
 	configDataStream.Close();
 	configDataStream.Dispose();

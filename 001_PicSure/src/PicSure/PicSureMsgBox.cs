@@ -208,13 +208,16 @@ namespace PicSure
 		//////////////////////////////////
 		protected override void OnKeyDown(System.Windows.Forms.KeyEventArgs e)
 		{
-			// Enter gives Yes for every type, even PrintCancel and RetryCancel, whose buttons
-			// return OK and Retry instead; callers testing for OK or Retry will not see a match on
-			// Enter.
+			// Enter chooses the button that has focus, or Yes where there is none (Continue)
 			if (e.KeyCode == Keys.Return)
 			{
 				e.Handled = true;
-				this.DialogResult = DialogResult.Yes;
+				if (this.button1.Focused)
+					OnClick_Button1(this, e);
+				else if (this.button2.Focused)
+					OnClick_Button2(this, e);
+				else
+					this.DialogResult = DialogResult.Yes;
 			}
 
 			// SCR #741 -- if user presses Alt-F4, eat it

@@ -175,9 +175,9 @@ namespace PicSure
 						try
 						{
 							numCopies = System.Convert.ToInt16(textBoxNumberCopies.Text);
-							// Negative entries such as "-5" pass this check and close with that
-							// count.
-							if (numCopies <= numCopiesMax)
+							if (numCopies < 0)
+								SetErrorMessage("Copies cannot be less than 0");
+							else if (numCopies <= numCopiesMax)
 								this.DialogResult = DialogResult.Yes;
 							else
 							{

@@ -375,9 +375,9 @@ namespace CapSure
             sessionJobNumber        = textBoxJobNumber.Text.Trim();
             sessionSiteName         = textBoxSiteName.Text.Trim();
             sessionContactName      = textBoxContactName.Text.Trim();
-            // The date is stored with minutes; the resume path depends on this exact format to
-            // parse it back.
-            sessionDateTime         = selectorSessionDate.Value.ToString("MM/dd/yyyy HH:mm");
+            // The date is stored with minutes, whatever the culture; the resume path depends on
+            // this exact format to parse it back.
+            sessionDateTime         = selectorSessionDate.Value.ToString("MM/dd/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
             // Contact name is optional; only job number and site name are required, checked in
             // that order so one message shows at a time.
             if (sessionJobNumber == "")         SetErrorMessage("Job number is a required field");
@@ -459,9 +459,8 @@ namespace CapSure
                 if (sessionJobNumber != null)
                 {
                     // The saved value was written by Start as "MM/dd/yyyy HH:mm" and is parsed
-                    // with the current culture; a culture that reads day first would swap day and
-                    // month or throw for days above 12.
-                    DateTime started                    = DateTime.Parse(sessionDateTime).Date;
+                    // in that format, whatever the culture.
+                    DateTime started                    = DateTime.ParseExact(sessionDateTime, "MM/dd/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture).Date;
                     // Only the calendar day is compared: a session started at 23:50 can no longer
                     // be resumed at 00:05 the next day.
                     if (!started.Equals(DateTime.Today))
