@@ -98,15 +98,22 @@ namespace PicSure
         }
 
         /// <summary>
-        /// Async workers run without a catch, so an exception propagates out of taskRunner. Their
-        /// return value is dropped.
+        /// An async worker's exception is kept in TaskException, so taskRunner goes on with the
+        /// next task. Its return value is dropped.
         /// </summary>
         internal void Run()
         {
             switch (InvokeType)
             {
                 case InvokeType.Async:
-                    taskWorker(parameters);
+                    try
+                    {
+                        taskWorker(parameters);
+                    }
+                    catch (Exception ex)
+                    {
+                        taskException = ex;
+                    }
                     break;
 
                 case InvokeType.Sync:
@@ -343,6 +350,11 @@ namespace PicSure
             {
                 currentBackgroundTaskState = "Completed";
                 currentBackgroundTask = taskQueue.Dequeue();
+                // The queue gives no task once it is stopped
+                if (currentBackgroundTask == null)
+                {
+                    break;
+                }
                 isBusy = true;
                 taskInvocationNumber++;
                 currentBackgroundTaskState = "Started";
@@ -381,8 +393,9 @@ namespace PicSure
         internal void Stop()
         {
             requestStopEvent.Set();
-            backgroundTaskThread.Join();
+            // wakes the runner waiting for a queued task
             taskQueue.Stop();
+            backgroundTaskThread.Join();
         }
 
         // Get queue and processing info...

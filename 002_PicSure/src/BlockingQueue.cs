@@ -62,6 +62,7 @@ namespace PicSure
         void IDisposable.Dispose()
         {
             itemQueuedEvent.Close();
+            requestStopQueueEvent.Close();
             queue.Clear();
             itemQueuedEvent = null;
         }

@@ -357,15 +357,15 @@ namespace PicSure {
     barcode2PosPix = (barcode2Pos * Printer.Resolution.DPMilliXY).Point;
 
     watermarkText = "PROOF";
-    // The watermark anchor starts at the image's right edge, and the offset and angle are mirrored
-    // (1 - factor, 180 - angle), matching the top-first watermark turned half a turn.
+    // The watermark anchor starts at the image's right edge, and the offset and angle are turned
+    // (1 - factor, 180 + angle), matching the top-first watermark turned half a turn.
     watermarkPositionX = photoImage2Pos.X + photoImage2Size.Width;
     if (photoImage2.Width < photoImage2.Height) {
      watermarkOffsetFactorY = 1 - 0.83f;
-     watermarkAngle = 180 - (-56);
+     watermarkAngle = 180 + (-56);
     } else {
      watermarkOffsetFactorY = 1 - 0.69f;
-     watermarkAngle = 180 - (-32);
+     watermarkAngle = 180 + (-32);
     }
     watermarkPos = new SuperPoint(watermarkPositionX, photoImage2Pos.Y + watermarkOffsetFactorY * photoImage2Size.Height);
     transformMatrix.Reset();
@@ -472,19 +472,20 @@ namespace PicSure {
     if (Printer.LocatorsEnabled)
      page.FillEllipse(Printer.LocatorBrush, photoImage1Pos.X - 2, photoImage1Pos.Y - 2, 4, 4);
 
-    // In flip mode the barcode is shifted back by the height of its text, converted from
-    // millimetres to device pixels and rounded.
+    // In flip mode the barcode is shifted back from the setup's position by the height of its
+    // text, converted from millimetres to device pixels and rounded.
+    Point barcode1At = barcode1PosPix;
     if (Printer.FlipMode) {
      if (photoImage1.Width < photoImage1.Height)
-      barcode1PosPix.X -= (int)(barcodeNumberSize.Height * page.DpiX / 25.4f + 0.5f);
+      barcode1At.X -= (int)(barcodeNumberSize.Height * page.DpiX / 25.4f + 0.5f);
      else
-      barcode1PosPix.Y -= (int)(barcodeNumberSize.Height * page.DpiY / 25.4f + 0.5f);
+      barcode1At.Y -= (int)(barcodeNumberSize.Height * page.DpiY / 25.4f + 0.5f);
     }
     // Only the two photo barcodes show their number. The third one prints with no text, because
     // its number appears in the job text block.
     barcode.ShowText = true;
     barcode.RotationAngle = barcode1Angle;
-    barcode.PaintOnGraphics(page, barcode1PosPix.X, barcode1PosPix.Y);
+    barcode.PaintOnGraphics(page, barcode1At.X, barcode1At.Y);
     barcode.ShowText = false;
 
     if (Printer.LocatorsEnabled)
@@ -496,15 +497,16 @@ namespace PicSure {
     if (Printer.LocatorsEnabled)
      page.FillEllipse(Printer.LocatorBrush, photoImage2Pos.X - 2, photoImage2Pos.Y - 2, 4, 4);
 
+    Point barcode2At = barcode2PosPix;
     if (Printer.FlipMode) {
      if (photoImage2.Width < photoImage2.Height)
-      barcode2PosPix.X -= (int)(barcodeNumberSize.Height * page.DpiX / 25.4f + 0.5f);
+      barcode2At.X -= (int)(barcodeNumberSize.Height * page.DpiX / 25.4f + 0.5f);
      else
-      barcode2PosPix.Y -= (int)(barcodeNumberSize.Height * page.DpiY / 25.4f + 0.5f);
+      barcode2At.Y -= (int)(barcodeNumberSize.Height * page.DpiY / 25.4f + 0.5f);
     }
     barcode.ShowText = true;
     barcode.RotationAngle = barcode2Angle;
-    barcode.PaintOnGraphics(page, barcode2PosPix.X, barcode2PosPix.Y);
+    barcode.PaintOnGraphics(page, barcode2At.X, barcode2At.Y);
     barcode.ShowText = false;
 
     if (Printer.LocatorsEnabled)

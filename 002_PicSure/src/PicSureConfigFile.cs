@@ -132,17 +132,21 @@ namespace PicSure
         {
             string fullDataStreamName = Path.Combine
                 (PicSureForm.Ref.AppDataFolderPath, configDataStreamName);
-            // FileMode.Create truncates the existing file. All four session strings must be
-            // non-null before this point, because BinaryWriter.Write(string) throws on null.
+            // FileMode.Create truncates the existing file. The four session strings are set
+            // together, because BinaryWriter.Write(string) throws on null.
             configDataStream = new FileStream(fullDataStreamName,
                 FileMode.Create);
             configDataWriter = new BinaryWriter(configDataStream);
 
             configDataWriter.Write(photoFrameNumber);
-            configDataWriter.Write(sessionJobNumber);
-            configDataWriter.Write(sessionSiteName);
-            configDataWriter.Write(sessionContactName);
-            configDataWriter.Write(sessionDateTime);
+            // Without a session the file holds just the counter, which loads as no session.
+            if (sessionJobNumber != null)
+            {
+                configDataWriter.Write(sessionJobNumber);
+                configDataWriter.Write(sessionSiteName);
+                configDataWriter.Write(sessionContactName);
+                configDataWriter.Write(sessionDateTime);
+            }
 
             configDataWriter.Close();
             configDataStream.Close();

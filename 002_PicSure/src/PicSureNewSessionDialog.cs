@@ -360,7 +360,7 @@ namespace PicSure
 			sessionSiteName			= textBoxSiteName.Text.Trim();
 			sessionContactName		= textBoxContactName.Text.Trim();
 			// HH gives 24-hour time; this same format is what OnClick_Restart later parses.
-			sessionDateTime			= selectorSessionDate.Value.ToString("MM/dd/yyyy HH:mm");
+			sessionDateTime			= selectorSessionDate.Value.ToString("MM/dd/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
 
 			// Only the first missing required field is reported; the contact may be empty.
 			if	( sessionJobNumber == "" )
@@ -447,7 +447,7 @@ namespace PicSure
 			{
 				// Only the date part of the stored value is compared with today, so a session from
 				// any earlier day counts as no previous session.
-				DateTime sessionDate	= DateTime.Parse( sessionDateTime ).Date;
+				DateTime sessionDate	= DateTime.ParseExact( sessionDateTime, "MM/dd/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture ).Date;
 				if	( !sessionDate.Equals( DateTime.Today ) )
 				{
 					sessionJobNumber	= null;

@@ -13,6 +13,7 @@ namespace PicSure
             this.PhotoProportion1 = 0.80F;
             this.PhotoProportion2 = 0.80F;
             this.PhotoCropFactor1 = 1.0F;    // no photo crop needed initially
+            this.PhotoCropFactor2 = 1.0F;
             this.EnvelopeHeight = 99.0F;
             this.PageSize = new SuperSize(214.0F, 357.0F);     // 8.5x14 page (mm)
 

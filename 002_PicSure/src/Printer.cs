@@ -116,8 +116,16 @@ namespace PicSure
         {
             Printer.IsBusy = true;
 
-            // setup (automatically chosen by printer name)
-            Printer.SelectPrinter();
+            // setup (automatically chosen by printer name); with no printer the printer is free again
+            try
+            {
+                Printer.SelectPrinter();
+            }
+            catch
+            {
+                Printer.IsBusy = false;
+                throw;
+            }
 
             Printer.Form = printForm;
 

@@ -65,6 +65,7 @@ namespace ZenriLor
 		void IDisposable.Dispose()
 		{
 			itemQueuedEvent.Close();
+			requestStopQueueEvent.Close();
 			queue.Clear();
 			itemQueuedEvent = null;
 		}

@@ -14,6 +14,7 @@ namespace ZenriLor
       PhotoProportion1 = 0.8f;
       PhotoProportion2 = 0.8f;
       PhotoCropFactor1 = 1f;
+      PhotoCropFactor2 = 1f;
 
       EnvelopeHeight = 99f;
 

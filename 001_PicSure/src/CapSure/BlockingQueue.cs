@@ -45,6 +45,7 @@ namespace CapSure
         void IDisposable.Dispose()
         {
             itemQueuedEvent.Close();
+            requestStopQueueEvent.Close();
             queue.Clear();
             itemQueuedEvent = null;
         }

@@ -12,6 +12,7 @@ namespace CapSure
             // other consistent with any crop factor derived from them.
             PhotoProportion1 = (PhotoProportion2 = 0.8f);
             PhotoCropFactor1 = 1f;
+            PhotoCropFactor2 = 1f;
             EnvelopeHeight = 99f;
 
             // OrderForm constructor sets up standard layout

@@ -81,11 +81,18 @@ namespace CapSure
 
         public static void Print(FormId printForm, Int16 numCopies, params object[] printParams)
         {
-            // IsBusy is reset at the end only; an exception from SelectPrinter leaves it true.
             IsBusy = true;
 
-            // select printer
-            SelectPrinter();
+            // select printer; with no printer the printer is free again
+            try
+            {
+                SelectPrinter();
+            }
+            catch
+            {
+                IsBusy = false;
+                throw;
+            }
 
             // setup printer with parameters
             Form = printForm;

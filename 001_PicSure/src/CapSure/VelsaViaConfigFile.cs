@@ -150,10 +150,14 @@ namespace CapSure
             configDataStream = new FileStream(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), configDataStreamName), FileMode.Create);
             configDataWriter = new BinaryWriter(configDataStream);
             configDataWriter.Write(photoFrameNumber);
-            configDataWriter.Write(sessionJobNumber ?? "");
-            configDataWriter.Write(sessionSiteName ?? "");
-            configDataWriter.Write(sessionContactName ?? "");
-            configDataWriter.Write(sessionDateTime ?? "");
+            // Without a session the file holds just the counter, which loads as no session.
+            if (sessionJobNumber != null)
+            {
+                configDataWriter.Write(sessionJobNumber);
+                configDataWriter.Write(sessionSiteName);
+                configDataWriter.Write(sessionContactName);
+                configDataWriter.Write(sessionDateTime);
+            }
             configDataWriter.Close();
             configDataStream.Close();
             configDataStream.Dispose();
