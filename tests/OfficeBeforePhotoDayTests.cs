@@ -140,6 +140,20 @@ namespace VelsaVia.Tests
         {
             AddClientAndJob("Elm School", "E2026");
             LoadSubjectInfo("E2026", "Id Number,Last Name,First Name,Grade,Teacher", "3001,Avery,Ann,3,Room 1", "3002,Brook,Ben,4,Room 2");
+            // A new office's sort default: the first sort
+            string first = OfficePrinting.NextPdf(() => new OfficeDriver()
+                .Answer("Print Camera Cards", fill("comboBox_JobNumber", "E2026 (Elm School)", "button_Print"))
+                .DoubleClick("beforeListBox", 4));
+            Assert.Equal(new[] { "3001", "3002" }, OfficePrinting.Barcodes(OfficePrinting.Page(first)));
+            // Page 2 of the cards broken by grade holds the second grade's card
+            string second = OfficePrinting.NextPdf(() => new OfficeDriver()
+                .Answer("Print Camera Cards", window =>
+                {
+                    ((RadioButton)window.Controls.Find("radioButton_SelectPages", true)[0]).Checked = true;
+                    fill("comboBox_JobNumber", "E2026 (Elm School)", "comboBox_Sort", "Grade, Student", "comboBox_PageBreak", "Grade", "textBox_SelectPagesFrom", "2", "button_Print")(window);
+                })
+                .DoubleClick("beforeListBox", 4));
+            Assert.Equal(new[] { "3002" }, OfficePrinting.Barcodes(OfficePrinting.Page(second)));
             string pdf = OfficePrinting.NextPdf(() => new OfficeDriver()
                 .Answer("Print Camera Cards", fill("comboBox_JobNumber", "E2026 (Elm School)", "comboBox_Sort", "Grade, Student", "comboBox_PageBreak", "None", "button_Print"))
                 .DoubleClick("beforeListBox", 4));

@@ -120,9 +120,12 @@ namespace ZenriLor
 					Image preCropPhoto;
 					using (FileStream fs = new
 						FileStream(imagePath,
-						FileMode.Open))
+						FileMode.Open, FileAccess.Read))
 					{
-						preCropPhoto = Image.FromStream(fs);
+						// The image reads its stream for its lifetime: a copy in memory stays open
+						var photoData = new MemoryStream();
+						fs.CopyTo(photoData);
+						preCropPhoto = Image.FromStream(photoData);
 						fs.Close();
 					}
 
@@ -282,9 +285,12 @@ namespace ZenriLor
 						Image preCropPhoto;
 						using (FileStream fs = new
 							FileStream(imagePath,
-							FileMode.Open))
+							FileMode.Open, FileAccess.Read))
 						{
-							preCropPhoto = Image.FromStream(fs);
+							// The image reads its stream for its lifetime: a copy in memory stays open
+							var photoData = new MemoryStream();
+							fs.CopyTo(photoData);
+							preCropPhoto = Image.FromStream(photoData);
 							fs.Close();
 						}
 

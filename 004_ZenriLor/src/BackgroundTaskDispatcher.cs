@@ -53,13 +53,13 @@ namespace ZenriLor
 		internal bool ExceptionOccurred { get { return taskException != null; } }
 
 		/// <summary>
-		/// Starts the worker without awaiting it. The invocation is stored first because
-		/// ReportProgress and ReportCompletion read its context.
+		/// Starts the worker without awaiting it; a worker's exception is kept in TaskException.
+		/// The invocation is stored first because ReportProgress and ReportCompletion read its context.
 		/// </summary>
 		internal void RunAsync(BackgroundTaskInvocation invocation)
 		{
 			this.invocation = invocation;
-			TaskWorkerAsync(invocation.Parameters);
+			TaskWorkerAsync(invocation.Parameters).ContinueWith(worker => taskException = worker.Exception.InnerException, TaskContinuationOptions.OnlyOnFaulted);
 		}
 
 		/// <summary>

@@ -98,6 +98,9 @@ namespace ZenriLor
 
                 // Potentially block awaiting the next background task
                 currentInvocation = taskQueue.Dequeue();
+                // The queue gives no task once it is stopped
+                if (currentInvocation == null)
+                    break;
                 // Set the state to be busy
                 isBusy = true;
                 // Reset the task's progress state to not-completed
@@ -137,8 +140,9 @@ namespace ZenriLor
         internal void Stop()
         {
             requestStopEvent.Set();
-            backgroundTaskThread.Join();
+            // A stopped queue wakes the runner waiting for its next task
             taskQueue.Stop();
+            backgroundTaskAsyncThread.Join();
         }
 
         internal string GetBackgroundTaskInfo()

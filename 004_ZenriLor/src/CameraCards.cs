@@ -108,9 +108,9 @@ namespace ZenriLor
 // Activate first grade break
 			printSetDataList		= new List<PrintSetData>();
 
-			// With no break fields the whole job is one set, built from the count passed in, not
-			// from the subjects.
-			if (pageBreakFields.Length == 0)
+			// With no break fields or no subjects the whole job is one set, built from the count
+			// passed in, not from the subjects.
+			if (pageBreakFields.Length == 0 || !subjectData.Any())
 				printSetDataList.Add(new PrintSetData(string.Empty, string.Empty, numberSubjects));
 			else
 			{
@@ -224,7 +224,10 @@ namespace ZenriLor
 				printSetPageNumber++;
 				jobPageNumber++;
 
-				previewPage = true;
+				// A page prints when it is selected, as Setup counted it: by page range, else by group
+				previewPage = selectedPageRanges != null
+					? selectedPageRanges.Any((int[] range) => range[0] <= jobPageNumber && jobPageNumber <= range[1])
+					: selectedGroups == null || selectedGroups.Contains(printSetData.group);
 
 				if (previewPage)
 				{
@@ -323,7 +326,6 @@ namespace ZenriLor
 				// Make sure barcodeText and dimensions match
 						barcode.DataToEncode = subject.SubjectId;
 						barcode.PaintOnGraphics(page, barcodeOrigin.X, barcodeOrigin.Y);
-						barcode.Dispose();
 
 						System.GC.Collect();
 					}
@@ -351,6 +353,8 @@ namespace ZenriLor
 				}
 			}
 			while (previewPage == false && pagesToPrint);
+			// One barcode serves every card of the page
+			barcode.Dispose();
 
 			return pagesToPrint;
 		}

@@ -70,11 +70,13 @@ namespace ZenriLor {
             radioButton_SelectGroups.Enabled = false;
             comboBox_JobNumber.Items.AddRange(allJobs.ToArray());
 
-            // "Default" keeps the designer selection. The sort must be set before the page break,
+            // "Default" selects the first sort. The sort must be set before the page break,
             // because changing the sort rebuilds the page-break list and resets it to "None" when
             // the old value is not offered.
             if (!PicSureDatabase.GetConfigSettings().CameraCardSortDefault.Equals("Default")) {
                 comboBox_Sort.SelectedItem = PicSureDatabase.GetConfigSettings().CameraCardSortDefault;
+            } else {
+                comboBox_Sort.SelectedIndex = 0;
             }
             if (!PicSureDatabase.GetConfigSettings().CameraCardNewPageDefault.Equals("Default")) {
                 comboBox_PageBreak.SelectedItem = PicSureDatabase.GetConfigSettings().CameraCardNewPageDefault;

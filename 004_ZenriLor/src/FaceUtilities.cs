@@ -93,11 +93,12 @@ namespace ZenriLor
 		/// Files over 4,000,000 bytes are scaled down and sent as temp.Jpeg in the same folder,
 		/// which each large file overwrites. For example, 8,000,000 bytes gives 50 percent per
 		/// side, and 6,000,000 gives 66.67, rounded up to 67. If resizing fails, the original is
-		/// sent. Coordinates in the result are in the pixels of the image actually sent.
+		/// sent. Coordinates in the result are in the pixels of the original image.
 		/// </summary>
 		private static async Task<IList<DetectedFace>> detectFaces( String imagePath, IFaceClient face_Client )
 		{
 			long fileLength = new FileInfo( imagePath ).Length;
+			double sentScale = 1;
 			if (fileLength > 4000000)
 			{
 				Double percentScale =
@@ -105,6 +106,7 @@ namespace ZenriLor
 				if (resizeImage( imagePath, Path.Combine( Path.GetDirectoryName( imagePath ), "temp.Jpeg" ), ImageFormat.Jpeg, ( int ) Math.Ceiling(percentScale) ))
 				{
 					imagePath = Path.Combine( Path.GetDirectoryName( imagePath ), "temp.Jpeg" );
+					sentScale = Math.Ceiling(percentScale) * 0.01;
 				}
 			}
 			IList<DetectedFace> faceList;
@@ -137,6 +139,19 @@ namespace ZenriLor
 			{
 				MessageBox.Show(e.Message, "Error");
 				return new List<DetectedFace>();
+			}
+			// The coordinates go back to the pixels of the original photo, where the callers use them
+			foreach (DetectedFace detected in sentScale == 1 ? new List<DetectedFace>() : faceList)
+			{
+				detected.FaceRectangle.Left = (int)(detected.FaceRectangle.Left / sentScale);
+				detected.FaceRectangle.Top = (int)(detected.FaceRectangle.Top / sentScale);
+				detected.FaceRectangle.Width = (int)(detected.FaceRectangle.Width / sentScale);
+				detected.FaceRectangle.Height = (int)(detected.FaceRectangle.Height / sentScale);
+				foreach (Coordinate point in new[] { detected.FaceLandmarks.EyeLeftOuter, detected.FaceLandmarks.EyeRightOuter, detected.FaceLandmarks.NoseTip, detected.FaceLandmarks.UnderLipBottom })
+				{
+					point.X /= sentScale;
+					point.Y /= sentScale;
+				}
 			}
 			return faceList;
 		}
@@ -332,9 +347,12 @@ namespace ZenriLor
 		private static async Task<Tuple<bool, IList<DetectedFace>>> validateImage( IList<DetectedFace> faceList, string imagePath, IFaceClient face_Client )
 		{
 			Image image;
-			using (FileStream fs = new FileStream(imagePath, FileMode.Open))
+			using (FileStream fs = new FileStream(imagePath, FileMode.Open, FileAccess.Read))
 			{
-				image = Image.FromStream(fs);
+				// The image reads its stream for its lifetime: a copy in memory stays open
+				var photoData = new MemoryStream();
+				fs.CopyTo(photoData);
+				image = Image.FromStream(photoData);
 				fs.Close();
 			}
 			// No face means reject.
