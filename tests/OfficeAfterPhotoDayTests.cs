@@ -164,6 +164,21 @@ namespace VelsaVia.Tests
         }
 
         [Fact]
+        public void ReloadWithoutTheOlderPhotoKeepsTheNewerOneAndLeavesOutAPhotoNeitherSelectedNorPrinted()
+        {
+            Job job = jobWithSubjects("Walnut School", "W3026");
+            string first = SessionFiles.Write(OfficeDepository.Folder, "W3026.1.zip", null, SessionFiles.Photo(601, "W1", "W3026", photoDay));
+            LoadSessionFiles("W3026");
+            File.Delete(first);
+            SessionFiles.Shot unmarked = SessionFiles.Photo(603, "W2", "W3026", photoDay.AddHours(2));
+            unmarked.Marks = "";
+            SessionFiles.Write(OfficeDepository.Folder, "W3026.2.zip", null, SessionFiles.Photo(602, "W1", "W3026", photoDay.AddHours(1)), unmarked);
+            var driver = LoadSessionFiles("W3026");
+            Assert.Contains("the session file has 1 photo.", driver.Messages[1]);
+            Assert.Equal(new[] { 602, 0, 0 }, PicSureDatabase.GetSubjects(job).Select(subject => subject.PhotoKey));
+        }
+
+        [Fact]
         public void AStationKnownByItsIdTakesItsNewGuidAndAKnownGuidUnderAnotherIdIsAskedForAsANewStation()
         {
             jobWithSubjects("Nutmeg School", "N3026");

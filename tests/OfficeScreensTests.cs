@@ -103,6 +103,7 @@ namespace VelsaVia.Tests
                 var lines = Enumerable.Range(1, 4).Select(i => (PhotoLinkControl)window.Controls.Find("photoLinkControl" + i, true)[0]).ToList();
                 lines[0].assignRadioButton.PerformClick();
                 lines[2].assignRadioButton.PerformClick();
+                lines[2].assignRadioButton.PerformClick();
                 checkedLines = lines.Select(line => line.assignRadioButton.Checked).ToArray();
                 window.Close();
             }).Run(() => new ChangeLinkedPhotosDialog().ShowDialog(OfficeDriver.Form));

@@ -26,13 +26,13 @@ namespace ZenriLor {
         }
 
         /// <summary>
-        /// Checks the clicked button, unchecks the one recorded before, and records the clicked one
-        /// for the next click.
+        /// Checks the clicked button, unchecks the one recorded before if it is another, and records
+        /// the clicked one for the next click.
         /// </summary>
         private void photoLinkControl_Click(object sender, System.EventArgs e) {
             RadioButton senderButton = (RadioButton)sender;
             senderButton.Checked = true;
-            if (currentCheckedButton != null)
+            if (currentCheckedButton != null && currentCheckedButton != senderButton)
                 currentCheckedButton.Checked = false;
             currentCheckedButton = senderButton;
         }

@@ -173,40 +173,42 @@ namespace ZenriLor
                         readPhotoTags(photoFile, out jobNumberPhoto, out siteName, out photoIdPhoto, out contactName, out subjectName, out subjectId, out photoTimeTag, out photoSelected, out photoPrinted);
                         if (subjectId == null) subjectId = "[No subject id]";
                         PhotoStatus photoStatus;
-                        // Selected is bit 0b010 and printed is bit 0b001, so a photo that is
-                        // neither selected nor printed lands in the default branch and throws,
-                        // ending the whole scan.
+                        // Selected is bit 0b010 and printed is bit 0b001; a photo that is
+                        // neither selected nor printed has no status and is left out of the load.
                         switch ((photoSelected ? 0b010 : 0) + (photoPrinted ? 0b001 : 0))
                         {
                             case 0b001: photoStatus = PhotoStatus.PrintedOnly; break;
                             case 0b010: photoStatus = PhotoStatus.SelectedOnly; break;
                             case 0b011: photoStatus = PhotoStatus.SelectedPrinted; break;
-                            default: throw new ApplicationException("Internal program logic error.");
+                            default: photoStatus = 0; break;
                         };
 
-                        // Create work photo object for image file.
-                        workPhoto thisPhoto = new workPhoto
+                        if (photoStatus != 0)
                         {
-                            SessionFileIndex = sessionFileIndex,
-                            FileName = photoFile.FileName,
-                            IsNewPhoto = true,
-                            PhotoKey = photoKey,
-                            JobKey = job.JobKey,
-                            SubjectId = subjectId,
-                            ContactName = contactName,
-                            PhotoTime = photoTimeTag,
-                            Status = photoStatus
-                        };
+                            // Create work photo object for image file.
+                            workPhoto thisPhoto = new workPhoto
+                            {
+                                SessionFileIndex = sessionFileIndex,
+                                FileName = photoFile.FileName,
+                                IsNewPhoto = true,
+                                PhotoKey = photoKey,
+                                JobKey = job.JobKey,
+                                SubjectId = subjectId,
+                                ContactName = contactName,
+                                PhotoTime = photoTimeTag,
+                                Status = photoStatus
+                            };
 
-                        // The first occurrence of a photo key wins, so on a duplicate key the
-                        // photo kept comes from the earlier session file in directory order.
-                        if (photos.ContainsKey(photoKey)) 
-                        { 
-                            photoDuplicateCount++; 
-                        } 
-                        else photos.Add(thisPhoto.PhotoKey, thisPhoto);
+                            // The first occurrence of a photo key wins, so on a duplicate key the
+                            // photo kept comes from the earlier session file in directory order.
+                            if (photos.ContainsKey(photoKey)) 
+                            { 
+                                photoDuplicateCount++; 
+                            } 
+                            else photos.Add(thisPhoto.PhotoKey, thisPhoto);
 
-                        photoInputCount++;
+                            photoInputCount++;
+                        }
                     }
 
                     uiRequest.Input = ++photoCount;
@@ -243,13 +245,13 @@ namespace ZenriLor
             {
                 if (subjects.TryGetValue(photo.NormalSubjectId, out workSubject subject))
                 {
-                    // A missing photo clears the subject even when a newer photo already matched
-                    // it, because it can be reached after that match in the time order.
+                    // A missing photo leaves the subject unmatched, unless a newer photo, reached
+                    // before it in the time order, already matched it.
                     if (photo.IsMissing)
                     {
                         // There has been a change of unmatch subject photo
-                        subject.NewPhotoStatus = PhotoMatchStatus.Unmatched;
-                        subject.NewPhotoKey = 0;
+                        if (subject.NewPhotoKey == 0)
+                            subject.NewPhotoStatus = PhotoMatchStatus.Unmatched;
                     }
                     else if (subject.NewPhotoKey == 0)
                     {
@@ -275,7 +277,7 @@ namespace ZenriLor
             }
             var subjectMatchCountAfter = subjects.Count(subject => subject.Value.NewPhotoKey > 0);
             // Each subject gains a match only once, while NewPhotoKey is still zero, so matched
-            // subjects equal photoMatchCount unless a missing photo clears one afterwards.
+            // subjects equal photoMatchCount.
             Debug.Assert(subjectMatchCountAfter == photoMatchCount);
             // Reshot photos keep NewSubjectKey at zero too, so they are excluded here to leave
             // only photos with no subject at all.
