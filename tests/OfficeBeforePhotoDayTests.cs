@@ -126,12 +126,15 @@ namespace VelsaVia.Tests
                     OfficeDriver.Press(window, "button_CancelPackage");
                     addPackage(window, "C3", "1", "Digits in the code");
                     OfficeDriver.Press(window, "button_CancelPackage");
+                    // CD can't be spelled out of C and the other codes
+                    addPackage(window, "CD", "30", "Class photo");
+                    addPackage(window, "C", "1.05", "One 8x10");
                     OfficeDriver.Press(window, "button_SaveAll");
                 })
                 .Message("").Message("")
                 .DoubleClick("beforeListBox", 3);
             Assert.Equal(new[] { "Invalid package code.\nAn existing package in this set has the same code.", "Invalid package code.\nPackage codes must consist of only letters." }, driver.Messages);
-            Assert.Equal(new[] { "A 1250 Two 5x7", "B 2000 Four wallets and one 8x10" },
+            Assert.Equal(new[] { "A 1250 Two 5x7", "B 2000 Four wallets and one 8x10", "CD 3000 Class photo", "C 105 One 8x10" },
                 PicSureDatabase.GetJobPackages(job.JobKey).Select(package => package.Code + " " + package.Price + " " + package.Description));
         }
 

@@ -92,18 +92,21 @@ namespace VelsaVia.Tests
                 OfficeDriver.Set(window, "comboBox_PackageSets", "Spring 2026");
                 OfficeDriver.Set(window, "textBox_PackageSetDescription", "School portraits");
                 OfficeDriver.Press(window, "button_SavePackageSet");
-                OfficeDriver.Press(window, "button_AddPackage");
                 var table = (TableLayoutPanel)window.Controls.Find("tableLayoutPanel_Packages", true)[0];
-                table.GetControlFromPosition(0, table.RowCount - 1).Text = "A";
-                table.GetControlFromPosition(1, table.RowCount - 1).Text = "15";
-                table.GetControlFromPosition(2, table.RowCount - 1).Text = "One 8x10";
-                OfficeDriver.Press(window, "button_SavePackage");
+                // CD can't be spelled out of C and the other codes
+                foreach (string[] package in new[] { new[] { "A", "15", "One 8x10" }, new[] { "CD", "30", "Class photo" }, new[] { "C", "5", "Two 5x7" } })
+                {
+                    OfficeDriver.Press(window, "button_AddPackage");
+                    for (int column = 0; column < 3; column++)
+                        table.GetControlFromPosition(column, table.RowCount - 1).Text = package[column];
+                    OfficeDriver.Press(window, "button_SavePackage");
+                }
                 OfficeDriver.Press(window, "button_SaveAll");
             }).Message("").DoubleClick("MaintenanceListbox", 3);
             Assert.Equal(new[] { "Invalid package set name.\nRequired value is missing." }, driver.Messages);
             PackageSet set = PicSureDatabase.GetPackageSetByName("Spring 2026");
             Assert.Equal("School portraits", set.Description);
-            Assert.Equal(new[] { "A 1500 One 8x10" }, PicSureDatabase.GetPackages(set.PackageSetKey).Select(package => package.Code + " " + package.Price + " " + package.Description));
+            Assert.Equal(new[] { "A 1500 One 8x10", "CD 3000 Class photo", "C 500 Two 5x7" }, PicSureDatabase.GetPackages(set.PackageSetKey).Select(package => package.Code + " " + package.Price + " " + package.Description));
         }
 
         [Fact]

@@ -237,7 +237,7 @@ namespace VelsaVia.Tests
         {
             string folder = Path.Combine(Path.GetTempPath(), "Tags_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            string photo = Path.Combine(folder, "000000001234.jpg");
+            string photo = Path.Combine(folder, "000000001234.JPG");
             File.WriteAllBytes(photo, SessionFiles.Jpeg(SessionFiles.Photo(1234, "1001", "K2026", new DateTime(2026, 11, 20, 9, 0, 0))));
             var driver = new OfficeDriver().Answer("Open", window =>
             {
@@ -258,13 +258,14 @@ namespace VelsaVia.Tests
         public void TheSubjectIdConversionLinksThePhotosOfJobT0024ToTheSubjectsOfTheirConvertedIds()
         {
             OfficeBeforePhotoDayTests.AddClientAndJob("Telrelix Academy", "T0024");
-            OfficeBeforePhotoDayTests.LoadSubjectInfo("T0024", "Id Number,Last Name,First Name,Grade,Teacher", "000111,Avery,Ann,3,Room 1");
-            SessionFiles.Write(OfficeDepository.Folder, "T0024.1.zip", null, SessionFiles.Photo(9401, "000001057", "T0024", DateTime.Now));
+            OfficeBeforePhotoDayTests.LoadSubjectInfo("T0024", "Id Number,Last Name,First Name,Grade,Teacher", "000111,Avery,Ann,3,Room 1", "00011A,Brook,Ben,3,Room 1");
+            SessionFiles.Write(OfficeDepository.Folder, "T0024.1.zip", null, SessionFiles.Photo(9401, "000001057", "T0024", DateTime.Now), SessionFiles.Photo(9402, "000001066", "T0024", DateTime.Now));
             OfficeAfterPhotoDayTests.LoadSessionFiles("T0024");
             var driver = new OfficeDriver().Message("");
             click(driver, "telrelixFixMenuItem");
-            Assert.Equal("Conversion completed successfully.\n1 photo entries converted and assigned to subject.", driver.Messages[0]);
+            Assert.Equal("Conversion completed successfully.\n2 photo entries converted and assigned to subject.", driver.Messages[0]);
             Assert.Equal(9401, PicSureDatabase.GetSubject("T0024", "000111").PhotoKey);
+            Assert.Equal(9402, PicSureDatabase.GetSubject("T0024", "00011A").PhotoKey);
             Assert.Contains("000001057 converted to 000111", File.ReadAllText(Path.Combine(Global.DeliveryFolderPath, "Telrelix report")));
         }
     }

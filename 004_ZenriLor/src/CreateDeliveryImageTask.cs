@@ -310,6 +310,7 @@ namespace ZenriLor
 
 			// Ready to save as same jpeg file whose memory was released
 			shrunk.Save(filepath, ImageFormat.Jpeg);
+			shrunk.Dispose();
 		}
 
 		/// <summary>

@@ -102,12 +102,11 @@ namespace ZenriLor
             if (yesno != DialogResult.Yes)
                 return;
 
-            // Save package to editable fields before delete to support CancelPackage button.
-            currentPackage = new PackageInfo(tableLayoutPanel_Packages, selectedPackageRowIndex);
-
-
             if (selectedPackageRowIndex == -1 || selectedPackageRowIndex == activePackageRowIndex)
                 return;
+
+            // Save package to editable fields before delete to support CancelPackage button.
+            currentPackage = new PackageInfo(tableLayoutPanel_Packages, selectedPackageRowIndex);
 
             // The row and its currentPackages entry share an index, so both are removed together.
             removePackageRow(selectedPackageRowIndex);
@@ -247,7 +246,9 @@ namespace ZenriLor
 
         private void button_SaveAll_Click(object sender, EventArgs e)
         {
-            saveJobPackages();
+            // A failed save keeps the dialog open, as the user was told.
+            if (!saveJobPackages())
+                return;
             // Stops FormClosing from asking about discarding changes that were just saved.
             checkChangesOnClose = false;
             DialogResult = DialogResult.OK;
@@ -265,7 +266,8 @@ namespace ZenriLor
             int rowIndex = tableLayoutPanel_Packages.GetRow((Control) sender);
             changeSelectedPackageRow(rowIndex);
 
-            button_EditPackage.Enabled = button_DeletePackage.Enabled = true;
+            // Copied rows shown while copying are not the job's packages: Edit and Delete stay off
+            button_EditPackage.Enabled = button_DeletePackage.Enabled = currentMode == dialogMode.Neutral;
             return;
         }
 
@@ -293,6 +295,10 @@ namespace ZenriLor
 
         private void panel_Outside_Click(object sender, EventArgs e)
         {
+            // Clicks are ignored while a row is being edited, as on the rows.
+            if (activePackageRowIndex != -1)
+                return;
+
             // If user clicks on empty area, deselect the current package row.
             changeSelectedPackageRow(-1);
         }
@@ -375,10 +381,12 @@ namespace ZenriLor
         /// Packages to be saved are specified in the original packageinfolist.
         /// Any others must be deleted from the database.
         /// </summary>
-        private void saveJobPackages()
+        /// <returns>false when the database update failed and nothing was saved</returns>
+        private bool saveJobPackages()
         {
             // Save original job packages in case of trouble (so they can be displayed again).
             List<JobPackage> savedOriginalJobPackages = new List<JobPackage>(originalJobPackages);
+            bool saved = true;
 
             try
             {
@@ -431,6 +439,7 @@ namespace ZenriLor
 
                 // Re-display the original packages from which the current ones were derived.
                 displayPackages(originalPackageInfoList);
+                saved = false;
             }
             finally
             {
@@ -438,6 +447,7 @@ namespace ZenriLor
             }
 
             currentMode = dialogMode.Neutral;
+            return saved;
         }
 
         private void beginDatabaseTransaction()
@@ -937,9 +947,10 @@ namespace ZenriLor
                 // Look for existing code, typically the last one created, in the new code.
                 if (otherCode.Contains(code))
                 {
-                    // If the existing code is ambiguous, report the ambiguity.
-                    // Might have been ambiguous before the creation of the new package.
-                    if (isAmbiguousPackageCode(otherCode))
+                    // If the existing code can be spelled out of the other codes, the new one among
+                    // them, report the ambiguity. Might have been ambiguous before the creation of the new package.
+                    if (otherCodes.Append(code).Any(part => part != otherCode && otherCode.StartsWith(part)
+                        && (otherCode.Substring(part.Length) == code || isAmbiguousPackageCode(otherCode.Substring(part.Length)))))
                         return true;
                 }
             }

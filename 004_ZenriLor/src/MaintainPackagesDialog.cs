@@ -186,8 +186,10 @@ namespace ZenriLor
             {
                 case dialogMode.AddingPackageSet:
                     currentPackageSet.Insert();
-                    // Setting SelectedIndex raises SelectedIndexChanged, which loads the new set
-                    // and returns the dialog to Neutral.
+                    // The prompt goes first, while its stored index is still its place in the
+                    // sorted list. Setting SelectedIndex raises SelectedIndexChanged, which loads
+                    // the new set and returns the dialog to Neutral.
+                    removeUserPromptFromComboBox();
                     comboBox_PackageSets.SelectedIndex = comboBox_PackageSets.Items.Add( name );
                     break;
                 case dialogMode.EditingPackageSet:
@@ -1047,13 +1049,15 @@ namespace ZenriLor
                 }
             }
             // The reverse direction applies only once the code is present in the table: any longer
-            // code that contains it is rechecked as a whole.
+            // code that contains it is checked for a spelling out of the other codes.
             if ( !selfExists ) return false;
             foreach ( var other in others )
             {
                 if ( other.Contains( code ) ) // The 'other' code is longer and contains 'code'.
                 {
-                    if ( isAmbiguousPackageCode( other ) ) return true;
+                    // Ambiguous when it can be spelled out of the other codes, 'code' among them.
+                    if ( others.Append( code ).Any( part => part != other && other.StartsWith( part )
+                        && ( other.Substring( part.Length ) == code || isAmbiguousPackageCode( other.Substring( part.Length ) ) ) ) ) return true;
                 }
             }
             return false;

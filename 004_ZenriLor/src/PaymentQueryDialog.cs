@@ -63,6 +63,12 @@ namespace ZenriLor
 
         private void button_YesDefaultCard_Click(object sender, EventArgs e)
         {
+            // With no card stored there is no default card to charge
+            if (!PicSureDatabase.getCCEntriesServerEntryId().Any())
+            {
+                MessageBox.Show("No payment card is stored.");
+                return;
+            }
             DialogResult = Result.YesSavedCard;
             SelectedCard = 0;
             SetAsDefault = false;
@@ -70,7 +76,6 @@ namespace ZenriLor
             var paymentClient = new VelsaViaComClient();
 
             VelsaVia.DataObjects.ChargeInfo ci = new VelsaVia.DataObjects.ChargeInfo();
-            // First() throws when no card entries are stored.
             ci.cardIndex = PicSureDatabase.getCCEntriesServerEntryId().First();
             ci.amount = paymentDetails.TotalPurchase;
             // Runs the charge on the thread pool so that Wait, which blocks the UI thread, does

@@ -141,7 +141,7 @@ namespace ZenriLor
 
 			PageNumberResolver.Close();
 			// Moves onto the first page so RenderPages can read Current; if no page is selected
-			// the list is empty and Current is not usable.
+			// the list is empty and Current is null.
 			idStickerPrintPages.MoveNext();
 		}
 
@@ -181,6 +181,9 @@ namespace ZenriLor
 			var titleArea = new RectangleF(pageSize.Width - Printer.Margins.LeftRight - titleOffset.X - 8, Printer.Margins.TopBottom + titleOffset.Y, 8, pageSize.Height - Printer.Margins.TopBottom - 2 * titleOffset.Y);
 
 			PagePrintData data = idStickerPrintPages.Current;
+			// With no page selected there is nothing to draw
+			if (data == null)
+				return false;
 			// Unmatched pages have no grade, so the title omits the grade part.
 			if (data.GroupName.Equals("[Unmatched]"))
 				page.DrawString(string.Format("{0}  (Page {1} of {2})    {3}  (Page {4} of {5})",

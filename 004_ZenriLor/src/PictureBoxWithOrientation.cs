@@ -99,35 +99,39 @@ namespace ZenriLor
 	public class MyTooltip : ToolTip
 	{
 		private System.Drawing.Font _font = null;
+		// The font the text is drawn and measured in
+		private System.Drawing.Font drawFont = new System.Drawing.Font("Arial" , 18);
 
 		/// <summary>
-		/// Only this constructor sets _font; the container constructor leaves it null.
+		/// Only this constructor sets _font; the container constructor leaves it null. Both size the
+		/// popup to the drawn text.
 		/// </summary>
 		public MyTooltip( System.Drawing.Font font ) 
 		{
 			OwnerDraw = true; 
 			_font = font;
 			Draw += new DrawToolTipEventHandler(OnDraw); 
+			Popup += new PopupEventHandler(OnPopUp);
 		}
 		public MyTooltip( System.ComponentModel.IContainer Cont) 
 		{ 
 			OwnerDraw = true; 
 			Draw += new DrawToolTipEventHandler(OnDraw); 
+			Popup += new PopupEventHandler(OnPopUp);
 		}
 
 		private void OnPopUp( object sender, PopupEventArgs e )
 		{
-			// Get the size here
-			SizeF sizef = e.AssociatedControl.CreateGraphics().MeasureString(this.GetToolTip(e.AssociatedControl), _font);
+			// Get the size here, in the font the text is drawn in
+			SizeF sizef = e.AssociatedControl.CreateGraphics().MeasureString(this.GetToolTip(e.AssociatedControl), drawFont);
 			e.ToolTipSize = new Size(Convert.ToInt32(sizef.Width), Convert.ToInt32(sizef.Height));
 		}
 
 		private void OnDraw( object sender, DrawToolTipEventArgs e )
 		{
 			// Text is always drawn in Arial 18, white on black, within a fixed 900x400 area.
-			Font mFont = new System.Drawing.Font("Arial" , 18);
 			DrawToolTipEventArgs drawArgs = new DrawToolTipEventArgs(e.Graphics ,e.AssociatedWindow, e.AssociatedControl , 
-				new Rectangle(0,0,900,400) , e.ToolTipText , Color.White , Color.Black, mFont);
+				new Rectangle(0,0,900,400) , e.ToolTipText , Color.White , Color.Black, drawFont);
 			drawArgs.DrawBackground();
 			drawArgs.DrawBorder();
 			drawArgs.DrawText(TextFormatFlags.TextBoxControl);

@@ -90,7 +90,8 @@ namespace ZenriLor
         /// </summary>
         /// <param name="job"></param>
         /// <param name="packageIndexFilePath"></param>
-        internal static void CreatePackageIndex(Job job, DirectoryInfo packageIndexFilePath)
+        /// <returns>false when the file could not be written, which the user is told</returns>
+        internal static bool CreatePackageIndex(Job job, DirectoryInfo packageIndexFilePath)
         {
             var export = new CsvExport(",", true, true);
             List<JobPackage> jobPackageList = new List<JobPackage>();
@@ -110,8 +111,10 @@ namespace ZenriLor
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Error while writing content to csv file. \nException details: {0}", ex.ToString());
+                MessageBox.Show("Error while writing content to csv file.\n" + ex.Message, "Package Index", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
             }
+            return true;
         }
 
         /// <summary>
@@ -185,6 +188,8 @@ namespace ZenriLor
                 if (numberOfPackages > maxColumns)
                     maxColumns = numberOfPackages;
 
+                // The row is added first, so its fields are written into it.
+                export.AddRow();
                 export["School Name"] = newLabOrder.SchoolName;
                 export["Job Number"] = newLabOrder.JobNumber;
                 export["Last Name"] = newLabOrder.LastName;
@@ -197,9 +202,6 @@ namespace ZenriLor
                 {
                     export[string.Format("Package{0}", (i + 1))] = newLabOrder.Packages[i];                    
                 }
-
-                // Fields are filled before AddRow, so each row is added after it is written.
-                export.AddRow();
             }
 
             try
@@ -210,7 +212,7 @@ namespace ZenriLor
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Error while writing content to csv file. \nException details: {0}", ex.ToString());
+                MessageBox.Show("Error while writing content to csv file.\n" + ex.Message, "Lab Order Index", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -669,13 +671,11 @@ namespace ZenriLor
             long quot;
             while (i > 0)
             {
-                // Only remainders 0 to 9 are accepted, so any digit at or above 10 in base 32
-                // makes the whole result null. Results longer than 6 characters are also null.
-                // Zero gives "000000".
+                // Digits 10 to 31 are the letters A to V. Results longer than 6 characters are
+                // null. Zero gives "000000".
                 quot = (i / 32);
                 short rem = (short)(i - (32 * quot));
-                if (rem > 9) return null;
-                radix32Code = "0123456789"[rem] + radix32Code;
+                radix32Code = "0123456789ABCDEFGHIJKLMNOPQRSTUV"[rem] + radix32Code;
                 i = quot;
             }
 
@@ -804,9 +804,9 @@ namespace ZenriLor
 
         internal static int DollarsTextToCents(this string dollarsText)
         {
-            // Blank text maps back to the int.MinValue marker. The float product is truncated, not
-            // rounded, and float.Parse uses the current culture.
-            return (int)(string.IsNullOrWhiteSpace(dollarsText) ? nullInteger : float.Parse(dollarsText) * 100);
+            // Blank text maps back to the int.MinValue marker. The float product is rounded to the
+            // nearest cent, and float.Parse uses the current culture.
+            return (int)(string.IsNullOrWhiteSpace(dollarsText) ? nullInteger : Math.Round(float.Parse(dollarsText) * 100));
         }
 
         public static string decimalToUSD(decimal d)

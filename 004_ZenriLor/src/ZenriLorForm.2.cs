@@ -564,7 +564,8 @@ namespace ZenriLor
                         // beside the folder. For example, C:\Jobs\Batch1 pairs with
                         // C:\Jobs\Batch1.zip, and that zip is uploaded as it is even if the folder
                         // has changed since.
-                        Utility.CreatePackageIndex(selectedJob, batchDirectoryInfo);
+                        if (!Utility.CreatePackageIndex(selectedJob, batchDirectoryInfo))
+                            return;
                         ZipFile.CreateFromDirectory(batchDirectoryInfo.FullName, batchDirectoryInfo.FullName + ".zip");
                     }
 

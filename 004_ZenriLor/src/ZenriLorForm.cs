@@ -68,8 +68,8 @@ namespace ZenriLor
       DialogResult result = this.openFileDialog.ShowDialog(this);
       if (result != DialogResult.OK)
         return;
-      // The check is case sensitive, so names ending in ".JPG" or ".jpeg" are rejected.
-      if (!this.openFileDialog.SafeFileName.EndsWith(".jpg"))
+      // Names ending in ".jpg" or ".jpeg", in any case, are JPEG files.
+      if (!new[] { ".jpg", ".jpeg" }.Contains(Path.GetExtension(this.openFileDialog.SafeFileName).ToLower()))
       {
         string text = "No report. Input file is not JPEG.";
         MessageBox.Show(text);
@@ -102,14 +102,19 @@ namespace ZenriLor
       int subjectsUpdatedCount = 0;
       int subjectNotFoundCount = 0;
       // This keeps retrying once a second until the report file can be opened, for example while
-      // another program holds it, and pumps messages so the window stays responsive. It never
-      // gives up on its own.
+      // another program holds it, and pumps messages so the window stays responsive. A missing
+      // delivery folder or a denied access ends the conversion.
       while (streamWriter == null)
       {
         try
         {
           // Opening with append set to false replaces any earlier report from a previous run.
           streamWriter = new StreamWriter(Path.Combine(Global.DeliveryFolderPath, "Telrelix report"), false, Encoding.ASCII);
+        }
+        catch (Exception exception) when (!(exception is IOException) || !Directory.Exists(Global.DeliveryFolderPath))
+        {
+          MessageBox.Show("The conversion report cannot be written.\n" + exception.Message);
+          return;
         }
         catch
         {
@@ -175,6 +180,7 @@ namespace ZenriLor
         {
           MessageBox.Show("Database error occurred.\n" + ex.Message + "\nAll updates backed out.\n");
           PicSureDatabase.CancelTransaction();
+          return;
         }
         writer.WriteLine();
         writer.WriteLine("{0} photo entries convertible", convertedCount);

@@ -186,9 +186,10 @@ namespace ZenriLor {
       // Row fields replace the command's parameters on every call, so the values of the row being
       // inserted are the ones bound.
       InsertCommand.Parameters.AddRange(databaseRow.Fields.Cast<SQLiteParameter>().ToArray());
-      // ExecuteScalar returns an Int64 rowid, which is unboxed as long first and then narrowed to
-      // int.
-      int key = (int)(long)InsertCommand.ExecuteScalar(); // Insert new row and get new row primary key.
+      // ExecuteScalar returns an Int64 rowid for auto-keyed tables, which is unboxed as long first
+      // and then narrowed to int; the other tables hold their key in the first field already.
+      object newKey = InsertCommand.ExecuteScalar(); // Insert new row and get new row primary key.
+      int key = IsAutoKeyedTable ? (int)(long)newKey : (int)databaseRow.Fields[0].Value;
       // The assigned key is written back into the first field, so the row can be updated or
       // deleted right away.
       databaseRow.Fields[0].Value = key;  // Always set CustomerKey value, no matter what it is on entry
