@@ -250,6 +250,7 @@ namespace VelsaVia.Tests
             Assert.Equal("Report file generated.\nSee 000000001234.TagsReport.txt", driver.Messages[0]);
             string report = File.ReadAllText("000000001234.TagsReport.txt");
             File.Delete("000000001234.TagsReport.txt");
+            Assert.Contains("Tag Software = (AsciiString) Cap", report);
             Assert.Contains("Job: K2026", report);
             Assert.Contains("2026:11:20 09:00:00", report);
         }

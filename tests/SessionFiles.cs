@@ -70,19 +70,20 @@ namespace VelsaVia.Tests
             return image.Take(app0End).Concat(exif).Concat(image.Skip(app0End)).ToArray();
         }
 
-        // APP1 "Exif": a little-endian TIFF block, IFD0 with the orientation, XP_Title, XP_Comment and the Exif
-        // sub-IFD holding DateTimeOriginal.
+        // APP1 "Exif": a little-endian TIFF block, IFD0 with the orientation, the software (ASCII held in the entry),
+        // XP_Title, XP_Comment and the Exif sub-IFD holding DateTimeOriginal.
         private static byte[] exifBlock(int orientation, string title, string comment, string time)
         {
             List<byte> tiff = new List<byte>(Encoding.ASCII.GetBytes("II"));
             tiff.AddRange(BitConverter.GetBytes((short)42));
             tiff.AddRange(BitConverter.GetBytes(8));
             byte[][] values = { ascii(title), ascii(comment), ascii(time) };
-            int ifd0Size = 2 + 4 * 12 + 4, subIfdSize = 2 + 12 + 4;
+            int ifd0Size = 2 + 5 * 12 + 4, subIfdSize = 2 + 12 + 4;
             int valueOffset = 8 + ifd0Size + subIfdSize;
             int[] offsets = { valueOffset, valueOffset + values[0].Length, valueOffset + values[0].Length + values[1].Length };
-            tiff.AddRange(BitConverter.GetBytes((short)4));
+            tiff.AddRange(BitConverter.GetBytes((short)5));
             tiff.AddRange(entry(274, 3, 1, orientation));
+            tiff.AddRange(entry(305, 2, 4, BitConverter.ToInt32(ascii("Cap"), 0)));
             tiff.AddRange(entry(34665, 4, 1, 8 + ifd0Size));
             tiff.AddRange(entry(40091, 2, values[0].Length, offsets[0]));
             tiff.AddRange(entry(40092, 2, values[1].Length, offsets[1]));

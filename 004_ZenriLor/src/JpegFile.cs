@@ -193,8 +193,10 @@ namespace ZenriLor
 						break;
 					case (int)TagType.AsciiString:
 						// The count includes the terminating null, so one byte fewer is read; a
-						// count of zero gives -1 and fails the length check.
-						this.seekWithin(stream, (long)exifBasePosition + this.getStreamInt32(stream, exifByteOrder));
+						// count of zero gives -1 and fails the length check. Up to four bytes sit
+						// in the entry itself, larger values at a TIFF-relative offset.
+						if (tag.Length > 4)
+							this.seekWithin(stream, (long)exifBasePosition + this.getStreamInt32(stream, exifByteOrder));
 						this.checkAvailable(stream, tag.Length - 1);
 						tag.Value = this.getStreamString(stream, tag.Length - 1);
 						break;
@@ -248,11 +250,18 @@ namespace ZenriLor
 					ifdLevel++;
 					// The inline value read above is taken as the sub-directory offset.
 					int exifSubDirectoryOffset = (int)tag.Value;
-					foreach (var em in this.getJpegTags(stream, exifBasePosition, exifSubDirectoryOffset, exifByteOrder, visitedIfds))
+					// The level goes back also when the walk throws or the caller stops early.
+					try
 					{
-						yield return em;
+						foreach (var em in this.getJpegTags(stream, exifBasePosition, exifSubDirectoryOffset, exifByteOrder, visitedIfds))
+						{
+							yield return em;
+						}
 					}
-					ifdLevel--;
+					finally
+					{
+						ifdLevel--;
+					}
 				}
 
 				// Move the stream back to the start of the next entry before doing the next loop.
@@ -269,12 +278,17 @@ namespace ZenriLor
 			// Keep trying until write access is obtained.
 			StreamWriter sw = null;
 			// Retries every second without limit while the file stays locked, pumping the UI
-			// messages so the window stays responsive.
+			// messages so the window stays responsive. A missing folder or a denied access is
+			// returned as the error.
 			while (sw == null)
 			{
 				try
 				{
 					sw = new StreamWriter(outFilePath, false, Encoding.ASCII);
+				}
+				catch (Exception exception) when (!(exception is IOException) || !Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(outFilePath))))
+				{
+					return exception.Message;
 				}
 				catch
 				{

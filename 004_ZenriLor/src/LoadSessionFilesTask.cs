@@ -405,6 +405,7 @@ namespace ZenriLor
                             // same id in one subfolder overwrite each other.
                             string photoFilePath = Path.Combine(deliverySubfolder.FullName, $"{photo.NormalSubjectId}{Path.GetExtension(photo.FileName)}");
                             photoImage.Save(photoFilePath, ImageFormat.Jpeg);
+                            photoImage.Dispose();
                             photoLoadCount++;
                             uiRequest.Request = UIRequest.UpdateProgressBar;
                             uiRequest.Input = ++progressCount;
@@ -551,6 +552,11 @@ namespace ZenriLor
 
             dataFileReader.Close();
 
+            // An id that is not a number or a missing or non-numeric version leaves the station
+            // unregistered, as a malformed file above does.
+            if (!int.TryParse(systemID, out _) || !double.TryParse(systemVer, out _))
+                return;
+
             // Versions are compared as numbers, so "1.0" parses to 1 and "0.9" counts as older.
             if (double.Parse(systemVer) < double.Parse(CapSureIdFileVersion))
             {
@@ -560,8 +566,6 @@ namespace ZenriLor
             }
 
             CapSureEntry guidMatch = PicSureDatabase.GetCapSureEntryByGuid(systemGUID);
-            // Convert.ToInt32 throws when the system id is not numeric, and nothing here catches
-            // it.
             CapSureEntry idMatch = PicSureDatabase.GetCapSureEntryByKey(Convert.ToInt32(systemID));
 
             // Unknown GUID but known id: the existing entry takes on the new GUID and version.

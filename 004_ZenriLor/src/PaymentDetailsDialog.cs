@@ -163,6 +163,11 @@ namespace ZenriLor
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                headerFont.Dispose();
+                itemFont.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -303,6 +303,7 @@ namespace ZenriLor
 				textRect1.Y -= stickerLineSpacing;
 
 				stickerGraphics.DrawString(text2, printFontSmall, printBlackBrush, textRect1, stringFormatCentered);
+				stickerGraphics.Dispose();
 
 				bm.RotateFlip(RotateFlipType.Rotate90FlipNone);
 

@@ -35,11 +35,17 @@ namespace ZenriLor
 
             try
             {
-                // The check runs asynchronously; its callback chains straight into preparing the
-                // updates, and preparation ends in OnPrepareUpdatesCompleted.
+                // The check runs asynchronously; its callback, where the count of updates is
+                // known, chains into preparing the updates, and preparation ends in
+                // OnPrepareUpdatesCompleted.
                 UpdateManager.Instance.BeginCheckForUpdates(asyncResult =>
                     {
                         // End of CheckForUpdates callback
+                        if (updManager.UpdatesAvailable == 0)
+                        {
+                            MessageBox.Show("Your software is up to date");
+                            return;
+                        }
                         UpdateManager.Instance.BeginPrepareUpdates(VelsaViaAutoUpdate.OnPrepareUpdatesCompleted, null);
                     }, null);
             }
@@ -49,12 +55,6 @@ namespace ZenriLor
                 if (!(ex is NAppUpdateException))
                     MessageBox.Show(ex.ToString());
                 return;
-            }
-
-
-            if (updManager.UpdatesAvailable == 0)
-            {
-                MessageBox.Show("Your software is up to date");
             }
         }
 
@@ -240,9 +240,8 @@ namespace ZenriLor
             // Restores the update state kept from before a restart, so an interrupted update can
             // carry on.
             updManager.ReinstateIfRestarted();
+            // The check prepares and applies the updates it finds
             await VelsaViaAutoUpdate.CheckForUpdates(updManager);
-
-            updManager.BeginPrepareUpdates(new AsyncCallback(VelsaViaAutoUpdate.OnPrepareUpdatesCompleted), null);
         }
 #endif
 
@@ -268,7 +267,15 @@ namespace ZenriLor
                     backText += string.Format("\n\nException: {0}\nStack: {1}", exception.Message, exception.StackTrace);
                     exception = exception.InnerException;
                 }
-                WriteWindowsAppLog(backText, EventLogEntryType.Error);
+                // Without the rights to create the log's source the entry is lost, and the
+                // message is still shown.
+                try
+                {
+                    WriteWindowsAppLog(backText, EventLogEntryType.Error);
+                }
+                catch (Exception)
+                {
+                }
             }
             MessageBox.Show(frontText + "\n\nClick OK to close program.", "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             Environment.Exit(1);

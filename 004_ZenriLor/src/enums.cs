@@ -96,8 +96,8 @@ namespace ZenriLor
 	/// </summary>
 	internal enum ExifTagId
 	{
-		ImageHeight = 256,
-		ImageWidth,
+		ImageWidth = 256,
+		ImageHeight,
 		Orientation = 274,
 		XResolution = 282,
 		YResolution,
