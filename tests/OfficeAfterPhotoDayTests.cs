@@ -166,14 +166,14 @@ namespace VelsaVia.Tests
         [Fact]
         public void ReloadWithoutTheOlderPhotoKeepsTheNewerOneAndLeavesOutAPhotoNeitherSelectedNorPrinted()
         {
-            Job job = jobWithSubjects("Walnut School", "W3026");
-            string first = SessionFiles.Write(OfficeDepository.Folder, "W3026.1.zip", null, SessionFiles.Photo(601, "W1", "W3026", photoDay));
-            LoadSessionFiles("W3026");
+            Job job = jobWithSubjects("Poplar School", "P5026");
+            string first = SessionFiles.Write(OfficeDepository.Folder, "P5026.1.zip", null, SessionFiles.Photo(601, "P1", "P5026", photoDay));
+            LoadSessionFiles("P5026");
             File.Delete(first);
-            SessionFiles.Shot unmarked = SessionFiles.Photo(603, "W2", "W3026", photoDay.AddHours(2));
+            SessionFiles.Shot unmarked = SessionFiles.Photo(603, "P2", "P5026", photoDay.AddHours(2));
             unmarked.Marks = "";
-            SessionFiles.Write(OfficeDepository.Folder, "W3026.2.zip", null, SessionFiles.Photo(602, "W1", "W3026", photoDay.AddHours(1)), unmarked);
-            var driver = LoadSessionFiles("W3026");
+            SessionFiles.Write(OfficeDepository.Folder, "P5026.2.zip", null, SessionFiles.Photo(602, "P1", "P5026", photoDay.AddHours(1)), unmarked);
+            var driver = LoadSessionFiles("P5026");
             Assert.Contains("the session file has 1 photo.", driver.Messages[1]);
             Assert.Equal(new[] { 602, 0, 0 }, PicSureDatabase.GetSubjects(job).Select(subject => subject.PhotoKey));
         }
