@@ -141,16 +141,19 @@ namespace ZenriLor
 				return new List<DetectedFace>();
 			}
 			// The coordinates go back to the pixels of the original photo, where the callers use them
-			foreach (DetectedFace detected in sentScale == 1 ? new List<DetectedFace>() : faceList)
+			if (sentScale != 1)
 			{
-				detected.FaceRectangle.Left = (int)(detected.FaceRectangle.Left / sentScale);
-				detected.FaceRectangle.Top = (int)(detected.FaceRectangle.Top / sentScale);
-				detected.FaceRectangle.Width = (int)(detected.FaceRectangle.Width / sentScale);
-				detected.FaceRectangle.Height = (int)(detected.FaceRectangle.Height / sentScale);
-				foreach (Coordinate point in new[] { detected.FaceLandmarks.EyeLeftOuter, detected.FaceLandmarks.EyeRightOuter, detected.FaceLandmarks.NoseTip, detected.FaceLandmarks.UnderLipBottom })
+				foreach (DetectedFace detected in faceList)
 				{
-					point.X /= sentScale;
-					point.Y /= sentScale;
+					detected.FaceRectangle.Left = (int)(detected.FaceRectangle.Left / sentScale);
+					detected.FaceRectangle.Top = (int)(detected.FaceRectangle.Top / sentScale);
+					detected.FaceRectangle.Width = (int)(detected.FaceRectangle.Width / sentScale);
+					detected.FaceRectangle.Height = (int)(detected.FaceRectangle.Height / sentScale);
+					foreach (Coordinate point in new[] { detected.FaceLandmarks.EyeLeftOuter, detected.FaceLandmarks.EyeRightOuter, detected.FaceLandmarks.NoseTip, detected.FaceLandmarks.UnderLipBottom })
+					{
+						point.X /= sentScale;
+						point.Y /= sentScale;
+					}
 				}
 			}
 			return faceList;

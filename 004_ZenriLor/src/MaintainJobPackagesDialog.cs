@@ -948,7 +948,8 @@ namespace ZenriLor
                 if (otherCode.Contains(code))
                 {
                     // If the existing code can be spelled out of the other codes, the new one among
-                    // them, report the ambiguity. Might have been ambiguous before the creation of the new package.
+                    // them, report the ambiguity.
+                    // Might have been ambiguous before the creation of the new package.
                     if (otherCodes.Append(code).Any(part => part != otherCode && otherCode.StartsWith(part)
                         && (otherCode.Substring(part.Length) == code || isAmbiguousPackageCode(otherCode.Substring(part.Length)))))
                         return true;
