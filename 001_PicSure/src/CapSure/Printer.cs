@@ -43,10 +43,10 @@ namespace CapSure
             printDocument.PrintPage += new PrintPageEventHandler(OnPrintPage);
 
             // Point sizes given in millimetres, the page unit, so the text prints at its size on Mono as well.
-            PrintFontSmall = new Font("Microsoft Sans Serif", 10 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
-            PrintFontMiddle = new Font("Microsoft Sans Serif", 11.5F * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
-            PrintFontLarge = new Font("Microsoft Sans Serif", 13 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
-            PrintFontHuge = new Font("Microsoft Sans Serif", 44 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
+            PrintFontSmall = new Font("Microsoft Sans Serif", 10 * Constants.mmPerInch / 72, FontStyle.Bold, GraphicsUnit.World, 0);
+            PrintFontMiddle = new Font("Microsoft Sans Serif", 11.5F * Constants.mmPerInch / 72, FontStyle.Bold, GraphicsUnit.World, 0);
+            PrintFontLarge = new Font("Microsoft Sans Serif", 13 * Constants.mmPerInch / 72, FontStyle.Bold, GraphicsUnit.World, 0);
+            PrintFontHuge = new Font("Microsoft Sans Serif", 44 * Constants.mmPerInch / 72, FontStyle.Bold, GraphicsUnit.World, 0);
 
             PrintPen = new Pen(Color.Black, .5F);
             PrintBrush = new SolidBrush(Color.Black);
@@ -166,8 +166,8 @@ namespace CapSure
             float dpi = Resolution.DPInchX > 0 ? Resolution.DPInchX : 300;
             using (Bitmap bitmap = new Bitmap((int)(bounds.Width * dpi / 100), (int)(bounds.Height * dpi / 100)))
             {
-                bitmap.SetResolution(25.4f, 25.4f);
-                PageScale = new Matrix(dpi / 25.4f, 0, 0, dpi / 25.4f, 0, 0);
+                bitmap.SetResolution(Constants.mmPerInch, Constants.mmPerInch);
+                PageScale = new Matrix(dpi / Constants.mmPerInch, 0, 0, dpi / Constants.mmPerInch, 0, 0);
                 using (Graphics page = Graphics.FromImage(bitmap))
                 {
                     page.Clear(Color.White);
@@ -276,9 +276,8 @@ namespace CapSure
         private static void SelectPrinter_OLD()
         {
             string allInstalledPrinters = "";
-            string irrelevantPrinters = "";
-            String workingPrinter = ""; 
-            String workingPrinter2 = ""; 
+            String firstPrinter = ""; 
+            String hpPrinter = ""; 
             PrinterSettings  printSettings = new PrinterSettings();
             printSettings.PrinterName = null;
             int printerResolutionCount;
@@ -363,15 +362,15 @@ namespace CapSure
 
 
                 // we'll take the first working printer if the target printer not found
-                if (workingPrinter == "")
-                    workingPrinter = printer;
+                if (firstPrinter == "")
+                    firstPrinter = printer;
 
                 // HP printer looks like "HP K5400" or "officejet K5400"
                 if (printer.StartsWith("HP ") || printer.IndexOf(" HP ") >= 0)
                 {
                     // we'll take the first HP printer if the target printer not found
-                    if (workingPrinter2 == "")
-                        workingPrinter2 = printer;
+                    if (hpPrinter == "")
+                        hpPrinter = printer;
 
                     if (printer.StartsWith("K5400 ") || printer.IndexOf(" K5400 ") >= 0)
                     {
@@ -382,19 +381,18 @@ namespace CapSure
            
             if (Name == "")
             {
-                Name = workingPrinter2;
+                Name = hpPrinter;
             }
             if (Name == "")  // no HP printer, taking the first installed printer
             {
-                Name = workingPrinter;
+                Name = firstPrinter;
             }
             
             if (Name == "")
             {
                 throw new ApplicationException("No printer found.");
             }
-                irrelevantPrinters = Name + "\nselected from following installed printers:\n\n" + allInstalledPrinters;
-            CapSureForm.Ref.ShowPicSureMessage(irrelevantPrinters);
+            CapSureForm.Ref.ShowPicSureMessage(Name + "\nselected from following installed printers:\n\n" + allInstalledPrinters);
         }
 
         /// <summary>

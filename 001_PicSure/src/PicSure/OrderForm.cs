@@ -147,7 +147,7 @@ namespace CapSure
             get
             {
                 printSetupThread.Join();
-                return new PaperSize("Order form", (int)(layout.PageSize.Width / 25.4f * 100), (int)(layout.PageSize.Height / 25.4f * 100));
+                return new PaperSize("Order form", (int)(layout.PageSize.Width / Constants.mmPerInch * 100), (int)(layout.PageSize.Height / Constants.mmPerInch * 100));
             }
         }
 
@@ -526,7 +526,7 @@ namespace CapSure
             jobNumberPos.X--;
             // Point size to millimetres: size / 72 * 25.4. For example, 6 pt is about 2.12 mm, and
             // a third of that is about 0.71 mm.
-            jobNumberPos.Y = barcode3Pos.Y - (Printer.PrintFontSmall.Size / 72 * 25.4f) / 3;
+            jobNumberPos.Y = barcode3Pos.Y - (Printer.PrintFontSmall.Size / 72 * Constants.mmPerInch) / 3;
             transformMatrix.Reset();
             transformMatrix.RotateAt(180, jobNumberPos.PointF, MatrixOrder.Append);
             jobNumberTransform  = transformMatrix.Clone();
@@ -646,11 +646,11 @@ namespace CapSure
                 {
                     // Converts millimetres to device pixels, rounded to the nearest whole pixel:
                     // mm * dpi / 25.4 + 0.5.
-                    barcode1At.X -= (int) (barcodeSize.Height * Printer.Resolution.DPInchX / 25.4f + 0.5f);
+                    barcode1At.X -= (int) (barcodeSize.Height * Printer.Resolution.DPInchX / Constants.mmPerInch + 0.5f);
                 }
                 else // vertical offset for 180 degree rotation
                 {
-                    barcode1At.Y -= (int) (barcodeSize.Height * Printer.Resolution.DPInchY / 25.4f + 0.5f);  // height is the width, before rotating
+                    barcode1At.Y -= (int) (barcodeSize.Height * Printer.Resolution.DPInchY / Constants.mmPerInch + 0.5f);  // height is the width, before rotating
                 }
             }
             // print barcode with text
@@ -684,11 +684,11 @@ namespace CapSure
             {
                 if (photoImage2.Width < photoImage2.Height) // horizontal offset for 90 degree rotation
                 {
-                    barcode2At.X -= (int) (barcodeSize.Height * Printer.Resolution.DPInchX / 25.4f + 0.5f);
+                    barcode2At.X -= (int) (barcodeSize.Height * Printer.Resolution.DPInchX / Constants.mmPerInch + 0.5f);
                 }
                 else // vertical offset for 180 degree rotation
                 {
-                    barcode2At.Y -= (int) (barcodeSize.Height * Printer.Resolution.DPInchY / 25.4f + 0.5f);  // height is the width, before rotating
+                    barcode2At.Y -= (int) (barcodeSize.Height * Printer.Resolution.DPInchY / Constants.mmPerInch + 0.5f);  // height is the width, before rotating
                 } 
             }
             // print barcode with text
