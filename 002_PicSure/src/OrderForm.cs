@@ -392,7 +392,7 @@ namespace PicSure {
     jobNumberPos.X -= 1;
     // The job text is lifted by a third of the small font's height. Points convert to millimetres
     // at 25.4 / 72.
-    jobNumberPos.Y = barcode3Pos.Y - Printer.PrintFontSmall.Size / 72 * 25.4f / 3;
+    jobNumberPos.Y = barcode3Pos.Y - Printer.PrintFontSmall.Size / 72 * Constants.mmPerInch / 3;
     transformMatrix.Reset();
     transformMatrix.RotateAt(180, jobNumberPos.PointF, MatrixOrder.Append);
     jobNumberTransform = transformMatrix.Clone();
@@ -477,9 +477,9 @@ namespace PicSure {
     Point barcode1At = barcode1PosPix;
     if (Printer.FlipMode) {
      if (photoImage1.Width < photoImage1.Height)
-      barcode1At.X -= (int)(barcodeNumberSize.Height * page.DpiX / 25.4f + 0.5f);
+      barcode1At.X -= (int)(barcodeNumberSize.Height * page.DpiX / Constants.mmPerInch + 0.5f);
      else
-      barcode1At.Y -= (int)(barcodeNumberSize.Height * page.DpiY / 25.4f + 0.5f);
+      barcode1At.Y -= (int)(barcodeNumberSize.Height * page.DpiY / Constants.mmPerInch + 0.5f);
     }
     // Only the two photo barcodes show their number. The third one prints with no text, because
     // its number appears in the job text block.
@@ -500,9 +500,9 @@ namespace PicSure {
     Point barcode2At = barcode2PosPix;
     if (Printer.FlipMode) {
      if (photoImage2.Width < photoImage2.Height)
-      barcode2At.X -= (int)(barcodeNumberSize.Height * page.DpiX / 25.4f + 0.5f);
+      barcode2At.X -= (int)(barcodeNumberSize.Height * page.DpiX / Constants.mmPerInch + 0.5f);
      else
-      barcode2At.Y -= (int)(barcodeNumberSize.Height * page.DpiY / 25.4f + 0.5f);
+      barcode2At.Y -= (int)(barcodeNumberSize.Height * page.DpiY / Constants.mmPerInch + 0.5f);
     }
     barcode.ShowText = true;
     barcode.RotationAngle = barcode2Angle;
