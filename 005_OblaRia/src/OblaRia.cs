@@ -202,7 +202,7 @@ namespace OblaRia
             if (exeVersion < remoteVersion)
             {
                 // Define local package path 
-                string localPackagePath = Path.Combine(tempFolderPath, $"VelsaViaOffice_{DateTime.Now:yyyyMMddHHmmssfff}");
+                string localPackagePath = Path.Combine(tempFolderPath, $"VelsaViaOffice_{DateTime.Now:yyyyMMddHHmmssfff}.nupkg");
 
                 // Download the new package to the temporary folder
                 using (var client = new WebClient())
