@@ -73,10 +73,10 @@ namespace VelsaVia.Tests
             string total = null;
             var driver = new OfficeDriver().Answer("PicSureCheckoutDialog", window =>
             {
-                lines = window.Controls.Find("flowLayoutPanel2", true)[0].Controls.Cast<Control>()
+                lines = window.Controls.Find("chargesPanel", true)[0].Controls.Cast<Control>()
                     .Select(line => string.Join(" ", line.Controls.Cast<Control>().Select(label => label.Text))).ToArray();
                 total = window.Controls.Find("FinalTotal", true)[0].Text;
-                ((Button)window.Controls.Find("button3", true)[0]).PerformClick();
+                ((Button)window.Controls.Find("authorizePaymentButton", true)[0]).PerformClick();
                 window.Close();
             }).Message("Payment Error");
             driver.Run(() => new PicSureCheckoutDialog(twoItems()).ShowDialog(OfficeDriver.Form));

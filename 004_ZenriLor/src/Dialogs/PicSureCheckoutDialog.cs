@@ -38,8 +38,7 @@ namespace ZenriLor.Dialogs
 				PicSureCheckoutDialog.selectedCard = value;
 				foreach (CardDisplay cardDisplay in PicSureCheckoutDialog.cardList)
 				{
-					bool flag = !cardDisplay.Equals(PicSureCheckoutDialog.selectedCard);
-					if (flag)
+					if (!cardDisplay.Equals(PicSureCheckoutDialog.selectedCard))
 					{
 						cardDisplay.IsSelected = false;
 					}
@@ -49,51 +48,48 @@ namespace ZenriLor.Dialogs
 
 		private void PicSureCheckoutDialog_Load(object sender, EventArgs e)
 		{
-			double num = 0.0;
+			double itemsTotal = 0.0;
 			foreach (PaymentDetails.Item item in this.paymentDetails.Items)
 			{
 				ChargeInfo chargeInfo = new ChargeInfo(item);
-				this.flowLayoutPanel2.Controls.Add(chargeInfo);
-				num += (double)item.TotalPrice;
+				this.chargesPanel.Controls.Add(chargeInfo);
+				itemsTotal += (double)item.TotalPrice;
 			}
-			ChargeInfo chargeInfo2 = new ChargeInfo();
-			chargeInfo2.name = "Tax";
-			chargeInfo2.qty = 0;
-			chargeInfo2.unitPrice = decimal.Zero;
+			ChargeInfo taxInfo = new ChargeInfo();
+			taxInfo.name = "Tax";
+			taxInfo.qty = 0;
+			taxInfo.unitPrice = decimal.Zero;
 			// Tax is 8% of the item totals, summed as double and cast to decimal. For example,
 			// items totalling 25.00 give 2.00 tax. FinalTotal shows TotalPurchase, not this sum
 			// plus tax.
-			chargeInfo2.totalPrice = (decimal)(num * 0.08);
-			chargeInfo2.set_ChargeInfo();
-			this.flowLayoutPanel2.Controls.Add(chargeInfo2);
+			taxInfo.totalPrice = (decimal)(itemsTotal * 0.08);
+			taxInfo.set_ChargeInfo();
+			this.chargesPanel.Controls.Add(taxInfo);
 			this.FinalTotal.Text = Utility.decimalToUSD(this.paymentDetails.TotalPurchase);
-			int num2 = this.billingEntries.Count<BillingEntry>();
-			bool flag = num2 > 0;
-			if (flag)
+			int entryCount = this.billingEntries.Count();
+			if (entryCount > 0)
 			{
-				for (int i = 0; i < num2; i++)
+				for (int i = 0; i < entryCount; i++)
 				{
 					// If no default card is stored, the first entry becomes the default, so the
 					// comparison below always has a default to read.
-					bool flag2 = PicSureDatabase.GetDefaultCard().Count<BillingEntry>() == 0;
-					if (flag2)
+					if (PicSureDatabase.GetDefaultCard().Count() == 0)
 					{
 						PicSureDatabase.SetDefaultCard(this.billingEntries[0].BillingEntryKey);
 					}
-					bool flag3 = PicSureDatabase.GetDefaultCard().First<BillingEntry>().BillingEntryKey == this.billingEntries[i].BillingEntryKey;
-					if (flag3)
+					if (PicSureDatabase.GetDefaultCard().First().BillingEntryKey == this.billingEntries[i].BillingEntryKey)
 					{
 						// Only the default card is built as selected and becomes selectedCard.
 						CardDisplay cardDisplay = new CardDisplay(this.billingEntries[i], true);
-						this.flowLayoutPanel1.Controls.Add(cardDisplay);
+						this.cardsPanel.Controls.Add(cardDisplay);
 						PicSureCheckoutDialog.selectedCard = cardDisplay;
 						PicSureCheckoutDialog.cardList.Add(cardDisplay);
 					}
 					else
 					{
-						CardDisplay cardDisplay2 = new CardDisplay(this.billingEntries[i]);
-						this.flowLayoutPanel1.Controls.Add(cardDisplay2);
-						PicSureCheckoutDialog.cardList.Add(cardDisplay2);
+						CardDisplay cardDisplay = new CardDisplay(this.billingEntries[i]);
+						this.cardsPanel.Controls.Add(cardDisplay);
+						PicSureCheckoutDialog.cardList.Add(cardDisplay);
 					}
 				}
 			}
@@ -103,32 +99,31 @@ namespace ZenriLor.Dialogs
 				// payment card".
 				PicSureCheckoutDialog.selectedCard = null;
 			}
-			this.picSureButton1.setText("Add Card");
-			this.picSureButton2.setText("Remove Card");
-			this.picSureButton4.setText("Set Default");
+			this.addCardButton.setText("Add Card");
+			this.removeCardButton.setText("Remove Card");
+			this.setDefaultButton.setText("Set Default");
 		}
 
-		private void button1_Click(object sender, EventArgs e)
+		private void cancelButton_Click(object sender, EventArgs e)
 		{
 			base.Close();
 		}
 
-		private void flowLayoutPanel1_Paint(object sender, PaintEventArgs e)
+		private void cardsPanel_Paint(object sender, PaintEventArgs e)
 		{
 		}
 
-		private void flowLayoutPanel1_Click(object sender, EventArgs e)
+		private void cardsPanel_Click(object sender, EventArgs e)
 		{
 		}
 
-		private void button3_Click(object sender, EventArgs e)
+		private void authorizePaymentButton_Click(object sender, EventArgs e)
 		{
-			bool flag = PicSureCheckoutDialog.selectedCard != null;
-			if (flag)
+			if (PicSureCheckoutDialog.selectedCard != null)
 			{
 				// The button is disabled before the charge so a second click cannot start another
 				// charge while this one runs.
-				this.button3.Enabled = false;
+				this.authorizePaymentButton.Enabled = false;
 				VelsaViaComClient client = new VelsaViaComClient();
 				VelsaVia.DataObjects.ChargeInfo info = new VelsaVia.DataObjects.ChargeInfo
 				{
@@ -142,8 +137,7 @@ namespace ZenriLor.Dialogs
 					// the call lands in the catch below.
 					Task<int> task = Task.Run<int>(() => client.ChargeCardAsync(info));
 					task.Wait(15000);
-					bool flag2 = task.Result == 1;
-					if (flag2)
+					if (task.Result == 1)
 					{
 						// paymentSuccess and DialogResult are set before Close so the caller sees
 						// OK. The confirmation then opens with the same payment details after this
@@ -156,37 +150,36 @@ namespace ZenriLor.Dialogs
 					else
 					{
 						this.paymentSuccess = false;
-						MessageBox.Show(string.Format("Payment Error", Array.Empty<object>()), "Payment Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						MessageBox.Show("Payment Error", "Payment Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
 				}
 				catch
 				{
-					MessageBox.Show(string.Format("Card error, you have not been charged", Array.Empty<object>()), "Payment Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					MessageBox.Show("Card error, you have not been charged", "Payment Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
 			}
 			else
 			{
-				MessageBox.Show(string.Format("Add a payment card", Array.Empty<object>()), "Payment Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show("Add a payment card", "Payment Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 		}
 
-		private void picSureButton1_Click(object sender, EventArgs e)
+		private void addCardButton_Click(object sender, EventArgs e)
 		{
 			PicSureBillingForm picSureBillingForm = new PicSureBillingForm();
 			picSureBillingForm.ShowDialog();
 			// Only an OK result adds a card; a cancelled billing form changes nothing.
-			bool flag = picSureBillingForm.DialogResult == DialogResult.OK;
-			if (flag)
+			if (picSureBillingForm.DialogResult == DialogResult.OK)
 			{
 				int newBillingEntryKey = picSureBillingForm.newBillingEntryKey;
 				BillingEntry billingEntryFromLocalKey = PicSureDatabase.GetBillingEntryFromLocalKey(newBillingEntryKey);
 				CardDisplay cardDisplay = new CardDisplay(billingEntryFromLocalKey);
-				this.flowLayoutPanel1.Controls.Add(cardDisplay);
+				this.cardsPanel.Controls.Add(cardDisplay);
 				PicSureCheckoutDialog.cardSelected = cardDisplay;
 			}
 		}
 
-		private void picSureButton2_Click(object sender, EventArgs e)
+		private void removeCardButton_Click(object sender, EventArgs e)
 		{
 			if (PicSureCheckoutDialog.selectedCard == null)
 			{
@@ -194,13 +187,11 @@ namespace ZenriLor.Dialogs
 			}
 			// The entry is deleted from the database before its control is removed.
 			PicSureDatabase.deleteBillingEntry(PicSureCheckoutDialog.selectedCard.card);
-			foreach (object obj in this.flowLayoutPanel1.Controls)
+			foreach (CardDisplay cardDisplay in this.cardsPanel.Controls)
 			{
-				CardDisplay cardDisplay = (CardDisplay)obj;
-				bool flag = cardDisplay == PicSureCheckoutDialog.selectedCard;
-				if (flag)
+				if (cardDisplay == PicSureCheckoutDialog.selectedCard)
 				{
-					this.flowLayoutPanel1.Controls.Remove(cardDisplay);
+					this.cardsPanel.Controls.Remove(cardDisplay);
 					PicSureCheckoutDialog.selectedCard = null;
 				}
 			}
@@ -213,8 +204,7 @@ namespace ZenriLor.Dialogs
 
 		protected override void Dispose(bool disposing)
 		{
-			bool flag = disposing && this.components != null;
-			if (flag)
+			if (disposing && this.components != null)
 			{
 				this.components.Dispose();
 			}
@@ -231,9 +221,9 @@ namespace ZenriLor.Dialogs
 			this.label5 = new Label();
 			this.label6 = new Label();
 			this.label7 = new Label();
-			this.button1 = new Button();
+			this.cancelButton = new Button();
 			this.pictureBox1 = new PictureBox();
-			this.button3 = new Button();
+			this.authorizePaymentButton = new Button();
 			this.pictureBox2 = new PictureBox();
 			this.FinalTotal = new Label();
 			this.Description = new Label();
@@ -241,11 +231,11 @@ namespace ZenriLor.Dialogs
 			this.Price = new Label();
 			this.Qty = new Label();
 			this.pictureBox3 = new PictureBox();
-			this.flowLayoutPanel1 = new FlowLayoutPanel();
-			this.flowLayoutPanel2 = new FlowLayoutPanel();
-			this.picSureButton4 = new PicSureButton();
-			this.picSureButton2 = new PicSureButton();
-			this.picSureButton1 = new PicSureButton();
+			this.cardsPanel = new FlowLayoutPanel();
+			this.chargesPanel = new FlowLayoutPanel();
+			this.setDefaultButton = new PicSureButton();
+			this.removeCardButton = new PicSureButton();
+			this.addCardButton = new PicSureButton();
 			((ISupportInitialize)this.pictureBox1).BeginInit();
 			((ISupportInitialize)this.pictureBox2).BeginInit();
 			((ISupportInitialize)this.pictureBox3).BeginInit();
@@ -309,19 +299,19 @@ namespace ZenriLor.Dialogs
 			this.label7.Size = new Size(95, 15);
 			this.label7.TabIndex = 14;
 			this.label7.Text = "###########";
-			this.button1.BackColor = Color.Transparent;
-			this.button1.BackgroundImage = Resources.button3;
-			this.button1.BackgroundImageLayout = ImageLayout.Stretch;
-			this.button1.FlatStyle = FlatStyle.Flat;
-			this.button1.Font = new Font("Calibri", 18f, FontStyle.Bold, GraphicsUnit.Point, 0);
-			this.button1.ForeColor = Color.Transparent;
-			this.button1.Location = new Point(384, 654);
-			this.button1.Name = "button1";
-			this.button1.Size = new Size(147, 71);
-			this.button1.TabIndex = 18;
-			this.button1.Text = "Cancel";
-			this.button1.UseVisualStyleBackColor = false;
-			this.button1.Click += this.button1_Click;
+			this.cancelButton.BackColor = Color.Transparent;
+			this.cancelButton.BackgroundImage = Resources.button3;
+			this.cancelButton.BackgroundImageLayout = ImageLayout.Stretch;
+			this.cancelButton.FlatStyle = FlatStyle.Flat;
+			this.cancelButton.Font = new Font("Calibri", 18f, FontStyle.Bold, GraphicsUnit.Point, 0);
+			this.cancelButton.ForeColor = Color.Transparent;
+			this.cancelButton.Location = new Point(384, 654);
+			this.cancelButton.Name = "cancelButton";
+			this.cancelButton.Size = new Size(147, 71);
+			this.cancelButton.TabIndex = 18;
+			this.cancelButton.Text = "Cancel";
+			this.cancelButton.UseVisualStyleBackColor = false;
+			this.cancelButton.Click += this.cancelButton_Click;
 			this.pictureBox1.BackColor = Color.Transparent;
 			this.pictureBox1.BackgroundImage = (Image)resources.GetObject("pictureBox1.BackgroundImage");
 			this.pictureBox1.BackgroundImageLayout = ImageLayout.Stretch;
@@ -331,19 +321,19 @@ namespace ZenriLor.Dialogs
 			this.pictureBox1.Size = new Size(127, 79);
 			this.pictureBox1.TabIndex = 1;
 			this.pictureBox1.TabStop = false;
-			this.button3.BackColor = Color.Transparent;
-			this.button3.BackgroundImage = Resources.button2;
-			this.button3.BackgroundImageLayout = ImageLayout.Stretch;
-			this.button3.FlatStyle = FlatStyle.Flat;
-			this.button3.Font = new Font("Calibri", 15.75f, FontStyle.Bold, GraphicsUnit.Point, 0);
-			this.button3.ForeColor = Color.Transparent;
-			this.button3.Location = new Point(554, 654);
-			this.button3.Name = "button3";
-			this.button3.Size = new Size(151, 71);
-			this.button3.TabIndex = 11;
-			this.button3.Text = "Authorize Payment";
-			this.button3.UseVisualStyleBackColor = false;
-			this.button3.Click += this.button3_Click;
+			this.authorizePaymentButton.BackColor = Color.Transparent;
+			this.authorizePaymentButton.BackgroundImage = Resources.button2;
+			this.authorizePaymentButton.BackgroundImageLayout = ImageLayout.Stretch;
+			this.authorizePaymentButton.FlatStyle = FlatStyle.Flat;
+			this.authorizePaymentButton.Font = new Font("Calibri", 15.75f, FontStyle.Bold, GraphicsUnit.Point, 0);
+			this.authorizePaymentButton.ForeColor = Color.Transparent;
+			this.authorizePaymentButton.Location = new Point(554, 654);
+			this.authorizePaymentButton.Name = "authorizePaymentButton";
+			this.authorizePaymentButton.Size = new Size(151, 71);
+			this.authorizePaymentButton.TabIndex = 11;
+			this.authorizePaymentButton.Text = "Authorize Payment";
+			this.authorizePaymentButton.UseVisualStyleBackColor = false;
+			this.authorizePaymentButton.Click += this.authorizePaymentButton_Click;
 			this.pictureBox2.BackColor = Color.Transparent;
 			this.pictureBox2.BackgroundImageLayout = ImageLayout.None;
 			this.pictureBox2.Image = Resources.MenuBar;
@@ -400,50 +390,50 @@ namespace ZenriLor.Dialogs
 			this.pictureBox3.Size = new Size(718, 31);
 			this.pictureBox3.TabIndex = 25;
 			this.pictureBox3.TabStop = false;
-			this.flowLayoutPanel1.AutoScroll = true;
-			this.flowLayoutPanel1.Location = new Point(26, 360);
-			this.flowLayoutPanel1.Name = "flowLayoutPanel1";
-			this.flowLayoutPanel1.Size = new Size(718, 179);
-			this.flowLayoutPanel1.TabIndex = 31;
-			this.flowLayoutPanel1.Click += this.flowLayoutPanel1_Click;
-			this.flowLayoutPanel1.Paint += this.flowLayoutPanel1_Paint;
-			this.flowLayoutPanel2.FlowDirection = FlowDirection.TopDown;
-			this.flowLayoutPanel2.Location = new Point(60, 186);
-			this.flowLayoutPanel2.Name = "flowLayoutPanel2";
-			this.flowLayoutPanel2.Size = new Size(684, 135);
-			this.flowLayoutPanel2.TabIndex = 0;
-			this.picSureButton4.BackColor = Color.Transparent;
-			this.picSureButton4.BackgroundImageLayout = ImageLayout.None;
-			this.picSureButton4.ForeColor = Color.Transparent;
-			this.picSureButton4.Location = new Point(465, 543);
-			this.picSureButton4.Name = "picSureButton4";
-			this.picSureButton4.Size = new Size(131, 49);
-			this.picSureButton4.TabIndex = 29;
-			this.picSureButton2.BackColor = Color.Transparent;
-			this.picSureButton2.BackgroundImageLayout = ImageLayout.None;
-			this.picSureButton2.ForeColor = Color.Transparent;
-			this.picSureButton2.Location = new Point(172, 545);
-			this.picSureButton2.Name = "picSureButton2";
-			this.picSureButton2.Size = new Size(143, 47);
-			this.picSureButton2.TabIndex = 27;
-			this.picSureButton2.button1.Click += this.picSureButton2_Click;
-			this.picSureButton1.BackColor = Color.Transparent;
-			this.picSureButton1.BackgroundImageLayout = ImageLayout.None;
-			this.picSureButton1.ForeColor = Color.Transparent;
-			this.picSureButton1.Location = new Point(26, 543);
-			this.picSureButton1.Name = "picSureButton1";
-			this.picSureButton1.Size = new Size(140, 49);
-			this.picSureButton1.TabIndex = 26;
-			this.picSureButton1.button1.Click += this.picSureButton1_Click;
+			this.cardsPanel.AutoScroll = true;
+			this.cardsPanel.Location = new Point(26, 360);
+			this.cardsPanel.Name = "cardsPanel";
+			this.cardsPanel.Size = new Size(718, 179);
+			this.cardsPanel.TabIndex = 31;
+			this.cardsPanel.Click += this.cardsPanel_Click;
+			this.cardsPanel.Paint += this.cardsPanel_Paint;
+			this.chargesPanel.FlowDirection = FlowDirection.TopDown;
+			this.chargesPanel.Location = new Point(60, 186);
+			this.chargesPanel.Name = "chargesPanel";
+			this.chargesPanel.Size = new Size(684, 135);
+			this.chargesPanel.TabIndex = 0;
+			this.setDefaultButton.BackColor = Color.Transparent;
+			this.setDefaultButton.BackgroundImageLayout = ImageLayout.None;
+			this.setDefaultButton.ForeColor = Color.Transparent;
+			this.setDefaultButton.Location = new Point(465, 543);
+			this.setDefaultButton.Name = "setDefaultButton";
+			this.setDefaultButton.Size = new Size(131, 49);
+			this.setDefaultButton.TabIndex = 29;
+			this.removeCardButton.BackColor = Color.Transparent;
+			this.removeCardButton.BackgroundImageLayout = ImageLayout.None;
+			this.removeCardButton.ForeColor = Color.Transparent;
+			this.removeCardButton.Location = new Point(172, 545);
+			this.removeCardButton.Name = "removeCardButton";
+			this.removeCardButton.Size = new Size(143, 47);
+			this.removeCardButton.TabIndex = 27;
+			this.removeCardButton.button.Click += this.removeCardButton_Click;
+			this.addCardButton.BackColor = Color.Transparent;
+			this.addCardButton.BackgroundImageLayout = ImageLayout.None;
+			this.addCardButton.ForeColor = Color.Transparent;
+			this.addCardButton.Location = new Point(26, 543);
+			this.addCardButton.Name = "addCardButton";
+			this.addCardButton.Size = new Size(140, 49);
+			this.addCardButton.TabIndex = 26;
+			this.addCardButton.button.Click += this.addCardButton_Click;
 			base.AutoScaleDimensions = new SizeF(6f, 13f);
 			base.AutoScaleMode = AutoScaleMode.Font;
 			this.BackColor = SystemColors.Window;
 			base.ClientSize = new Size(756, 745);
-			base.Controls.Add(this.flowLayoutPanel2);
-			base.Controls.Add(this.flowLayoutPanel1);
-			base.Controls.Add(this.picSureButton4);
-			base.Controls.Add(this.picSureButton2);
-			base.Controls.Add(this.picSureButton1);
+			base.Controls.Add(this.chargesPanel);
+			base.Controls.Add(this.cardsPanel);
+			base.Controls.Add(this.setDefaultButton);
+			base.Controls.Add(this.removeCardButton);
+			base.Controls.Add(this.addCardButton);
 			base.Controls.Add(this.Description);
 			base.Controls.Add(this.Qty);
 			base.Controls.Add(this.FinalTotal);
@@ -451,12 +441,12 @@ namespace ZenriLor.Dialogs
 			base.Controls.Add(this.label2);
 			base.Controls.Add(this.Price);
 			base.Controls.Add(this.pictureBox2);
-			base.Controls.Add(this.button1);
+			base.Controls.Add(this.cancelButton);
 			base.Controls.Add(this.pictureBox1);
 			base.Controls.Add(this.label1);
 			base.Controls.Add(this.label7);
 			base.Controls.Add(this.label6);
-			base.Controls.Add(this.button3);
+			base.Controls.Add(this.authorizePaymentButton);
 			base.Controls.Add(this.label5);
 			base.Controls.Add(this.label4);
 			base.Controls.Add(this.label3);
@@ -502,7 +492,7 @@ namespace ZenriLor.Dialogs
 
 		private Label label5;
 
-		private Button button3;
+		private Button authorizePaymentButton;
 
 		private Label label6;
 
@@ -510,7 +500,7 @@ namespace ZenriLor.Dialogs
 
 		private PictureBox pictureBox1;
 
-		private Button button1;
+		private Button cancelButton;
 
 		private PictureBox pictureBox2;
 
@@ -526,14 +516,14 @@ namespace ZenriLor.Dialogs
 
 		private PictureBox pictureBox3;
 
-		private PicSureButton picSureButton4;
+		private PicSureButton setDefaultButton;
 
-		private PicSureButton picSureButton1;
+		private PicSureButton addCardButton;
 
-		private PicSureButton picSureButton2;
+		private PicSureButton removeCardButton;
 
-		private FlowLayoutPanel flowLayoutPanel1;
+		private FlowLayoutPanel cardsPanel;
 
-		private FlowLayoutPanel flowLayoutPanel2;
+		private FlowLayoutPanel chargesPanel;
 	}
 }
