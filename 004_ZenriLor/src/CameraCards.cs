@@ -75,9 +75,9 @@ namespace ZenriLor
 			titleFormat = (StringFormat)StringFormat.GenericDefault.Clone();
 			titleFormat.FormatFlags = StringFormatFlags.DirectionVertical;
 			// Point sizes given in millimetres, the page unit, so the text prints at its size on Mono as well.
-			printFontSmall = new Font("Microsoft Sans Serif", 11.5f * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
-			printFontMedium = new Font("Microsoft Sans Serif", 13 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
-			printFontLarge = new Font("Microsoft Sans Serif", 20 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
+			printFontSmall = new Font("Microsoft Sans Serif", 11.5f * Constants.mmPerInch / 72, FontStyle.Bold, GraphicsUnit.World, 0);
+			printFontMedium = new Font("Microsoft Sans Serif", 13 * Constants.mmPerInch / 72, FontStyle.Bold, GraphicsUnit.World, 0);
+			printFontLarge = new Font("Microsoft Sans Serif", 20 * Constants.mmPerInch / 72, FontStyle.Bold, GraphicsUnit.World, 0);
 			printPen = new Pen(Color.Black, 0.5f);
 			printBlackBrush = new SolidBrush(Color.Black);
 		}

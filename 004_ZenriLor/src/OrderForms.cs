@@ -23,7 +23,7 @@ namespace ZenriLor
         /// </summary>
         internal static PaperSize Paper
         {
-            get { return new PaperSize("Order form", (int)(layout.PageSize.Width / 25.4f * 100), (int)(layout.PageSize.Height / 25.4f * 100)); }
+            get { return new PaperSize("Order form", (int)(layout.PageSize.Width / Constants.mmPerInch * 100), (int)(layout.PageSize.Height / Constants.mmPerInch * 100)); }
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace ZenriLor
                 form.Subject.SubjectId == null ? "Unindexed Photos" : "Indexed Photos", Utility.ReplaceInvalidFileSystemCharacters(form.Photo.NormalSubjectId) + ".jpg");
             RectangleF box1 = new RectangleF(layout.PhotoBox1Pos.PointF, layout.PhotoBox1Size.SizeF);
             RectangleF box2 = new RectangleF(layout.PhotoBox2Pos.PointF, layout.PhotoBox2Size.SizeF);
-            using (Font font = new Font("Microsoft Sans Serif", 11 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World))    // 11 points
+            using (Font font = new Font("Microsoft Sans Serif", 11 * Constants.mmPerInch / 72, FontStyle.Bold, GraphicsUnit.World))    // 11 points
             {
                 if (File.Exists(photoPath))
                     using (Image photo = Image.FromFile(photoPath))

@@ -46,8 +46,8 @@ namespace ZenriLor
         {
             page.PageUnit = GraphicsUnit.Millimeter;
             // Font sizes of 11 and 9 points, in millimetres.
-            using (Font headingFont = new Font("Microsoft Sans Serif", 11 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World))
-            using (Font lineFont = new Font(FontFamily.GenericMonospace, 9 * 25.4f / 72, GraphicsUnit.World))
+            using (Font headingFont = new Font("Microsoft Sans Serif", 11 * Constants.mmPerInch / 72, FontStyle.Bold, GraphicsUnit.World))
+            using (Font lineFont = new Font(FontFamily.GenericMonospace, 9 * Constants.mmPerInch / 72, GraphicsUnit.World))
             {
                 pageNumber++;
                 page.DrawString(heading + "    Page " + pageNumber, headingFont, Brushes.Black, 12, 12);

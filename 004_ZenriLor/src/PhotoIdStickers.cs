@@ -26,8 +26,8 @@ namespace ZenriLor
 			titleFormat.FormatFlags = StringFormatFlags.DirectionVertical;
 
 			// Point sizes given in millimetres, the page unit, so the text prints at its size on Mono as well.
-			printFontSmall = new Font("Microsoft Sans Serif", 7.5F * 25.4f / 72, FontStyle.Regular, GraphicsUnit.World, 0);
-			printFontLarge = new Font("Microsoft Sans Serif", 14 * 25.4f / 72, FontStyle.Bold, GraphicsUnit.World, 0);
+			printFontSmall = new Font("Microsoft Sans Serif", 7.5F * Constants.mmPerInch / 72, FontStyle.Regular, GraphicsUnit.World, 0);
+			printFontLarge = new Font("Microsoft Sans Serif", 14 * Constants.mmPerInch / 72, FontStyle.Bold, GraphicsUnit.World, 0);
 
 			printPen = new Pen(Color.Black, 0.5F);
 			printBlackBrush = new SolidBrush(Color.Black);
@@ -264,7 +264,7 @@ namespace ZenriLor
 				// As on the printer's page, a millimetre is one pixel scaled to the sticker's pixels: libgdiplus (Mono)
 				// places text by pixels whatever the PageUnit (and crashes turning a bitmap made from a Graphics).
 				bm = new Bitmap(renderedSize.Width, renderedSize.Height);
-				bm.SetResolution(25.4f, 25.4f);
+				bm.SetResolution(Constants.mmPerInch, Constants.mmPerInch);
 				Graphics stickerGraphics = Graphics.FromImage(bm);
 				stickerGraphics.ScaleTransform(Printer.Resolution.DPMilliXY.Width, Printer.Resolution.DPMilliXY.Height);
 

@@ -82,11 +82,11 @@ namespace ZenriLor
             float dpi = Resolution.DPInchX > 0 ? Resolution.DPInchX : 300;
             using (Bitmap bitmap = new Bitmap((int)(bounds.Width * dpi / 100), (int)(bounds.Height * dpi / 100)))
             {
-                bitmap.SetResolution(25.4f, 25.4f);
+                bitmap.SetResolution(Constants.mmPerInch, Constants.mmPerInch);
                 using (Graphics page = Graphics.FromImage(bitmap))
                 {
                     page.Clear(Color.White);
-                    page.ScaleTransform(dpi / 25.4f, dpi / 25.4f);
+                    page.ScaleTransform(dpi / Constants.mmPerInch, dpi / Constants.mmPerInch);
                     switch (form)
                     {
                         case FormId.CameraCards:
