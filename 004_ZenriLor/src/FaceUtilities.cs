@@ -194,23 +194,23 @@ namespace ZenriLor
 				//frame. Therefore, we will make headSize the height of the image, and we will
 				//make the width 80 percent of the headSine. This will still looking aesthetically
 				//appealing.
-				int width2 = ( int ) ( headSize * 0.8 );
+				int cropWidth = ( int ) ( headSize * 0.8 );
 				Coordinate cornerOfCut1 = new Coordinate(
 					Math.Abs(eyeCenter.X -
-					width2 / 2),
-				Math.Abs(eyeCenter.Y - width2 * 1.25 / 3));
+					cropWidth / 2),
+				Math.Abs(eyeCenter.Y - cropWidth * 1.25 / 3));
 				return new Rectangle( ( int ) cornerOfCut1.X,
 						( int ) cornerOfCut1.Y - ( int ) ( maximumHeadSize * 0.05 ),
-						width2,
-						( int ) Math.Floor( width2 * 1.25 ) );
+						cropWidth,
+						( int ) Math.Floor( cropWidth * 1.25 ) );
 			}
 			else if (headSize > (width * 1.25))
 			{
-				double headSize2 = getHeadSize(Face) / faceScale;
-				double width2 = headSize2 * 0.8;
-				int x = ( int ) ( getEyeCenter( Face ).X - width2 / 2 );
-				int y = ( int ) ( getEyeCenter( Face ).Y - headSize2 * 0.333 );
-				return new Rectangle( x, y - ( int ) ( maximumHeadSize * 0.05 ), ( int ) width2, ( int ) headSize2 );
+				double exactHeadSize = getHeadSize(Face) / faceScale;
+				double cropWidth = exactHeadSize * 0.8;
+				int x = ( int ) ( getEyeCenter( Face ).X - cropWidth / 2 );
+				int y = ( int ) ( getEyeCenter( Face ).Y - exactHeadSize * 0.333 );
+				return new Rectangle( x, y - ( int ) ( maximumHeadSize * 0.05 ), ( int ) cropWidth, ( int ) exactHeadSize );
 
 			}
 			else

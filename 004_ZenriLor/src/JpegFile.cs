@@ -64,26 +64,26 @@ namespace ZenriLor
 			if (this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian) != 0xFFD8) return null;
 
 			// Check for an APP0 (JFIF) section, and its length
-			int tmpint = this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);
+			int marker = this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);
 			// The APP0 length counts its own two bytes, so the next marker sits at the position of
 			// the length field plus the length, e.g. 2 + 16 = 18.
-			if (tmpint == 0xFFE0)
+			if (marker == 0xFFE0)
 			{
-				int tmpint1 = (int)this.jpegStream.Position + this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);
+				int nextMarker = (int)this.jpegStream.Position + this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);
 
 				// Check for the "JFIF" name
-				string tmpstr = this.getStreamString(this.jpegStream, 4);
-				if (tmpstr != "JFIF") return null;
+				string appName = this.getStreamString(this.jpegStream, 4);
+				if (appName != "JFIF") return null;
 
 				// Skip past the APP0 section
-				jpegStream.Seek(tmpint1, SeekOrigin.Begin);
+				jpegStream.Seek(nextMarker, SeekOrigin.Begin);
 
 				// Look for the APP1 tag
-				tmpint = this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);
+				marker = this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);
 			}
 
 			// Look for an "APP1" section beginning with 0xFFE1 EXIF tag marker
-			if (tmpint != 0xFFE1) return null;
+			if (marker != 0xFFE1) return null;
 
 			// Check overall length of segment (starting with the length bytes and extending to the end of the segment).
 			// (We don't actually use this for processing, but we need to move the stream position past these two bytes.)
@@ -313,26 +313,26 @@ namespace ZenriLor
 				if (this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian) != 0xFFD8) return "Start-of-Image code missing (first byte of file).";
 
 				// Check for an APP0 (JFIF) section, and its length
-				int tmpint = this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);
-				if (tmpint == 0xFFE0)
+				int marker = this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);
+				if (marker == 0xFFE0)
 				{
-					int tmpint1 = (int)this.jpegStream.Position;
-					int tmpint2 = this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);
-					int nextMarker = tmpint1 + tmpint2;
-					sw.WriteLine("APP0 Section, length = {0}", tmpint2);
-					string tmpstr = this.getStreamString(this.jpegStream, 5);
-					sw.WriteLine("   App Name: " + tmpstr);
-					if (tmpstr != "JFIF\0") return "APP0 segment does not have the expected name \"JFIF\".";
+					int lengthPosition = (int)this.jpegStream.Position;
+					int app0Length = this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);
+					int nextMarker = lengthPosition + app0Length;
+					sw.WriteLine("APP0 Section, length = {0}", app0Length);
+					string appName = this.getStreamString(this.jpegStream, 5);
+					sw.WriteLine("   App Name: " + appName);
+					if (appName != "JFIF\0") return "APP0 segment does not have the expected name \"JFIF\".";
 
 					// Skip past the APP0 section
 					jpegStream.Seek(nextMarker, SeekOrigin.Begin);
 
 					// Check for the APP1 tag
-					tmpint = this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);
+					marker = this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);
 				}
 
 				// Look for an "APP1" section beginning with 0xFFE1 EXIF tag marker
-				if (tmpint != 0xFFE1) return "APP1 (Exif) segment missing.";
+				if (marker != 0xFFE1) return "APP1 (Exif) segment missing.";
 
 				// Next two bytes are the size code.
 				int segmentLength = this.getStreamInt16(this.jpegStream, ByteOrder.BigEndian);

@@ -122,9 +122,6 @@ namespace ZenriLor
                     // Start VelsaVia Office back end process
                     ZenriLorForm form = new ZenriLorForm();
                     form.Initialize();
-                    // Reading IsHandleCreated does not create the handle; the value is not used
-                    // afterwards.
-                    bool test = form.IsHandleCreated;
                     VelsaViaLoginDialog loginDialog = new VelsaViaLoginDialog();
 
                     string fullPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\VelsaVia Photo Systems\";
@@ -157,11 +154,11 @@ namespace ZenriLor
                     // If office is registered, call Handshake() while the startup form runs; otherwise run startup form then login
                     if (VelsaViaDatabase.GetAccId() != -1)
                     {
-                        VelsaViaClient.VelsaViaComClient Communication_Client = new VelsaViaClient.VelsaViaComClient();
+                        VelsaViaClient.VelsaViaComClient communicationClient = new VelsaViaClient.VelsaViaComClient();
                         // Guid.Parse throws if the stored office ID is not a valid GUID, and that
                         // exception is caught by the outer handler in Main, which ends the
                         // program.
-                        Task<string> handshake = Task.Run(() => Communication_Client.Handshake(new Tuple<Guid, int>(Guid.Parse(VelsaViaDatabase.GetOfficeGuid()), VelsaViaDatabase.GetAccId())));
+                        Task<string> handshake = Task.Run(() => communicationClient.Handshake(new Tuple<Guid, int>(Guid.Parse(VelsaViaDatabase.GetOfficeGuid()), VelsaViaDatabase.GetAccId())));
 
                         using (VelsaViaStartupForm startupForm = new VelsaViaStartupForm())
                         {
