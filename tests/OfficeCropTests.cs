@@ -54,7 +54,7 @@ namespace VelsaVia.Tests
             string folder = photoFolder();
             Directory.CreateDirectory(OfficeDepository.Delivery);
             new OfficeDriver().Answer("Browse For Folder", PickFolder(folder))
-                .Answer("Autocrop Photo Batch", window => OfficeDriver.Press(window, "button_Okay")).DoubleClick("MaintenanceListbox", 8);
+                .Answer("Autocrop Photo Batch", window => OfficeDriver.Press(window, "button_Okay")).DoubleClick("maintenanceListBox", 8);
             Assert.Equal(Global.DeliveryFolderPath, pickerStart);
             foreach (string crop in new[] { "InternetCrop", "YearbookCrop", "IDCrop" })
                 Assert.Equal(new[] { "1001.jpg", "1002.jpg" }, Directory.GetFiles(Path.Combine(folder, crop)).Select(Path.GetFileName).OrderBy(name => name));
@@ -87,7 +87,7 @@ namespace VelsaVia.Tests
             File.Delete(Path.Combine(folder, "empty.jpg"));
             var driver = new OfficeDriver().Answer("Browse For Folder", PickFolder(folder))
                 .Answer("Manually Crop Photos", window => { OfficeDriver.Press(window, "button_Save"); OfficeDriver.Press(window, "button_Save"); })
-                .Message("Manually Crop Photos").DoubleClick("MaintenanceListbox", 9);
+                .Message("Manually Crop Photos").DoubleClick("maintenanceListBox", 9);
             Assert.Equal(new[] { "All photos of the folder are done." }, driver.Messages);
             Assert.Equal(Path.Combine(Global.DepositoryFolderPath, "SPF"), pickerStart);
             Assert.Empty(Directory.GetDirectories(".", "C:*"));

@@ -41,11 +41,11 @@ namespace VelsaVia.Tests
             Job job = jobWithOrders("Umber School", "U3026");
             Func<DialogResult, OfficeDriver> delete = answer => new OfficeDriver().Message("Delete Job", DialogResult.Yes)
                 .Answer("Delete Job", OfficeAfterPhotoDayTests.Pick("U3026")).Message("Delete Job U3026", answer);
-            var driver = delete(DialogResult.No).DoubleClick("MaintenanceListbox", 0);
+            var driver = delete(DialogResult.No).DoubleClick("maintenanceListBox", 0);
             Assert.Contains("    3 subjects,\n    3 photos,\n    1 photo order batch,\n    1 photo order,\n    0 customers.\n    1 package.", driver.Messages[1]);
             Assert.Equal("3 subjects, 3 photos, 1 orders, 1 batches, 1 packages", rows(job));
 
-            driver = delete(DialogResult.Yes).Message("Delete Job U3026").DoubleClick("MaintenanceListbox", 0);
+            driver = delete(DialogResult.Yes).Message("Delete Job U3026").DoubleClick("maintenanceListBox", 0);
             Assert.Equal("Job U3026 deleted.", driver.Messages[2]);
             Assert.Null(PicSureDatabase.GetJob("U3026"));
             Assert.Equal("0 subjects, 0 photos, 0 orders, 0 batches, 0 packages", rows(job));
@@ -55,7 +55,7 @@ namespace VelsaVia.Tests
         public void JobStatusShowsTheJobsSubjectsPhotosAndOrders()
         {
             jobWithOrders("Viburnum School", "V3026");
-            var driver = new OfficeDriver().Answer("Job Status", OfficeAfterPhotoDayTests.Pick("V3026")).Message("Job Status").DoubleClick("MaintenanceListbox", 1);
+            var driver = new OfficeDriver().Answer("Job Status", OfficeAfterPhotoDayTests.Pick("V3026")).Message("Job Status").DoubleClick("maintenanceListBox", 1);
             Assert.Equal("Job V3026, client Viburnum School\n\nSubjects loaded:  3\nSubjects matched to a photo:  2\nPhotos:  3\nPhoto orders:  1\n" +
                 "Order batches:  1\nPackages:  1", driver.Messages[0]);
         }
@@ -75,7 +75,7 @@ namespace VelsaVia.Tests
                 OfficeDriver.Set(window, "textBox_Grade", "4");
                 OfficeDriver.Set(window, "textBox_Group", "Room 7");
                 OfficeDriver.Press(window, "button_Okay");
-            }).Message("Change Subject Info").Message("Change Subject Info").DoubleClick("MaintenanceListbox", 2);
+            }).Message("Change Subject Info").Message("Change Subject Info").DoubleClick("maintenanceListBox", 2);
             Assert.Equal(new[] { "Subject W7 not found in job W3026.", "Subject W1 of job W3026 changed." }, driver.Messages);
             Subject subject = PicSureDatabase.GetSubject("W3026", "W1");
             Assert.Equal("Avery Ann 4 Room 7", string.Join(" ", subject.LastName, subject.FirstName, subject.Grade, subject.GroupName));
@@ -102,7 +102,7 @@ namespace VelsaVia.Tests
                     OfficeDriver.Press(window, "button_SavePackage");
                 }
                 OfficeDriver.Press(window, "button_SaveAll");
-            }).Message("").DoubleClick("MaintenanceListbox", 3);
+            }).Message("").DoubleClick("maintenanceListBox", 3);
             Assert.Equal(new[] { "Invalid package set name.\nRequired value is missing." }, driver.Messages);
             PackageSet set = PicSureDatabase.GetPackageSetByName("Spring 2026");
             Assert.Equal("School portraits", set.Description);
@@ -114,7 +114,7 @@ namespace VelsaVia.Tests
         {
             Job job = OfficeAfterPhotoDayTests.JobWithPhotos("Yew School", "Y3026");
             var driver = new OfficeDriver().Answer("Load Photo Sessions File(s)", OfficeAfterPhotoDayTests.Pick("Y3026")).Message("Subject Retake List")
-                .DoubleClick("MaintenanceListbox", 7);
+                .DoubleClick("maintenanceListBox", 7);
             string path = Path.Combine(Utility.GetDeliveryFolderPath(job, PicSureDatabase.GetClientByKey(job.ClientKey), ""), "Retake.csv");
             Assert.EndsWith(path, driver.Messages[0]);
             Assert.Equal(new[] { "sep=,", "First Name,Last Name,Student ID,Class Name", "Cal,Carter,Y3,Room 2" }, File.ReadAllLines(path));

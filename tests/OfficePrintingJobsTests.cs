@@ -39,7 +39,7 @@ namespace VelsaVia.Tests
             Job job = OfficeAfterPhotoDayTests.JobWithPhotos("Aspen Academy", "A4026");
             string pdf = OfficePrinting.NextPdf(() => new OfficeDriver()
                 .Answer("Reprint Order Forms", reprint("A4026", window => ((CheckBox)window.Controls.Find("checkBox_Unindexed", true)[0]).Checked = true))
-                .Message("Reprint Order Forms").DoubleClick("MaintenanceListbox", 4));
+                .Message("Reprint Order Forms").DoubleClick("maintenanceListBox", 4));
             Assert.Equal(new[] { "000000006501", "000000006502", "000000006503" }, formPhotoIds(pdf));
         }
 
@@ -62,7 +62,7 @@ namespace VelsaVia.Tests
             };
             OfficeDriver driver = null;
             string pdf = OfficePrinting.NextPdf(() => driver = new OfficeDriver().Answer("Reprint Order Forms", groups)
-                .Message("Reprint Order Forms").Message("Reprint Order Forms").DoubleClick("MaintenanceListbox", 4));
+                .Message("Reprint Order Forms").Message("Reprint Order Forms").DoubleClick("maintenanceListBox", 4));
             Assert.Equal(new[] { "No group selected.", "1 order form of job B4026 printed." }, driver.Messages);
             Assert.Equal(new[] { "000000006602" }, formPhotoIds(pdf));
         }
@@ -81,10 +81,10 @@ namespace VelsaVia.Tests
                 OfficeDriver.Set(window, "textBox_BatchNumber", number);
                 OfficeDriver.Press(window, "button_Okay");
             };
-            var driver = new OfficeDriver().Answer("Reprint Batch Worksheet", batch("2")).Message("Reprint Batch Worksheet").DoubleClick("MaintenanceListbox", 5);
+            var driver = new OfficeDriver().Answer("Reprint Batch Worksheet", batch("2")).Message("Reprint Batch Worksheet").DoubleClick("maintenanceListBox", 5);
             Assert.Equal(new[] { "Batch 2 not found for job C4026 in database." }, driver.Messages);
 
-            string pdf = OfficePrinting.NextPdf(() => new OfficeDriver().Answer("Reprint Batch Worksheet", batch("1")).DoubleClick("MaintenanceListbox", 5));
+            string pdf = OfficePrinting.NextPdf(() => new OfficeDriver().Answer("Reprint Batch Worksheet", batch("1")).DoubleClick("maintenanceListBox", 5));
             // The heading, the column names and the three orders.
             Assert.Equal(5, textLines(OfficePrinting.Page(pdf)));
 
@@ -94,7 +94,7 @@ namespace VelsaVia.Tests
             settings.Update();
             try
             {
-                driver = new OfficeDriver().Answer("Reprint Batch Worksheet", batch("1")).Message("").DoubleClick("MaintenanceListbox", 5);
+                driver = new OfficeDriver().Answer("Reprint Batch Worksheet", batch("1")).Message("").DoubleClick("maintenanceListBox", 5);
                 Assert.Equal(new[] { "No printer found" }, driver.Messages);
             }
             finally
@@ -126,7 +126,7 @@ namespace VelsaVia.Tests
             {
                 OfficeDriver.Set(window, "comboBox_Stickers", "PDF");
                 OfficeDriver.Press(window, "button_Okay");
-            }).DoubleClick("MaintenanceListbox", 6);
+            }).DoubleClick("maintenanceListBox", 6);
             ConfigSetting settings = PicSureDatabase.GetConfigSettings();
             Assert.Equal("Default PDF Default", string.Join(" ", settings.CCPrintDefault, settings.STPrintDefault, settings.ORPrintDefault));
         }

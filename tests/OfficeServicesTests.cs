@@ -133,7 +133,7 @@ namespace VelsaVia.Tests
             {
                 listed = ((ListView)window.Controls.Find("listView_CapSure", true)[0]).Items.Cast<ListViewItem>().Select(item => item.Text).ToArray();
                 OfficeDriver.Press(window, "button_Close");
-            }), "button7");
+            }), "capSureSystemsButton");
             Assert.Contains("Hall Station", listed);
         }
 
@@ -201,7 +201,7 @@ namespace VelsaVia.Tests
             settings.Update();
             var driver = new OfficeDriver().Answer("Select Job", OfficeAfterPhotoDayTests.Pick("E4026"))
                 .Answer("Browse For Folder", OfficeCropTests.PickFolder(batch)).Message("");
-            click(driver, "button8");
+            click(driver, "uploadBatchButton");
             settings.Reg_VelsaViaAccId = 0;
             settings.Update();
             Assert.StartsWith("Transfer Complete", driver.Messages[0]);
@@ -218,7 +218,7 @@ namespace VelsaVia.Tests
             {
                 rows = ((ListView)window.Controls.Find("listView_Payments", true)[0]).Items.Count;
                 OfficeDriver.Press(window, "button_Close");
-            }), "button9");
+            }), "paymentsButton");
             Assert.Equal(0, rows);
         }
 
@@ -226,9 +226,9 @@ namespace VelsaVia.Tests
         public void TheWebsiteButtonsHandTheirAddressToTheSystemsBrowserThisMachineHasNot()
         {
             // The help text's search button shows with a help text.
-            OfficeDriver.Field<CheckBox>(OfficeDriver.Form, "checkBox1").Checked = true;
-            OfficeDriver.Field<RichTextBox>(OfficeDriver.Form, "richTextBox1").Text = "Load Subject Info";
-            foreach (string control in new[] { "button5", "button6", "picSureDayMenuItem" })
+            OfficeDriver.Field<CheckBox>(OfficeDriver.Form, "showHelpCheckBox").Checked = true;
+            OfficeDriver.Field<RichTextBox>(OfficeDriver.Form, "helpTextBox").Text = "Load Subject Info";
+            foreach (string control in new[] { "searchButton", "resourcesButton", "picSureDayMenuItem" })
                 Assert.IsType<Win32Exception>(click(new OfficeDriver(), control));
         }
 

@@ -188,14 +188,14 @@ namespace VelsaVia.Tests
             new OfficeDriver().Run(() =>
             {
                 ZenriLorForm form = OfficeDriver.Form;
-                OfficeDriver.Field<CheckBox>(form, "checkBox1").Checked = true;
-                ListBox list = OfficeDriver.Field<ListBox>(form, "MaintenanceListbox");
+                OfficeDriver.Field<CheckBox>(form, "showHelpCheckBox").Checked = true;
+                ListBox list = OfficeDriver.Field<ListBox>(form, "maintenanceListBox");
                 System.Drawing.Rectangle item = list.GetItemRectangle(1);
                 Cursor.Position = list.PointToScreen(new System.Drawing.Point(item.X + 5, item.Y + 12));
                 typeof(ZenriLorForm).GetMethod("listBox_MouseMove", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(form, new object[] { list, new MouseEventArgs(MouseButtons.None, 0, item.X + 5, item.Y + 40, 0) });
-                help = OfficeDriver.Field<RichTextBox>(form, "richTextBox1").Text;
-                OfficeDriver.Field<CheckBox>(form, "checkBox1").Checked = false;
+                help = OfficeDriver.Field<RichTextBox>(form, "helpTextBox").Text;
+                OfficeDriver.Field<CheckBox>(form, "showHelpCheckBox").Checked = false;
             });
             Assert.Equal("Shows the state of a job: subjects loaded and matched, photos and orders.", help);
         }

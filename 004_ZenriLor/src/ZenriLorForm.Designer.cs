@@ -71,7 +71,7 @@ namespace ZenriLor
                 new OfficeListItem("Print Photo ID Stickers", "Prints one photo ID sticker for each chosen subject of a job."),
                 new OfficeListItem("Print Photo ID Sticker Sheets", "Prints sheets of photo ID stickers, as many of each as you choose, for the chosen subjects of a job.")
             }));
-            MaintenanceListbox.Items.AddRange(addListItems(new OfficeListItem[] {
+            maintenanceListBox.Items.AddRange(addListItems(new OfficeListItem[] {
                 new OfficeListItem("Delete Job", "Deletes a job and all its subjects, photos, orders, order batches, customers and packages from the database."),
                 new OfficeListItem("Job Status", "Shows the state of a job: subjects loaded and matched, photos and orders."),
                 new OfficeListItem("Change Subject Info", "Changes the name, grade or group of a subject of a job."),
@@ -109,20 +109,20 @@ namespace ZenriLor
         private Label label3;
         private ListBox deliveryListBox;
         private Label label4;
-        private ListBox MaintenanceListbox;
+        private ListBox maintenanceListBox;
         private Label label5;
-        private Button button1;
-        private Button button2;
-        private Button button3;
-        private Button button4;
-        private Button button6;
-        private Button button7;
-        private Button button8;
-        private Button button9;
-        private CheckBox checkBox1;
-        private RichTextBox richTextBox1;
-        private Label label8;
-        private Button button5;
+        private Button depositoryButton;
+        private Button deliveryButton;
+        private Button tutorialsButton;
+        private Button capSureButton;
+        private Button resourcesButton;
+        private Button capSureSystemsButton;
+        private Button uploadBatchButton;
+        private Button paymentsButton;
+        private CheckBox showHelpCheckBox;
+        private RichTextBox helpTextBox;
+        private Label helpLabel;
+        private Button searchButton;
         private StatusStrip statusStrip1;
         private ToolStripStatusLabel prepayJobNumberStatusLabel;
         private ToolStripStatusLabel progressBarDescriptionLabel;
@@ -145,20 +145,20 @@ namespace ZenriLor
             label3 = new Label();
             deliveryListBox = new ListBox();
             label4 = new Label();
-            MaintenanceListbox = new ListBox();
+            maintenanceListBox = new ListBox();
             label5 = new Label();
-            button1 = new Button();
-            button2 = new Button();
-            button3 = new Button();
-            button4 = new Button();
-            button6 = new Button();
-            button7 = new Button();
-            button8 = new Button();
-            button9 = new Button();
-            checkBox1 = new CheckBox();
-            richTextBox1 = new RichTextBox();
-            label8 = new Label();
-            button5 = new Button();
+            depositoryButton = new Button();
+            deliveryButton = new Button();
+            tutorialsButton = new Button();
+            capSureButton = new Button();
+            resourcesButton = new Button();
+            capSureSystemsButton = new Button();
+            uploadBatchButton = new Button();
+            paymentsButton = new Button();
+            showHelpCheckBox = new CheckBox();
+            helpTextBox = new RichTextBox();
+            helpLabel = new Label();
+            searchButton = new Button();
             statusStrip1 = new StatusStrip();
             prepayJobNumberStatusLabel = new ToolStripStatusLabel();
             progressBarDescriptionLabel = new ToolStripStatusLabel();
@@ -277,140 +277,140 @@ namespace ZenriLor
             label5.Size = new Size(210, 24);
             label5.Text = "Maintenance";
             // 
-            // MaintenanceListbox
+            // maintenanceListBox
             // 
-            MaintenanceListbox.DrawMode = DrawMode.OwnerDrawFixed;
-            MaintenanceListbox.ItemHeight = 24;
-            MaintenanceListbox.DrawItem += new DrawItemEventHandler(maintenanceListBox_DrawItem);
-            MaintenanceListbox.MouseDoubleClick += new MouseEventHandler(maintenanceListBox_MouseDoubleClick_1);
-            MaintenanceListbox.SelectedIndexChanged += new EventHandler(maintenanceListBox_SelectedIndexChanged);
-            MaintenanceListbox.KeyDown += new KeyEventHandler(maintenanceListBox_KeyDown);
-            MaintenanceListbox.KeyPress += new KeyPressEventHandler(maintenanceListBox_KeyPress);
-            MaintenanceListbox.MouseMove += new MouseEventHandler(listBox_MouseMove);
-            MaintenanceListbox.Location = new Point(892, 86);
-            MaintenanceListbox.Name = "MaintenanceListbox";
-            MaintenanceListbox.Size = new Size(210, 270);
+            maintenanceListBox.DrawMode = DrawMode.OwnerDrawFixed;
+            maintenanceListBox.ItemHeight = 24;
+            maintenanceListBox.DrawItem += new DrawItemEventHandler(maintenanceListBox_DrawItem);
+            maintenanceListBox.MouseDoubleClick += new MouseEventHandler(maintenanceListBox_MouseDoubleClick_1);
+            maintenanceListBox.SelectedIndexChanged += new EventHandler(maintenanceListBox_SelectedIndexChanged);
+            maintenanceListBox.KeyDown += new KeyEventHandler(maintenanceListBox_KeyDown);
+            maintenanceListBox.KeyPress += new KeyPressEventHandler(maintenanceListBox_KeyPress);
+            maintenanceListBox.MouseMove += new MouseEventHandler(listBox_MouseMove);
+            maintenanceListBox.Location = new Point(892, 86);
+            maintenanceListBox.Name = "maintenanceListBox";
+            maintenanceListBox.Size = new Size(210, 270);
             // 
-            // button1
+            // depositoryButton
             // 
-            button1.Location = new Point(12, 369);
-            button1.Name = "button1";
-            button1.Size = new Size(130, 30);
-            button1.Text = "Depository";
-            button1.UseVisualStyleBackColor = true;
-            button1.Click += new EventHandler(button1_Click);
-            button1.MouseEnter += new EventHandler(button1_MouseEnter);
-            button1.MouseLeave += new EventHandler(allButtons_MouseLeave);
+            depositoryButton.Location = new Point(12, 369);
+            depositoryButton.Name = "depositoryButton";
+            depositoryButton.Size = new Size(130, 30);
+            depositoryButton.Text = "Depository";
+            depositoryButton.UseVisualStyleBackColor = true;
+            depositoryButton.Click += new EventHandler(depositoryButton_Click);
+            depositoryButton.MouseEnter += new EventHandler(depositoryButton_MouseEnter);
+            depositoryButton.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
-            // button2
+            // deliveryButton
             // 
-            button2.Location = new Point(150, 369);
-            button2.Name = "button2";
-            button2.Size = new Size(130, 30);
-            button2.Text = "Delivery";
-            button2.UseVisualStyleBackColor = true;
-            button2.Click += new EventHandler(button2_Click);
-            button2.MouseEnter += new EventHandler(button2_MouseEnter);
-            button2.MouseLeave += new EventHandler(allButtons_MouseLeave);
+            deliveryButton.Location = new Point(150, 369);
+            deliveryButton.Name = "deliveryButton";
+            deliveryButton.Size = new Size(130, 30);
+            deliveryButton.Text = "Delivery";
+            deliveryButton.UseVisualStyleBackColor = true;
+            deliveryButton.Click += new EventHandler(deliveryButton_Click);
+            deliveryButton.MouseEnter += new EventHandler(deliveryButton_MouseEnter);
+            deliveryButton.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
-            // button3
+            // tutorialsButton
             // 
-            button3.Location = new Point(288, 369);
-            button3.Name = "button3";
-            button3.Size = new Size(130, 30);
-            button3.Text = "Tutorials";
-            button3.UseVisualStyleBackColor = true;
-            button3.Click += new EventHandler(tutorialsToolStripMenuItem_Click);
-            button3.MouseEnter += new EventHandler(button3_MouseEnter);
-            button3.MouseLeave += new EventHandler(allButtons_MouseLeave);
+            tutorialsButton.Location = new Point(288, 369);
+            tutorialsButton.Name = "tutorialsButton";
+            tutorialsButton.Size = new Size(130, 30);
+            tutorialsButton.Text = "Tutorials";
+            tutorialsButton.UseVisualStyleBackColor = true;
+            tutorialsButton.Click += new EventHandler(tutorialsToolStripMenuItem_Click);
+            tutorialsButton.MouseEnter += new EventHandler(tutorialsButton_MouseEnter);
+            tutorialsButton.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
-            // button4
+            // capSureButton
             // 
-            button4.Location = new Point(426, 369);
-            button4.Name = "button4";
-            button4.Size = new Size(130, 30);
-            button4.Text = "CapSure";
-            button4.UseVisualStyleBackColor = true;
-            button4.Click += new EventHandler(button4_Click);
-            button4.MouseEnter += new EventHandler(button4_MouseEnter);
-            button4.MouseLeave += new EventHandler(allButtons_MouseLeave);
+            capSureButton.Location = new Point(426, 369);
+            capSureButton.Name = "capSureButton";
+            capSureButton.Size = new Size(130, 30);
+            capSureButton.Text = "CapSure";
+            capSureButton.UseVisualStyleBackColor = true;
+            capSureButton.Click += new EventHandler(capSureButton_Click);
+            capSureButton.MouseEnter += new EventHandler(capSureButton_MouseEnter);
+            capSureButton.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
-            // button6
+            // resourcesButton
             // 
-            button6.Location = new Point(564, 369);
-            button6.Name = "button6";
-            button6.Size = new Size(130, 30);
-            button6.Text = "Resources";
-            button6.UseVisualStyleBackColor = true;
-            button6.Click += new EventHandler(button6_Click);
-            button6.MouseEnter += new EventHandler(button6_MouseEnter);
-            button6.MouseLeave += new EventHandler(allButtons_MouseLeave);
+            resourcesButton.Location = new Point(564, 369);
+            resourcesButton.Name = "resourcesButton";
+            resourcesButton.Size = new Size(130, 30);
+            resourcesButton.Text = "Resources";
+            resourcesButton.UseVisualStyleBackColor = true;
+            resourcesButton.Click += new EventHandler(resourcesButton_Click);
+            resourcesButton.MouseEnter += new EventHandler(resourcesButton_MouseEnter);
+            resourcesButton.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
-            // button7
+            // capSureSystemsButton
             // 
-            button7.Location = new Point(702, 369);
-            button7.Name = "button7";
-            button7.Size = new Size(130, 30);
-            button7.Text = "CapSure Systems";
-            button7.UseVisualStyleBackColor = true;
-            button7.Click += new EventHandler(button7_Click);
-            button7.MouseLeave += new EventHandler(allButtons_MouseLeave);
+            capSureSystemsButton.Location = new Point(702, 369);
+            capSureSystemsButton.Name = "capSureSystemsButton";
+            capSureSystemsButton.Size = new Size(130, 30);
+            capSureSystemsButton.Text = "CapSure Systems";
+            capSureSystemsButton.UseVisualStyleBackColor = true;
+            capSureSystemsButton.Click += new EventHandler(capSureSystemsButton_Click);
+            capSureSystemsButton.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
-            // button8
+            // uploadBatchButton
             // 
-            button8.Location = new Point(840, 369);
-            button8.Name = "button8";
-            button8.Size = new Size(130, 30);
-            button8.Text = "Upload Batch";
-            button8.UseVisualStyleBackColor = true;
-            button8.Click += new EventHandler(button8_Click);
-            button8.MouseLeave += new EventHandler(allButtons_MouseLeave);
+            uploadBatchButton.Location = new Point(840, 369);
+            uploadBatchButton.Name = "uploadBatchButton";
+            uploadBatchButton.Size = new Size(130, 30);
+            uploadBatchButton.Text = "Upload Batch";
+            uploadBatchButton.UseVisualStyleBackColor = true;
+            uploadBatchButton.Click += new EventHandler(uploadBatchButton_Click);
+            uploadBatchButton.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
-            // button9
+            // paymentsButton
             // 
-            button9.Location = new Point(978, 369);
-            button9.Name = "button9";
-            button9.Size = new Size(130, 30);
-            button9.Text = "Payments";
-            button9.UseVisualStyleBackColor = true;
-            button9.Click += new EventHandler(button9_Click);
-            button9.MouseLeave += new EventHandler(allButtons_MouseLeave);
+            paymentsButton.Location = new Point(978, 369);
+            paymentsButton.Name = "paymentsButton";
+            paymentsButton.Size = new Size(130, 30);
+            paymentsButton.Text = "Payments";
+            paymentsButton.UseVisualStyleBackColor = true;
+            paymentsButton.Click += new EventHandler(paymentsButton_Click);
+            paymentsButton.MouseLeave += new EventHandler(allButtons_MouseLeave);
             // 
-            // checkBox1
+            // showHelpCheckBox
             // 
-            checkBox1.AutoSize = true;
-            checkBox1.Location = new Point(12, 36);
-            checkBox1.Name = "checkBox1";
-            checkBox1.Text = "Show help";
-            checkBox1.UseVisualStyleBackColor = true;
-            checkBox1.CheckedChanged += new EventHandler(checkBox1_CheckedChanged);
+            showHelpCheckBox.AutoSize = true;
+            showHelpCheckBox.Location = new Point(12, 36);
+            showHelpCheckBox.Name = "showHelpCheckBox";
+            showHelpCheckBox.Text = "Show help";
+            showHelpCheckBox.UseVisualStyleBackColor = true;
+            showHelpCheckBox.CheckedChanged += new EventHandler(showHelpCheckBox_CheckedChanged);
             // 
-            // label8
+            // helpLabel
             // 
-            label8.AutoSize = true;
-            label8.Location = new Point(12, 409);
-            label8.Name = "label8";
-            label8.Text = "Help";
-            label8.Visible = false;
+            helpLabel.AutoSize = true;
+            helpLabel.Location = new Point(12, 409);
+            helpLabel.Name = "helpLabel";
+            helpLabel.Text = "Help";
+            helpLabel.Visible = false;
             // 
-            // richTextBox1
+            // helpTextBox
             // 
-            richTextBox1.Location = new Point(12, 426);
-            richTextBox1.Name = "richTextBox1";
-            richTextBox1.ReadOnly = true;
-            richTextBox1.Size = new Size(1090, 80);
-            richTextBox1.Visible = false;
-            richTextBox1.ContentsResized += new ContentsResizedEventHandler(richTextBox1_ContentsResized);
-            richTextBox1.TextChanged += new EventHandler(richTextBox1_TextChanged);
+            helpTextBox.Location = new Point(12, 426);
+            helpTextBox.Name = "helpTextBox";
+            helpTextBox.ReadOnly = true;
+            helpTextBox.Size = new Size(1090, 80);
+            helpTextBox.Visible = false;
+            helpTextBox.ContentsResized += new ContentsResizedEventHandler(helpTextBox_ContentsResized);
+            helpTextBox.TextChanged += new EventHandler(helpTextBox_TextChanged);
             // 
-            // button5
+            // searchButton
             // 
-            button5.Name = "button5";
-            button5.Size = new Size(75, 23);
-            button5.Text = "Search";
-            button5.UseVisualStyleBackColor = true;
-            button5.Visible = false;
-            button5.Click += new EventHandler(button5_Click);
+            searchButton.Name = "searchButton";
+            searchButton.Size = new Size(75, 23);
+            searchButton.Text = "Search";
+            searchButton.UseVisualStyleBackColor = true;
+            searchButton.Visible = false;
+            searchButton.Click += new EventHandler(searchButton_Click);
             // 
             // statusStrip1
             // 
@@ -475,18 +475,18 @@ namespace ZenriLor
             Controls.Add(label4);
             Controls.Add(deliveryListBox);
             Controls.Add(label5);
-            Controls.Add(MaintenanceListbox);
-            Controls.Add(button1);
-            Controls.Add(button2);
-            Controls.Add(button3);
-            Controls.Add(button4);
-            Controls.Add(button6);
-            Controls.Add(button7);
-            Controls.Add(button8);
-            Controls.Add(button9);
-            Controls.Add(checkBox1);
-            Controls.Add(label8);
-            Controls.Add(richTextBox1);
+            Controls.Add(maintenanceListBox);
+            Controls.Add(depositoryButton);
+            Controls.Add(deliveryButton);
+            Controls.Add(tutorialsButton);
+            Controls.Add(capSureButton);
+            Controls.Add(resourcesButton);
+            Controls.Add(capSureSystemsButton);
+            Controls.Add(uploadBatchButton);
+            Controls.Add(paymentsButton);
+            Controls.Add(showHelpCheckBox);
+            Controls.Add(helpLabel);
+            Controls.Add(helpTextBox);
             Controls.Add(statusStrip1);
             Controls.Add(menuStrip1);
             MainMenuStrip = menuStrip1;

@@ -38,7 +38,7 @@ namespace ZenriLor
       // The job is read again from the database by its number, so the active job and its package
       // list are current. Later prepaid-order actions depend on these two fields.
       this.activeJob = PicSureDatabase.GetJob(dialog.SelectedJob.JobNumber);
-      this.activeJobPackages = PicSureDatabase.GetJobPackages(this.activeJob.JobKey).ToList<JobPackage>();
+      this.activeJobPackages = PicSureDatabase.GetJobPackages(this.activeJob.JobKey).ToList();
       prepayJobNumberStatusLabel.Text = this.activeJob.JobNumber;
     }
 
@@ -71,21 +71,20 @@ namespace ZenriLor
       // Names ending in ".jpg" or ".jpeg", in any case, are JPEG files.
       if (!new[] { ".jpg", ".jpeg" }.Contains(Path.GetExtension(this.openFileDialog.SafeFileName).ToLower()))
       {
-        string text = "No report. Input file is not JPEG.";
-        MessageBox.Show(text);
+        MessageBox.Show("No report. Input file is not JPEG.");
       }
       else
       {
         // The report name is built from the short file name with no directory, so the report is
         // written relative to the current working directory and not beside the image. For example,
         // "IMG1.jpg" becomes "IMG1.TagsReport.txt".
-        string text2 = Path.ChangeExtension(this.openFileDialog.SafeFileName, "TagsReport.txt");
+        string reportFileName = Path.ChangeExtension(this.openFileDialog.SafeFileName, "TagsReport.txt");
         JpegFile jpegFile = new JpegFile(this.openFileDialog.FileName);
-        string value = jpegFile.ReportJPEGStreamTags(this.openFileDialog.SafeFileName, text2);
+        string error = jpegFile.ReportJPEGStreamTags(this.openFileDialog.SafeFileName, reportFileName);
         // A null return from the report call means it succeeded; any other value is the error
         // text.
-        string text3 = (value == null) ? "Report file generated." : ("Error occurred. Report incomplete.\n" + value);
-        MessageBox.Show(text3 + "\nSee " + text2);
+        string outcome = (error == null) ? "Report file generated." : ("Error occurred. Report incomplete.\n" + error);
+        MessageBox.Show(outcome + "\nSee " + reportFileName);
       }
     }
 
@@ -536,8 +535,8 @@ namespace ZenriLor
     public void generateCapSureInstallToolStripMenuItem_Click(object sender, EventArgs e)
     {
       bool generateInstall = false;
-      // Every list-box double-click and this handler clear checkBox1 before acting.
-      checkBox1.Checked = false;
+      // Every list-box double-click and this handler clear showHelpCheckBox before acting.
+      showHelpCheckBox.Checked = false;
 
       RegistrationQueryDialog dialog = new RegistrationQueryDialog();
       DialogResult result = dialog.ShowDialog();
@@ -719,7 +718,7 @@ namespace ZenriLor
       // Each index maps to a fixed list item by position. The case numbers must follow the order
       // of the items in the list box.
       int index = this.beforeListBox.IndexFromPoint(e.Location);
-      checkBox1.Checked = false;
+      showHelpCheckBox.Checked = false;
 
       if (index != System.Windows.Forms.ListBox.NoMatches)
       {
@@ -747,7 +746,7 @@ namespace ZenriLor
     private void afterListBox_MouseDoubleClick_(object sender, MouseEventArgs e)
     {
       int index = this.afterListBox.IndexFromPoint(e.Location);
-      checkBox1.Checked = false;
+      showHelpCheckBox.Checked = false;
 
       if (index != System.Windows.Forms.ListBox.NoMatches)
       {
@@ -766,7 +765,7 @@ namespace ZenriLor
     private void deliveryListBox_MouseDoubleClick_1(object sender, MouseEventArgs e)
     {
       int index = this.deliveryListBox.IndexFromPoint(e.Location);
-      checkBox1.Checked = false;
+      showHelpCheckBox.Checked = false;
 
       if (index != System.Windows.Forms.ListBox.NoMatches)
       {
@@ -806,7 +805,7 @@ namespace ZenriLor
     private void createListBox_MouseDoubleClick_1(object sender, MouseEventArgs e)
     {
       int index = this.createListBox.IndexFromPoint(e.Location);
-      checkBox1.Checked = false;
+      showHelpCheckBox.Checked = false;
 
       if (index != System.Windows.Forms.ListBox.NoMatches)
       {
@@ -824,8 +823,8 @@ namespace ZenriLor
 
     private void maintenanceListBox_MouseDoubleClick_1(object sender, MouseEventArgs e)
     {
-      int index = this.MaintenanceListbox.IndexFromPoint(e.Location);
-      checkBox1.Checked = false;
+      int index = this.maintenanceListBox.IndexFromPoint(e.Location);
+      showHelpCheckBox.Checked = false;
 
       if (index != System.Windows.Forms.ListBox.NoMatches)
       {
@@ -885,9 +884,9 @@ namespace ZenriLor
       createListBox.ClearSelected();
       createListBox.SelectedIndexChanged += new EventHandler(this.createListBox_SelectedIndexChanged);
 
-      MaintenanceListbox.SelectedIndexChanged -= new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
-      MaintenanceListbox.ClearSelected();
-      MaintenanceListbox.SelectedIndexChanged += new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
+      maintenanceListBox.SelectedIndexChanged -= new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
+      maintenanceListBox.ClearSelected();
+      maintenanceListBox.SelectedIndexChanged += new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
 
     }
 
@@ -906,9 +905,9 @@ namespace ZenriLor
       createListBox.ClearSelected();
       createListBox.SelectedIndexChanged += new EventHandler(this.createListBox_SelectedIndexChanged);
 
-      MaintenanceListbox.SelectedIndexChanged -= new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
-      MaintenanceListbox.ClearSelected();
-      MaintenanceListbox.SelectedIndexChanged += new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
+      maintenanceListBox.SelectedIndexChanged -= new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
+      maintenanceListBox.ClearSelected();
+      maintenanceListBox.SelectedIndexChanged += new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
 
     }
 
@@ -927,9 +926,9 @@ namespace ZenriLor
       createListBox.ClearSelected();
       createListBox.SelectedIndexChanged += new EventHandler(this.createListBox_SelectedIndexChanged);
 
-      MaintenanceListbox.SelectedIndexChanged -= new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
-      MaintenanceListbox.ClearSelected();
-      MaintenanceListbox.SelectedIndexChanged += new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
+      maintenanceListBox.SelectedIndexChanged -= new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
+      maintenanceListBox.ClearSelected();
+      maintenanceListBox.SelectedIndexChanged += new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
 
     }
 
@@ -948,9 +947,9 @@ namespace ZenriLor
       afterListBox.ClearSelected();
       afterListBox.SelectedIndexChanged += new EventHandler(this.afterListBox_SelectedIndexChanged);
 
-      MaintenanceListbox.SelectedIndexChanged -= new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
-      MaintenanceListbox.ClearSelected();
-      MaintenanceListbox.SelectedIndexChanged += new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
+      maintenanceListBox.SelectedIndexChanged -= new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
+      maintenanceListBox.ClearSelected();
+      maintenanceListBox.SelectedIndexChanged += new EventHandler(this.maintenanceListBox_SelectedIndexChanged);
 
     }
 

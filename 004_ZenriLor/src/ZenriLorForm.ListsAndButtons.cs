@@ -86,22 +86,22 @@ namespace ZenriLor
         }
         #endregion
 
-        private void button1_Click(object sender, EventArgs e)
+        private void depositoryButton_Click(object sender, EventArgs e)
         {
             // Unchecking the help box hides the help panel through its CheckedChanged handler
             // before the folder opens.
-            checkBox1.Checked = false;
+            showHelpCheckBox.Checked = false;
             Process.Start("explorer.exe", Global.DepositoryFolderPath);
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void deliveryButton_Click(object sender, EventArgs e)
         {
-            checkBox1.Checked = false;
+            showHelpCheckBox.Checked = false;
             Process.Start("explorer.exe", Global.DeliveryFolderPath);
 
         }
 
-        private void button4_Click(object sender, EventArgs e)
+        private void capSureButton_Click(object sender, EventArgs e)
         {
 
         }
@@ -187,14 +187,14 @@ namespace ZenriLor
             e.DrawBackground();
             Boolean itemSelected = ((e.State & DrawItemState.Selected) == DrawItemState.Selected);
             int index = e.Index;
-            if (index >= 0 && index < MaintenanceListbox.Items.Count)
+            if (index >= 0 && index < maintenanceListBox.Items.Count)
             {
-                string text = MaintenanceListbox.Items[index].ToString();
+                string text = maintenanceListBox.Items[index].ToString();
                 Graphics g = e.Graphics;
                 SolidBrush backgroundBrush = itemSelected ? reportsBackgroundBrushSelected : maintenanceListBoxComplete[index] == false ? reportsBackgroundBrush2 : maintenanceListBoxComplete[index] == true ? reportComplete : reportsBackgroundBrush2;
                 g.FillRectangle(backgroundBrush, e.Bounds);
                 SolidBrush itemTextBrush = itemSelected ? reportsForegroundBrushSelected : reportsForegroundBrush;
-                g.DrawString(text, e.Font, itemTextBrush, MaintenanceListbox.GetItemRectangle(index).Location);
+                g.DrawString(text, e.Font, itemTextBrush, maintenanceListBox.GetItemRectangle(index).Location);
             }
             e.DrawFocusRectangle();
         }
@@ -218,7 +218,7 @@ namespace ZenriLor
             if (e.Location.Y < lastY - 10 || e.Location.Y > lastY + 10)
             {
 
-                if (checkBox1.Checked)
+                if (showHelpCheckBox.Checked)
                 {
                     ListBox lb = (ListBox)sender;
 
@@ -229,7 +229,7 @@ namespace ZenriLor
                     // with an entry there.
                     int index = p.Y / 24;
                     if (index >= 0 && index < lb.Items.Count)
-                        richTextBox1.Text = helpLookup[(string)lb.Items[index]];
+                        helpTextBox.Text = helpLookup[(string)lb.Items[index]];
 
 
                 }
@@ -241,35 +241,35 @@ namespace ZenriLor
             }
         }
 
-        void button1_MouseEnter(object sender, EventArgs e)
+        void depositoryButton_MouseEnter(object sender, EventArgs e)
         {
 
-            richTextBox1.Text = "Depository - Where all new photo information is stored. It is where VelsaVia Day Office takes and produces the products you will use in schools and church directories. For instance: the data you receive before photo day and the photo session files (zip folders) of images taken on photo day. This data should be preserved or archived and never erased.";
+            helpTextBox.Text = "Depository - Where all new photo information is stored. It is where VelsaVia Day Office takes and produces the products you will use in schools and church directories. For instance: the data you receive before photo day and the photo session files (zip folders) of images taken on photo day. This data should be preserved or archived and never erased.";
 
         }
 
-        void button2_MouseEnter(object sender, EventArgs e)
+        void deliveryButton_MouseEnter(object sender, EventArgs e)
         {
-            richTextBox1.Text = "Deliver - Help text to be determined later...";
+            helpTextBox.Text = "Deliver - Help text to be determined later...";
         }
 
 
-        void button3_MouseEnter(object sender, EventArgs e)
+        void tutorialsButton_MouseEnter(object sender, EventArgs e)
         {
-            richTextBox1.Text = "Tutorials - Help text to be determined later...";
+            helpTextBox.Text = "Tutorials - Help text to be determined later...";
 
         }
-        void button4_MouseEnter(object sender, EventArgs e)
+        void capSureButton_MouseEnter(object sender, EventArgs e)
         {
 
-            richTextBox1.Text = "This feature will create a program that allows your camera to talk to a computer, as well as remember the names of the photo subjects.";
+            helpTextBox.Text = "This feature will create a program that allows your camera to talk to a computer, as well as remember the names of the photo subjects.";
 
 
         }
 
-        void button6_MouseEnter(object sender, EventArgs e)
+        void resourcesButton_MouseEnter(object sender, EventArgs e)
         {
-            richTextBox1.Text = "This will bring you to the VelsaVia Day website where access to resources are provided for photographers.";
+            helpTextBox.Text = "This will bring you to the VelsaVia Day website where access to resources are provided for photographers.";
 
         }
 
@@ -292,7 +292,7 @@ namespace ZenriLor
 
         #region help text feature code
 
-        private void richTextBox1_ContentsResized(object sender, ContentsResizedEventArgs e)
+        private void helpTextBox_ContentsResized(object sender, ContentsResizedEventArgs e)
         {
             // Fit the height to the content.
             ((RichTextBox)sender).Height = e.NewRectangle.Height + 5;
@@ -301,55 +301,55 @@ namespace ZenriLor
 
 
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void showHelpCheckBox_CheckedChanged(object sender, EventArgs e)
         {
             // Show/Hide the help text
-            if (checkBox1.Checked)
+            if (showHelpCheckBox.Checked)
             {
                 // The help label is shown and hidden together with the text box so the two never
                 // get out of step.
-                richTextBox1.Show();
-                label8.Show();
+                helpTextBox.Show();
+                helpLabel.Show();
             }
             else
             {
-                richTextBox1.Hide();
-                label8.Hide();
+                helpTextBox.Hide();
+                helpLabel.Hide();
             }
         }
 
-        void richTextBox1_TextChanged(object sender, EventArgs e)
+        void helpTextBox_TextChanged(object sender, EventArgs e)
         {
-            button5.Show();
-            this.richTextBox1.Controls.Add(this.button5);
+            searchButton.Show();
+            this.helpTextBox.Controls.Add(this.searchButton);
             // The button is placed at the bottom-right of the box's client area with a 1-pixel
             // inset. For example, a 300x100 client area and a 75x23 button give (224, 76). The
             // position is recomputed on each text change because the box height follows its
             // content.
-            this.button5.Location = new System.Drawing.Point(richTextBox1.ClientSize.Width - this.button5.Width - 1, richTextBox1.ClientSize.Height - this.button5.Height - 1);
+            this.searchButton.Location = new System.Drawing.Point(helpTextBox.ClientSize.Width - this.searchButton.Width - 1, helpTextBox.ClientSize.Height - this.searchButton.Height - 1);
 
 
         }
 
-        private void richTextBox1_LinkClicked(Object sender, LinkClickedEventArgs e)
+        private void helpTextBox_LinkClicked(Object sender, LinkClickedEventArgs e)
         {
         }
 
-        private void richTextBox1_SelectionChanged(object sender, EventArgs e)
+        private void helpTextBox_SelectionChanged(object sender, EventArgs e)
         {
         }
         #region Google search
-        private void button5_Click(object sender, EventArgs e)
+        private void searchButton_Click(object sender, EventArgs e)
         {
 
             // The whole help text is escaped as one query value, so spaces, ampersands and line
             // breaks stay inside the search terms.
-            Process.Start("https://www.google.com/search?q=" + Uri.EscapeDataString(richTextBox1.Text));
+            Process.Start("https://www.google.com/search?q=" + Uri.EscapeDataString(helpTextBox.Text));
         }
 
 
 
-        private void richTextBox1_MouseLeave(object sender, EventArgs e)
+        private void helpTextBox_MouseLeave(object sender, EventArgs e)
         {
 
         }
@@ -365,9 +365,9 @@ namespace ZenriLor
                 return;
         }
 
-        private void button6_Click(object sender, EventArgs e)
+        private void resourcesButton_Click(object sender, EventArgs e)
         {
-            checkBox1.Checked = false;
+            showHelpCheckBox.Checked = false;
             Process.Start("https://www.photographer-resources.example");
         }
 
@@ -501,7 +501,7 @@ namespace ZenriLor
 
         #endregion
 
-        private void button7_Click(object sender, EventArgs e)
+        private void capSureSystemsButton_Click(object sender, EventArgs e)
         {
             List<Tuple<string, string>> dataPairsForTable = new List<Tuple<string, string>>();
             CapSureEntry[] allEntries = VelsaViaDatabase.GetAllCapsureEntry().ToArray();
@@ -525,14 +525,14 @@ namespace ZenriLor
                 return;
         }
 
-        private void button9_Click(object sender, EventArgs e)
+        private void paymentsButton_Click(object sender, EventArgs e)
         {
             // The same dashboard instance is shown every time, so it keeps whatever state it had
             // when it was last closed.
             stripeDashboard.ShowDialog();
         }
 
-        private void button8_Click(object sender, EventArgs e)
+        private void uploadBatchButton_Click(object sender, EventArgs e)
         {
             //Prompt user to select the appropriate batch from the ones that are available to upload
             Questions.JobSelectorDialog jobSel = new Questions.JobSelectorDialog("Select Job");
