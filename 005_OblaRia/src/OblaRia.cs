@@ -16,7 +16,6 @@ using NuGet.Common;
 using NuGet.Versioning;
 using System.IO.Compression;
 using Microsoft.Win32;
-using static OblaRia.OblaRia;
 
 namespace OblaRia
 {
@@ -94,9 +93,9 @@ namespace OblaRia
         }
         private void RestartApplication(string officeFolderPath, string tempOfficeContentsPath)
         {
-            string updatedcontentspath = Path.Combine(tempOfficeContentsPath, ApplicationName);
+            string updatedContentsPath = Path.Combine(tempOfficeContentsPath, ApplicationName);
             DirectoryInfo officeFolder = new DirectoryInfo(officeFolderPath);
-            DirectoryInfo tempOfficeFolder = new DirectoryInfo(updatedcontentspath);
+            DirectoryInfo tempOfficeFolder = new DirectoryInfo(updatedContentsPath);
             if (!tempOfficeFolder.Exists)
             {
                 throw new DirectoryNotFoundException($"The package holds no {ApplicationName} folder");
@@ -147,10 +146,7 @@ namespace OblaRia
 
             try
             {
-                string executablePath = ExePath;
-                string workingDirectory = InstallationPath;
-                string args = "--afterupdate";
-                ProcessExtensions.StartProcessAsCurrentUser(executablePath, args, workingDirectory, true);
+                ProcessExtensions.StartProcessAsCurrentUser(ExePath, "--afterupdate", InstallationPath, true);
             }
             catch (Exception ex)
             {
@@ -170,9 +166,9 @@ namespace OblaRia
         }
         private void SendResponseMessage(NamedPipeServerStream pipeServer, string message)
         {
-            var StreamWriter = new StreamWriter(pipeServer);
-            StreamWriter.WriteLine(message);
-            StreamWriter.Flush();
+            var streamWriter = new StreamWriter(pipeServer);
+            streamWriter.WriteLine(message);
+            streamWriter.Flush();
         }
         private Version GetRemotePackageVersion(string packageUrl)
         {
@@ -184,9 +180,7 @@ namespace OblaRia
                 {
                     // Get the version from the nuspec metadata
                     var nuspecReader = packageReader.NuspecReader;
-                    var version = nuspecReader.GetVersion().Version;
-
-                    return version;
+                    return nuspecReader.GetVersion().Version;
                 }
             }
         }
@@ -212,9 +206,6 @@ namespace OblaRia
 
                 string tempOfficeContentsPath = Path.Combine(tempFolderPath, $"VelsaViaOffice_{DateTime.Now:yyyyMMddHHmmssfff}");
 
-                // Define the installation folder path
-                string officeFolderPath = InstallationPath;
-
                 using (PackageArchiveReader reader = new PackageArchiveReader(localPackagePath, frameworkProvider: null, compatibilityProvider: null))
                 {
                     foreach (string file in reader.GetFiles())
@@ -230,15 +221,13 @@ namespace OblaRia
                 }
 
                 // Kill app
-                RestartApplication(officeFolderPath, tempOfficeContentsPath);
+                RestartApplication(InstallationPath, tempOfficeContentsPath);
                 // Remove local package from temporary folder
                 File.Delete(localPackagePath);
             }
             else
             {
-                var StreamWriter = new StreamWriter(_pipeServer);
-                StreamWriter.WriteLine("Update Complete");
-                StreamWriter.Flush();
+                SendResponseMessage(_pipeServer, "Update Complete");
             }
         }
 
